@@ -1,0 +1,11 @@
+using UnityEngine;
+using DWONLOAD;
+
+/// <summary>
+/// Only two states exist, so a mission with no value set counts as playing.
+/// </summary>
+public enum ChapterMissionState
+{
+  ePlaying,
+  eComplete,
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+using SERVER.DATACONVERTERENCRYPT;
+
+/// <summary>
+/// Here eNone is last, not first, so a default ChapterState means eLock.
+/// </summary>
+public enum ChapterState
+{
+  eLock,
+  eOpen,
+  eNone,
+}

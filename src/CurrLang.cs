@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// A language kept as a number maps to another language if these members are reordered.
+/// </summary>
+public enum CurrLang
+{
+	eEng,
+	eJapan,
+	eTaiwan,
+	eThailand,
+    eKorean,
+}

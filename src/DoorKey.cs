@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the transform, sprite and label for the key display.
+/// </summary>
+public class DoorKey : MonoBehaviour {
+	
+	[System.NonSerialized]
+	public Transform		_transform;
+	
+	public	UISprite		_sprite;
+	
+	public	UILabel			_text;
+
+	void Awake () {
+		_transform = transform;
+	}
+
+	void Start () {
+	}
+}

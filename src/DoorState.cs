@@ -1,0 +1,13 @@
+using UnityEngine;
+
+using SERVER.CHAPTERS;
+
+/// <summary>
+/// eClose is zero, so a door left unset starts closed.
+/// </summary>
+public enum DoorState
+{
+  eClose,
+  eOpen,
+  eNone,
+}

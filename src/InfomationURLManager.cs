@@ -1,0 +1,4 @@
+using System.Web;
+using COMMON;
+using DWONLOAD;
+using SERVER;

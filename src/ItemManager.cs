@@ -1,0 +1,2 @@
+using UnityEngine;
+using SERVER;

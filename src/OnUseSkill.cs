@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback with no arguments for when a skill is used.
+/// </summary>
+public delegate void OnUseSkill();
