@@ -1,4 +1,3 @@
-using SERVER;
 
 /// <summary>
 /// NONE is zero, so an animal with no skill set gets NONE by default.

@@ -1,4 +1,3 @@
-using SERVER;
 
 /// <summary>
 /// New sounds must be added at the end, because any stored or mapped index shifts when members

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DWONLOAD;
 
 /// <summary>
 /// Only two states exist, so a mission with no value set counts as playing.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SERVER.DATACONVERTERENCRYPT;
 
 /// <summary>
 /// Here eNone is last, not first, so a default ChapterState means eLock.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SERVER.CHAPTERS;
 
 /// <summary>
 /// eClose is zero, so a door left unset starts closed.

@@ -1,3 +1,2 @@
 using System.Security.Cryptography;
 using UnityEngine;
-using SERVER.ENCRYPTKEYS;

@@ -122,8 +122,6 @@ public enum SelectType
 	eRadio
 }
 
-internal delegate void SetEventCharacterUI();
-
 /// <summary>
 /// The bit order differs from TILE_MASK (DOWN is 2 here, 4 there), so never cast between them.
 /// </summary>
@@ -339,7 +337,8 @@ public enum WindowRankUpType
 {
 	eDistance,
 	eFlower,
-	eRace
+	eRace,
+	eStage = eDistance
 }
 
 public enum WindowRequestType

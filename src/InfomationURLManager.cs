@@ -1,4 +1,1 @@
 using System.Web;
-using COMMON;
-using DWONLOAD;
-using SERVER;

@@ -1,5 +1,3 @@
-using SERVER;
-using SERVER.DATACONVERTERDECRYPT;
 
 /// <summary>
 /// The values are set by hand and probably match numbers stored or sent elsewhere, so they must

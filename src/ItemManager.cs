@@ -1,2 +1,1 @@
 using UnityEngine;
-using SERVER;

@@ -1,7 +1,5 @@
-using ClientCommon;
 using System.Collections;
 using UnityEngine;
-using SimpleJson;
 
 public class LavaSign : MonoBehaviour
 {

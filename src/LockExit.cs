@@ -1,6 +1,4 @@
 using UnityEngine;
-using SimpleJson;
-using ClientCommon;
 
 public class LockExit: MonoBehaviour
 {

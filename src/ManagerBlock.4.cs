@@ -1,7 +1,6 @@
 using System;
 using JsonFx.Json;
 using UnityEngine;
-using UnityEngine.UI;
 
 public partial class ManagerBlock : MonoBehaviour
 {

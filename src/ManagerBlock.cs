@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Unity_ZALTABEX_Util;
 
 public partial class ManagerBlock : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using JsonFx.Json;
 using JsonMapper = JsonFx.Json.JsonWriter;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using UnityEngine.UI;
 
 
 public class ManagerCaching : MonoBehaviour {

@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 using System.IO;
 using System.Text;
  
-public delegate void CommandDelegate (int in_code, string in_text, int in_status );
 
 public class Command
 {//Json 암호화 처리 관련하여 Command

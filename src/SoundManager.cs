@@ -1,3 +1,2 @@
 using UnityEngine;
 
-using SERVER;

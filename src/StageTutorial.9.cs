@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using JsonFx.Json;
 using System.Text;
-using DataTable;
 using System;
 
 public partial class StageTutorial : MonoBehaviour

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using JsonFx.Json;
-using SimpleJSON;
 
 /// <summary>
 /// Weekly friend race ranking. Rows near the player are built first; the others are added lazily as

@@ -4,12 +4,6 @@ using System.Collections.Generic;
 using JsonFx.Json;
 
 
-public enum WindowRankUpType
-{
-	eDistance,
-	eFlower
-}
-
 public class WindowRankUp : WindowBase {
 	[System.NonSerialized]
 	public static WindowRankUpType _type;
