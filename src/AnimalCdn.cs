@@ -146,12 +146,12 @@ public class Protocol_AnimalCdn_
 
 		// in_skip is left out of the curve here but counted in the overflow below, unlike the
 		// branch above.
-		int retCount = hp + (int)(hp * Mathf.Sin( Global.PI90 * Mathf.Min(1.0f, ((_count_ - 1) / limitCount))));
+		int toolRetCount = hp + (int)(hp * Mathf.Sin( Global.PI90 * Mathf.Min(1.0f, ((_count_ - 1) / limitCount))));
 		if (_count_ - 1 + in_skip > limitCount)
 		{
-			retCount += (_count_ - 1 + in_skip) - (int)limitCount;
+			toolRetCount += (_count_ - 1 + in_skip) - (int)limitCount;
 		}
-		return retCount;
+		return toolRetCount;
 	}
 
 	public int GetPower()

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class AnimalState : MonoBehaviour
 {
+	public const int Run = (int)AnimalSpineState.eGrow;
 	public PlantState _state = PlantState.eGrowFail;
 	
 	private SkeletonAnimation _animal;

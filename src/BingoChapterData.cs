@@ -34,6 +34,12 @@ public enum BingoRewardType
     ANIMAL_SUMMON_TYPE02,
     ANIMAL_SUMMON_TYPE03,
     POKOGORO,
+    ITEM_DECO,
+    BIG_ITEM_X3,
+    BIG_ITEM_STAR_X3,
+    EVENT_ITEM,
+    BRIDGE_TILE_CLEAR,
+    ITEM_ANIMAL = ANIMAL,
 }
 
 public enum BingoStageState

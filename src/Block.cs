@@ -1712,7 +1712,7 @@ public class Block : MonoBehaviour
 					}
 					else if (!ManagerGame.instanse.isStageClear || bonusCount >= 0)
 					{
-						ManagerGameUI.instanse.CreateScoreLabel(base.transform.localPosition, 3000);
+						ManagerGameUI.instanse.CreateScoreLabel(base.transform.localPosition, 3000, new Vector3(255f, 255f, 255f));
 					}
 				}
 				else if (Type == BlockType.blockIceApple)
@@ -1738,7 +1738,7 @@ public class Block : MonoBehaviour
 					}
 					else
 					{
-						ManagerGameUI.instanse.CreateScoreLabel(base.transform.localPosition, 3000);
+						ManagerGameUI.instanse.CreateScoreLabel(base.transform.localPosition, 3000, new Vector3(255f, 255f, 255f));
 					}
 				}
 				else if (Type == BlockType.blockCherry5)
@@ -1809,7 +1809,7 @@ public class Block : MonoBehaviour
 					}
 					else
 					{
-						ManagerGameUI.instanse.CreateScoreLabel(base.transform.localPosition, 3000);
+						ManagerGameUI.instanse.CreateScoreLabel(base.transform.localPosition, 3000, new Vector3(255f, 255f, 255f));
 					}
 				}
 				else if (Type == BlockType.blockLaboratoryAnimal)
@@ -2367,7 +2367,7 @@ public class Block : MonoBehaviour
 						UnityEngine.Object.Destroy(_effectBee[1]);
 					}
 				}
-				else if (Type < BlockType.blockPaint)
+				else if (Type < BlockType.eNum)
 				{
 					if (Item == BlockItem.eCactus)
 					{
@@ -2388,7 +2388,7 @@ public class Block : MonoBehaviour
 				{
 					if (Item >= BlockItem.eLineV && Item <= BlockItem.eChangeRainbow)
 					{
-						ManagerGameUI.instanse.CreateScoreLabel(base.transform.localPosition, 1000);
+						ManagerGameUI.instanse.CreateScoreLabel(base.transform.localPosition, 1000, new Vector3(255f, 255f, 255f));
 					}
 					else if (Type == BlockType.blockKey)
 					{
@@ -2400,13 +2400,13 @@ public class Block : MonoBehaviour
 					}
 					else if (Type != BlockType.blockLaboratoryAnimal)
 					{
-						ManagerGameUI.instanse.CreateScoreLabel(base.transform.localPosition, ManagerBlock.score + ManagerBlock.instanse._scoreNormalBlock);
+						ManagerGameUI.instanse.CreateScoreLabel(base.transform.localPosition, ManagerBlock.score + ManagerBlock.instanse._scoreNormalBlock, new Vector3(255f, 255f, 255f));
 					}
 					ManagerBlock.score = 0;
 				}
 				else if (_pangRainbow)
 				{
-					ManagerGameUI.instanse.CreateScoreLabel(base.transform.localPosition, ManagerBlock.score + ManagerBlock.instanse._scoreNormalBlock);
+					ManagerGameUI.instanse.CreateScoreLabel(base.transform.localPosition, ManagerBlock.score + ManagerBlock.instanse._scoreNormalBlock, new Vector3(255f, 255f, 255f));
 					ManagerBlock.score = 0;
 				}
 			}

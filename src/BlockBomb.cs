@@ -307,7 +307,7 @@ public class BlockBomb : MonoBehaviour
 
         // An empty rainbow type means no colour was chosen. The colour ranked by GetBlockCountRank
         // is used instead.
-        if (type == BlockType.empty)
+        if (type == BlockType.eNone)
         {
             type = ManagerBlock.instanse.GetBlockCountRank();
         }
@@ -492,7 +492,7 @@ public class BlockBomb : MonoBehaviour
         BlockType type = ManagerBlock.GetBlockBack(_indexX, _indexY)._objBlock._rainbowPangType;
         yield return new WaitForSeconds(0.1f);
 
-        if (type == BlockType.empty)
+        if (type == BlockType.eNone)
         {
             type = ManagerBlock.instanse.GetBlockCountRank();
         }
@@ -642,7 +642,7 @@ public class BlockBomb : MonoBehaviour
         BlockType type = _blockType;
         yield return new WaitForSeconds(0.1f);
 
-        if (type == BlockType.empty)
+        if (type == BlockType.eNone)
         {
             type = ManagerBlock.instanse.GetBlockCountRank();
         }
@@ -1123,7 +1123,7 @@ public class BlockBomb : MonoBehaviour
             _tempListCrack.Add(_back);
             return true;
         }
-        else if (_back != null && _back._crack != null && _back._ground == true && _back._crack.blockType == BirthCrackType.NONE)
+        else if (_back != null && _back._crack != null && _back._ground == true && _back._crack.blockType == BlockType.eNone)
         {
             _tempExistListCrack.Add(_back);
             return false;
@@ -2032,7 +2032,7 @@ public class BlockBomb : MonoBehaviour
         }
         // The bomb's own block was left out of the sweep. Here it gets delays and _skipDestroy is
         // cleared, so it is removed after 1 s with a 0.3 s fade.
-        Block block = ManagerBlock.GetBlock(_indexX, _indexY);
+        Block block = ManagerBlock.GetBlock(_indexX, _indexY, 0, 0);
         if (block != null)
         {
             block._pangRemoveDelay = 1f;

@@ -46,6 +46,11 @@ public enum BlockItem
 	eLockLineH,			//36
 	eLockLineW,			//37
 	eLockChangeBlock,	//38
+	eNone = eNormal,
+	eNONE = eNormal,
+	empty = eNormal,
+	none = eNormal,
+	NONE = eNormal,
 }
 
 /// <summary>
@@ -110,6 +115,10 @@ public enum BlockState
   PANG,
   SWITCH,
   SWITCH_FALE,
+  eNormal = WAIT,
+  IDLE = WAIT,
+  none = WAIT,
+  NONE = WAIT,
 }
 /// <summary>
 /// eNum at 7 sits just after the six animal colours 1 to 6, so it can work as an upper bound for

@@ -387,7 +387,7 @@ public class BlockGuide : MonoBehaviour {
 					_spriteBody.alpha = 1.0f;
 				}
 			}
-		} else if ( mode >= PaintMode.Crack1P && mode <= PaintMode.Crack3P) {
+		} else if ( mode >= PaintMode.Crack2 && mode <= PaintMode.Crack4) {
 			if ( item.ground > 0 && item.animalCrack == 0 && !ManagerBlock.instanse._data.raceMode ) {
 				int tmp = item.crack[Global._crackIndex];
 				// The crack variants with a P suffix only toggle between 0 and 1, even though the
@@ -410,7 +410,7 @@ public class BlockGuide : MonoBehaviour {
 			// Net plants are refused on water, on rock, and on key, laboratory-animal and apple
 			// blocks.
 			if ( item.ground > 0 && !IsSetHurdle(_index) && item.water == 0 && item.Rock == 0
-			&& item.blockType != 15 && item.blockType != (int)BlockType.LaboratoryAnimal && item.blockType != (int)BlockType.Apple) {
+			&& item.blockType != 15 && item.blockType != (int)BlockType.blockLaboratoryAnimal && item.blockType != (int)BlockType.blockApple) {
 				int tmp = item.netPlants;
 				int target = ManagerTool.instanse._paintCount[(int)mode]%2;
 				if ( tmp != target ) {
@@ -596,7 +596,7 @@ public class BlockGuide : MonoBehaviour {
 				if ( cnt == 0 ) {
 					item.blockType = 0;
 				} else {
-					item.blockType = (int)BlockType.LaboratoryAnimal;
+					item.blockType = (int)BlockType.blockLaboratoryAnimal;
 					// Counts 1 and 2 both place the animal, and only the stored laboratory count
 					// differs between them: count 1 stores 1, count 2 stores 0.
 					item.BlockLaboratoryCount = cnt == 2 ? 0 : 1;
@@ -766,7 +766,7 @@ public class BlockGuide : MonoBehaviour {
 				if ( target == 0 ) {
 					item.plantType = 0;
 				} else {
-					item.plantType = (int)PlantType.DuckPlant;
+					item.plantType = (int)PlantsType.DuckPlant;
 				}
 				item.plantCount = target;
 				reflesh = true;
@@ -794,7 +794,7 @@ public class BlockGuide : MonoBehaviour {
 				if ( target == 0 ) {
 					item.plantType = 0;
 				} else {
-					item.plantType = (int)PlantType.HoneyPlant;
+					item.plantType = (int)PlantsType.HoneyPlant;
 				}
 				item.plantCount = target;
 				reflesh = true;
@@ -850,16 +850,16 @@ public class BlockGuide : MonoBehaviour {
 					item.plantType = 0;
 					item.plantCount = 0;
 					item.eventPlantType = ManagerTool.instanse._eventType;
-					item.blockType = (int)BlockType.EventPlant;
+					item.blockType = (int)BlockType.blockEvent;
 					item.bonusCount = ManagerTool.instanse.bonusCount;
 				} else if ( item.ground == 0 && target == 4 ) {
-					item.plantType = (int)PlantType.EventGimmick;
+					item.plantType = (int)PlantsType.EventPlant;
 					item.plantCount = (int)4;
 					item.eventPlantType = ManagerTool.instanse._eventType;
 					item.blockType = 0;
 					item.bonusCount = ManagerTool.instanse.bonusCount;
 				} else {
-					item.plantType = (int)PlantType.EventGimmick;
+					item.plantType = (int)PlantsType.EventPlant;
 					item.plantCount = target;
 					item.eventPlantType = ManagerTool.instanse._eventType;
 					item.blockType = 0;
@@ -971,7 +971,7 @@ public class BlockGuide : MonoBehaviour {
 					item.bonusCount=0;
 					item.vineType=0;
 				} else {
-					item.blockType=(int)BlockType.DoubleVine;
+					item.blockType=(int)BlockType.blockVineFlower;
 					// Counts 1 to 3 become the double vine's bonus count, and 0 removes the vine.
 					item.bonusCount=ManagerTool.instanse._paintCount[(int)mode]%4;
 					item.vineType = ManagerTool.instanse.vineType;
@@ -986,7 +986,7 @@ public class BlockGuide : MonoBehaviour {
 				BlockType c = (BlockType)item.blockType;
 			
 				if (ManagerTool.instanse._paintCount[(int)mode]%2 == 1) {
-					item.blockType=(int)BlockType.Vine;
+					item.blockType=(int)BlockType.blockVine;
 					item.vineType = ManagerTool.instanse.vineType;
 				} else {
 					item.blockType=0;
@@ -1011,13 +1011,13 @@ public class BlockGuide : MonoBehaviour {
 				} else if ( item.ground > 0 && target == 4 ) {
 					item.plantType = 0;
 					item.plantCount = 0;
-					item.blockType = (int)BlockType.TreasureBox;
+					item.blockType = (int)BlockType.blockTreasure;
 				} else if ( item.ground == 0 && target == 4 ) {
-					item.plantType = (int)PlantType.TreasureBoxGimmick;
+					item.plantType = (int)PlantsType.TreasurePlant;
 					item.plantCount = (int)4;
 					item.blockType = 0;
 				} else {
-					item.plantType = (int)PlantType.TreasureBoxGimmick;
+					item.plantType = (int)PlantsType.TreasurePlant;
 					item.plantCount = target;
 					item.blockType = 0;
 				}
@@ -1051,7 +1051,7 @@ public class BlockGuide : MonoBehaviour {
 			if ( item.ground > 0 && item.block > 0 ) {
 				BlockType c = (BlockType)item.blockType;
 				if (ManagerTool.instanse._paintCount[(int)mode]%2 == 1) {
-					item.blockType=(int)BlockType.Duck;
+					item.blockType=(int)BlockType.blockDuck;
 				} else {
 					item.blockType=0;
 				}
@@ -1064,7 +1064,7 @@ public class BlockGuide : MonoBehaviour {
 			if ( item.ground > 0 && item.block > 0 ) {
 				BlockType c = (BlockType)item.blockType;
 				if (ManagerTool.instanse._paintCount[(int)mode]%2 == 1) {
-					item.blockType=(int)BlockType.Candy;
+					item.blockType=(int)BlockType.blockCandy;
 				} else {
 					item.blockType=0;
 				}
@@ -1081,9 +1081,9 @@ public class BlockGuide : MonoBehaviour {
 				item.bonusCount = ManagerTool.instanse.bonusCount;
 				if (ManagerTool.instanse._paintCount[(int)mode]%2 == 1) {
 					if ( !ManagerTool.instanse.SetIceApple)
-						item.blockType=(int)BlockType.Apple;
+						item.blockType=(int)BlockType.blockApple;
 					else
-						item.blockType=(int)BlockType.IceApple;
+						item.blockType=(int)BlockType.blockIceApple;
 				} else {
 					item.blockType=0;
 					item.bonusCount=0;
@@ -1098,7 +1098,7 @@ public class BlockGuide : MonoBehaviour {
 				BlockType c = (BlockType)item.blockType;
 				item.bonusCount = ManagerTool.instanse.clockBonusCount;
 				if (ManagerTool.instanse._paintCount[(int)mode]%2 == 1) {
-					item.blockType=(int)BlockType.Clock;
+					item.blockType=(int)BlockType.blockClock;
 				} else {
 					item.blockType=0;
 					item.bonusCount=0;

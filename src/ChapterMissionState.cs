@@ -7,4 +7,7 @@ public enum ChapterMissionState
 {
   ePlaying,
   eComplete,
+  eProgress = ePlaying,
+  eIncomplete = ePlaying,
+  eStart = ePlaying,
 }

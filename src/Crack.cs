@@ -111,7 +111,7 @@ public class Crack : MonoBehaviour
 		// destroys the crack manages the lists.
 		if(ManagerBlock._itemAutoRemoveList)
 		{
-			if (blockType == BlockType.block)
+			if (blockType == BlockType.eNone)
 			{
 				ManagerBlock.instanse._listCrack.Remove(this);
 			}
@@ -124,7 +124,7 @@ public class Crack : MonoBehaviour
 
     public void Reflesh()
     {        
-		if(blockType == BlockType.block)
+		if(blockType == BlockType.eNone)
 		{
 			if (Global._crackIndex == 0)
 			{
@@ -174,7 +174,7 @@ public class Crack : MonoBehaviour
             {
                 if (ManagerBlock.IsSetClearType(GameClearType.CRACK) || ManagerBlock.IsSetClearType(GameClearType.LAVA))
                 {
-                    if (blockType == BlockType.block)
+                    if (blockType == BlockType.eNone)
                     {
                         if (ManagerGameUI.instanse != null)
                         {
@@ -192,7 +192,7 @@ public class Crack : MonoBehaviour
                     // The remaining goal count never drops below 0.
                     Global._leftCollectCount.Value = Mathf.Max(0, Global._leftCollectCount.Value);
                 }
-				if (blockType == BlockType.block)
+				if (blockType == BlockType.eNone)
 				{
 					if (Global._crackIndex == 0)
 					{

@@ -10,4 +10,7 @@ public enum CurrLang
 	eTaiwan,
 	eThailand,
     eKorean,
+	eEnglish = eEng,
+	eUnitesStates = eEng,
+	eUSORUK = eEng,
 }

@@ -280,7 +280,7 @@ public class Door : MonoBehaviour {
 
 				instanse.shakeDoor();
 				instanse.refreshIce();
-				ManagerBlock.instanse.makeFreezeDynamite();//ダイナマイト追加
+				ManagerBlock.instanse.makeFreezeDynamite(false);//ダイナマイト追加
 			}
 		}
 		Reflesh();

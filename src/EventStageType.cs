@@ -24,4 +24,5 @@ public enum EventStageType
 	eMidori = 15,			//みどり.
 	eSnoopy = 16,			//スヌーピー.
 	eFunasyyi = 17,		//ふなっしー
+	eNone = eNormal,
 }

@@ -21,6 +21,11 @@ public class GachaManager : MonoSingleton<GachaManager>
     {
         SUCCESS = 0,
         FAIL,
+        eSuccess = SUCCESS,
+        Complete = SUCCESS,
+        COMPLETE = SUCCESS,
+        START = SUCCESS,
+        eDone = SUCCESS,
     }
 
     protected override void Awake()

@@ -1,3 +1,14 @@
+public enum COMMAND_RESULT
+{
+	OK = 1
+}
+
+public enum CommandResult
+{
+	eSuccess = 1,
+	RESULT_1_OK = eSuccess
+}
+
 public enum PlantsType
 {
 	eNone,
@@ -8,7 +19,13 @@ public enum PlantsType
 	DuckPlant,
 	HoneyPlant,
 	EventPlant,
-	TreasurePlant
+	TreasurePlant,
+	Duck = DuckPlant,
+	BalloonPlant = EventPlant,
+	cookie = eNone,
+	plantNormal = eNone,
+	plantMax = EventPlant,
+	plantTreasure = TreasurePlant
 }
 
 /// <summary>
@@ -67,7 +84,15 @@ public enum PresentType
 	ANIMAL_TICKET_2 = 3002,
 	ANIMAL_TICKET_3 = 3003,
 	eMessageBoxTheme_NonClear = 9998,
-	eMessageBoxTheme_Clear = 9999
+	eMessageBoxTheme_Clear = 9999,
+	REQ_EVENT_RANGE_MIN,
+	REQ_EVENT_RANGE_MAX
+}
+
+public enum PRICE_TYPE
+{
+	COIN,
+	DIA
 }
 
 public enum RankType
@@ -112,7 +137,8 @@ public enum SeedType
 {
 	NORMAL,
 	APPLE,
-	KEY
+	KEY,
+	BERRY = NORMAL
 }
 
 public enum SelectType
@@ -164,7 +190,8 @@ public enum StampEventType
 	LIMTED_PERIOD,
 	COLLECTION,
 	TREASUREBOX,
-	COLLECT_SCORE
+	COLLECT_SCORE,
+	ZEPPELIN
 }
 
 /// <summary>
@@ -223,7 +250,13 @@ public enum StoneType
 	RockBomb,
 	RockRainbow,
 	StarStone,
-	Treasure
+	Treasure,
+	KeyTree = Rock,
+	Star = StarStone,
+	StoneLineBombV = RockLineV,
+	StoneLineBombH = RockLineH,
+	StoneBomb = RockBomb,
+	StoneRainbow = RockRainbow
 }
 
 public enum SubState
@@ -262,11 +295,12 @@ public enum TypeCaching
 	eChapter = 4,
 	eStage = 8,
 	eCdn = 16,
-	eAll = 1048575
+	eAll = 1048575,
+	eState = eStage
 }
 
 /// <summary>
-/// The values are explicit and 6 is skipped, so never renumber members by position.
+/// The values are explicit and 6 comes last, so never renumber members by position.
 /// </summary>
 public enum TypeGameItem
 {
@@ -277,7 +311,9 @@ public enum TypeGameItem
 	CHANGE = 4,
 	BATTLE_RESURRECTION = 5,
 	BATTLE_RAINBOW = 7,
-	eLock = 999
+	eLock = 999,
+	_NULL = NONE,
+	BATTLE_CRACK_REPLACE = 6
 }
 
 public enum TypeItem
@@ -290,7 +326,11 @@ public enum TypeItem
 	eRainbow,
 	eUpgradeCount,
 	eUpgradeScoreBonus,
-	eLock
+	eLock,
+	jelly = eCount,
+	eScoreItem = eCount,
+	eOldCountAdd = eCount,
+	eLockObstacle = eLock
 }
 
 public enum UniWebViewOrientation
@@ -312,7 +352,8 @@ public enum UnitFlyItemType
 {
 	eBlock,
 	eHP,
-	eThunderbolt
+	eThunderbolt,
+	eIceApple
 }
 
 public enum UnitState

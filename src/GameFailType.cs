@@ -8,4 +8,8 @@ public enum GameFailType
 	eMove = 0,
 	eTimer = 1,
 	eNone = 2,
+	eMoveCount = eMove,
+	eTurn = eMove,
+	eDefaultFail = eMove,
+	eCount = eMove,
 }

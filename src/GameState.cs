@@ -12,4 +12,5 @@ public enum GameState{
 	eEdit,
 	eNone,
 	eReady,
+	eInputWait = eStart,
 }

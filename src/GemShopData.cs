@@ -107,6 +107,8 @@ public class GemShopData
     public enum ItemType
     {
         DEFAULT = 0,
-        SPECIAL = 1
+        SPECIAL = 1,
+        NONE = DEFAULT,
+        POPULAR = SPECIAL
     }
 }

@@ -1739,7 +1739,7 @@ public class Global : MonoBehaviour
 
 		for(int l_i=0;l_i<_stringData.text.Length;++l_i){
 			// The index shown is offset by 2 from the array position.
-			Debug.Log( (l_i+2) + " : "+(EString)(EString.STR_MAINTITLE_STICKERBTN+ l_i)+" ,\n  "+ GetString((EString)(EString.STR_MAINTITLE_STICKERBTN+ l_i)));
+			Debug.Log( (l_i+2) + " : "+(EString)(EString.eMessageBox_ChangeLanguage+ l_i)+" ,\n  "+ GetString((EString)(EString.eMessageBox_ChangeLanguage+ l_i)));
 		}
 		
     }

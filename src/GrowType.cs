@@ -9,4 +9,6 @@ public enum GrowType
 	ePlant03 = 3,
 	eHp1 = 4,
 	eHp2 = 5,
+	eStackPlant1 = ePlant01,
+	eStackPlant3 = ePlant03,
 }

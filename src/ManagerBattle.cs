@@ -970,7 +970,7 @@ public class ManagerBattle : MonoBehaviour
 			// Blocks tile feeding and further strikes until the battle event flag is set again.
 			ManagerBlock._endBattleEvent = false;
 			
-			Global.AudioPlay( Global.GetAudioBattle( (int)BattleAudio.thunder ) , AudioPriority.eSystem );
+			Global.AudioPlay( Global.GetAudioBattle( (int)BattleAudio.audioUseSkill ) , AudioPriority.eSystem );
 			
 			_thunderboltPower = 0;
 			ManagerGameUI.instanse._iconThunderbolt.spriteName = BATTLE_SKILL_BUTTON_SPRITE_NAME01;
@@ -1016,7 +1016,7 @@ public class ManagerBattle : MonoBehaviour
 	
 	void GetHp1()
 	{
-		Global.AudioPlay( Global.GetAudioBattle( (int)BattleAudio.gainItem ) , AudioPriority.eSystem );
+		Global.AudioPlay( Global.GetAudioBattle( (int)BattleAudio.audioGetHp ) , AudioPriority.eSystem );
 		
 		for (int i = 0; i < _blockList.Count; ++i)
 		{
@@ -1040,7 +1040,7 @@ public class ManagerBattle : MonoBehaviour
 	
 	void GetHp2()
 	{
-		Global.AudioPlay( Global.GetAudioBattle( (int)BattleAudio.gainItem ) , AudioPriority.eSystem );
+		Global.AudioPlay( Global.GetAudioBattle( (int)BattleAudio.audioGetHp ) , AudioPriority.eSystem );
 		
 		for (int i = 0; i < _blockList.Count; ++i)
 		{
@@ -1064,7 +1064,7 @@ public class ManagerBattle : MonoBehaviour
 	
 	void GetThunderbolt()
 	{
-		Global.AudioPlay( Global.GetAudioBattle( (int)BattleAudio.gainDragonItem ) , AudioPriority.eSystem );
+		Global.AudioPlay( Global.GetAudioBattle( (int)BattleAudio.audioGetSkillItem ) , AudioPriority.eSystem );
 		
 		// A full gauge still plays the pickup sound but gains nothing.
 		if (_thunderboltPower >= _thunderboltPowerMax)
@@ -1189,7 +1189,7 @@ public class ManagerBattle : MonoBehaviour
 		
 		if (posList[ 0 ] != posListTarget[ 0 ])
 		{
-			Global.AudioPlay( Global.GetAudioBattle( (int)BattleAudio.changeAnimal ) , AudioPriority.eSystem );
+			Global.AudioPlay( Global.GetAudioBattle( (int)BattleAudio.audioAnimalChangePosition1 ) , AudioPriority.eSystem );
 		}
 		
 		float timer = 0f;

@@ -533,7 +533,7 @@ public partial class ManagerBlock : MonoBehaviour {
                     }
                     else
                     {
-                        if (ManagerBattle.instance._blockList[i]._buffSkillType == BuffSkillType.eNone)
+                        if (ManagerBattle.instance._blockList[i]._buffSkillType == AnimalSkill.NONE)
                         {
                             ManagerBattle.instance._blockList[i].DecSkillCount();
                         }
@@ -668,7 +668,7 @@ public partial class ManagerBlock : MonoBehaviour {
                             // cherry candidates.
                             if(_blockBack[y, x]._objBlock != null
                                 && CheckNormalBlock( _blockBack[y,x]._objBlock.Type)
-                                && _blockBack[y,x]._objBlock.Item == GameItem.NONE)
+                                && _blockBack[y,x]._objBlock.Item == BlockItem.NONE)
                             {
                                 _blockBack[y, x]._objBlock.JummpStart();
                                 listCrackIndex.Add(_blockBack[y, x]._objBlock);

@@ -447,7 +447,7 @@ public partial class ManagerBlock : MonoBehaviour
 			// Only idle, plain blocks inside the visible columns blink. The column range excludes
 			// the outer columns at both edges, and a negative timer means the block is not already
 			// blinking.
-			if (block != null && block._indexX >= Global.minWCount + 1 && block._indexX < Global.maxWCount - 1 && block._indexY >= Global.minHCount && block._indexY < Global.maxHCount && block.State == BlockState.WAIT && block.Item == BlockItem.eNONE && block._closeEyeTimer < 0f && block.Type <= BlockType.blockTop)
+			if (block != null && block._indexX >= Global.minWCount + 1 && block._indexX < Global.maxWCount - 1 && block._indexY >= Global.minHCount && block._indexY < Global.maxHCount && block.State == BlockState.WAIT && block.Item == BlockItem.eNONE && block._closeEyeTimer < 0f && block.Type <= BlockType.blockWildpig)
 			{
 				block._closeEyeTimer = UnityEngine.Random.Range(0.2f, 0.6f);
 				// The closed-eye sprite name is the type name followed by "C", so each blinkable

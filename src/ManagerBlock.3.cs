@@ -229,7 +229,7 @@ public partial class ManagerBlock : MonoBehaviour
 		{
 			block = ManagerBlock.GetBlockBackCheckExtend(in_x, in_y, in_offset, 0)._objBlock;
 		}
-		if (block != null && block._indexX < Global.maxWCount && !block.SkipPang && block.State == BlockState.eNormal && in_cur.Type == block.Type && !block._tempCheckW && block.Type != BlockType.blockKey && block.Type != BlockType.blockDoll && block.Type != BlockType.blockApple && block.Type != BlockType.blockClock && block.Type != BlockType.blockCherry5 && block.Type != BlockType.blockCherry10 && block.Item != BlockItem.blockBear && block.Item != BlockItem.blockKangaroo && block.Item != BlockItem.blockRabbit && block.Item != BlockItem.blockTiger && block.Item != BlockItem.blockWildpig && block.Item != BlockItem.blockWolf && ManagerBlock.CheckNormalBlock(block.Type))
+		if (block != null && block._indexX < Global.maxWCount && !block.SkipPang && block.State == BlockState.eNormal && in_cur.Type == block.Type && !block._tempCheckW && block.Type != BlockType.blockKey && block.Type != BlockType.blockDoll && block.Type != BlockType.blockApple && block.Type != BlockType.blockClock && block.Type != BlockType.blockCherry5 && block.Type != BlockType.blockCherry10 && block.Item != BlockItem.blockBear && block.Item != BlockItem.blockKangaroo && block.Item != BlockItem.blockRabbit && block.Item != BlockItem.blockTiger && block.Item != BlockItem.blockWildpig && block.Item != BlockItem.blockWolf && CheckNormalBlock(block.Type))
 		{
 			this._checkListW.Add(block);
 			block._tempCheckW = true;
@@ -249,7 +249,7 @@ public partial class ManagerBlock : MonoBehaviour
 		{
 			block = ManagerBlock.GetBlockBackCheckExtend(in_x, in_y, 0, in_offset)._objBlock;
 		}
-		if (block != null && block._indexY < Global.maxHCount && !block.SkipPang && block.State == BlockState.eNormal && in_cur.Type == block.Type && !block._tempCheckH && block.Type != BlockType.blockKey && block.Type != BlockType.blockDoll && block.Type != BlockType.blockApple && block.Type != BlockType.blockClock && block.Type != BlockType.blockCherry5 && block.Type != BlockType.blockCherry10 && block.Item != BlockItem.blockBear && block.Item != BlockItem.blockKangaroo && block.Item != BlockItem.blockRabbit && block.Item != BlockItem.blockTiger && block.Item != BlockItem.blockWildpig && block.Item != BlockItem.blockWolf && ManagerBlock.CheckNormalBlock(block.Type))
+		if (block != null && block._indexY < Global.maxHCount && !block.SkipPang && block.State == BlockState.eNormal && in_cur.Type == block.Type && !block._tempCheckH && block.Type != BlockType.blockKey && block.Type != BlockType.blockDoll && block.Type != BlockType.blockApple && block.Type != BlockType.blockClock && block.Type != BlockType.blockCherry5 && block.Type != BlockType.blockCherry10 && block.Item != BlockItem.blockBear && block.Item != BlockItem.blockKangaroo && block.Item != BlockItem.blockRabbit && block.Item != BlockItem.blockTiger && block.Item != BlockItem.blockWildpig && block.Item != BlockItem.blockWolf && CheckNormalBlock(block.Type))
 		{
 			this._checkListH.Add(block);
 			block._tempCheckH = true;
@@ -269,11 +269,11 @@ public partial class ManagerBlock : MonoBehaviour
 	{
 		if (in_blockA.Type == BlockType.blockRainbow || in_blockB.Type == BlockType.blockRainbow)
 		{
-			if (in_blockA.Type == BlockType.blockRainbow && ManagerBlock.CheckSpecialBlockType(in_blockB.Type, in_blockB.Item, BlockCheckType.Type))
+			if (in_blockA.Type == BlockType.blockRainbow && CheckSpecialBlockType(in_blockB.Type, in_blockB.Item, BlockCheckType.Type))
 			{
 				return false;
 			}
-			if (in_blockB.Type == BlockType.blockRainbow && ManagerBlock.CheckSpecialBlockType(in_blockA.Type, in_blockA.Item, BlockCheckType.Type))
+			if (in_blockB.Type == BlockType.blockRainbow && CheckSpecialBlockType(in_blockA.Type, in_blockA.Item, BlockCheckType.Type))
 			{
 				return false;
 			}
@@ -400,11 +400,11 @@ public partial class ManagerBlock : MonoBehaviour
 				{
 					return false;
 				}
-				else if (in_blockA.Type == BlockType.blockRainbow && ManagerBlock.CheckNormalBlock(in_blockB.Type))
+				else if (in_blockA.Type == BlockType.blockRainbow && CheckNormalBlock(in_blockB.Type))
 				{
 					in_blockA._rainbowPangType = in_blockB.Type;
 				}
-				else if (in_blockB.Type == BlockType.blockRainbow && ManagerBlock.CheckNormalBlock(in_blockA.Type))
+				else if (in_blockB.Type == BlockType.blockRainbow && CheckNormalBlock(in_blockA.Type))
 				{
 					in_blockB._rainbowPangType = in_blockA.Type;
 				}
@@ -413,7 +413,7 @@ public partial class ManagerBlock : MonoBehaviour
 			// pairings that match none of the branches above.
 			return true;
 		}
-		if (in_blockA.Item == BlockItem.eBomb && in_blockB.Item == BlockItem.eBomb && !ManagerBlock.CheckBlackBlock(in_blockA) && !ManagerBlock.CheckBlackBlock(in_blockB))
+		if (in_blockA.Item == BlockItem.eBomb && in_blockB.Item == BlockItem.eBomb && !CheckBlackBlock(in_blockA) && !CheckBlackBlock(in_blockB))
 		{
 			in_blockA.Item = BlockItem.eSwitchBomb;
 			in_blockB.Item = BlockItem.eSwitchDummy;
@@ -430,7 +430,7 @@ public partial class ManagerBlock : MonoBehaviour
 			}
 			return true;
 		}
-		if ((in_blockA.Item == BlockItem.eLineH || in_blockA.Item == BlockItem.eLineV) && (in_blockB.Item == BlockItem.eLineH || in_blockB.Item == BlockItem.eLineV) && !ManagerBlock.CheckBlackBlock(in_blockA) && !ManagerBlock.CheckBlackBlock(in_blockB))
+		if ((in_blockA.Item == BlockItem.eLineH || in_blockA.Item == BlockItem.eLineV) && (in_blockB.Item == BlockItem.eLineH || in_blockB.Item == BlockItem.eLineV) && !CheckBlackBlock(in_blockA) && !CheckBlackBlock(in_blockB))
 		{
 			in_blockA.Item = BlockItem.eSwitchLineV;
 			in_blockB.Item = BlockItem.eSwitchLineH;
@@ -444,7 +444,7 @@ public partial class ManagerBlock : MonoBehaviour
 			}
 			return true;
 		}
-		if (((in_blockA.Item == BlockItem.eLineH || in_blockA.Item == BlockItem.eLineV) && in_blockB.Item == BlockItem.eBomb || (in_blockB.Item == BlockItem.eLineH || in_blockB.Item == BlockItem.eLineV) && in_blockA.Item == BlockItem.eBomb) && !ManagerBlock.CheckBlackBlock(in_blockA) && !ManagerBlock.CheckBlackBlock(in_blockB))
+		if (((in_blockA.Item == BlockItem.eLineH || in_blockA.Item == BlockItem.eLineV) && in_blockB.Item == BlockItem.eBomb || (in_blockB.Item == BlockItem.eLineH || in_blockB.Item == BlockItem.eLineV) && in_blockA.Item == BlockItem.eBomb) && !CheckBlackBlock(in_blockA) && !CheckBlackBlock(in_blockB))
 		{
 			// Line+bomb sets a 1-second removal delay on both blocks before turning them into the
 			// large cross.

@@ -128,7 +128,7 @@ public partial class ManagerBlock : MonoBehaviour
 
                     // A block with a rainbow pang type is set to pop here but still goes through
                     // the match test below.
-                    if (checkBlock._rainbowPangType != RainbowPangType.NONE)
+                    if (checkBlock._rainbowPangType != BlockType.eNone)
                     {
                         checkBlock.State = BlockState.PANG;
                     }

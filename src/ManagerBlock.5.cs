@@ -31,7 +31,7 @@ public partial class ManagerBlock : MonoBehaviour
             Global._blockOffsetX = -390.6f;
         }
 
-        this._itemAutoRemoveList = false;
+        _itemAutoRemoveList = false;
 
         //global block way init
         Global.tempMoveWay = 0;
@@ -126,14 +126,14 @@ public partial class ManagerBlock : MonoBehaviour
         BlockBomb._liveCount = 0;
 
         //goal count
-        this._endBattleEvent = true;
-        this._clearType = this.GetGameClearType(this._data);
-        this._failType = GameFailType.eMove;
+        _endBattleEvent = true;
+        _clearType = GetGameClearType(this._data);
+        _failType = GameFailType.eMove;
         // A time limit of exactly 999 keeps the move-based fail rule. Any other value makes the
         // stage timed.
         if (this._data.limitTime != 999)
         {
-            this._failType = GameFailType.eTimer;
+            _failType = GameFailType.eTimer;
         }
 
         Global._crackCount = 0;
@@ -637,7 +637,7 @@ public partial class ManagerBlock : MonoBehaviour
 
         // The auto-remove flag was off during teardown and is turned back on before the new board
         // is built.
-        this._itemAutoRemoveList = true;
+        _itemAutoRemoveList = true;
         Global._makeCrack = true;
 
         Global._instanse.ResetStageData();
@@ -662,61 +662,61 @@ public partial class ManagerBlock : MonoBehaviour
                     raceItem = this._data.raceCrack[item_inx];
                 }
 
-                this._blockBack[i, k]._indexX = k;
-                this._blockBack[i, k]._indexY = i;
+                _blockBack[i, k]._indexX = k;
+                _blockBack[i, k]._indexY = i;
 
                 // Each cell is fully reset before the level data is applied. This keeps no
                 // reference to an object destroyed above.
-                this._blockBack[i, k]._ground = (item.ground > 0) ? true : false;
-                this._blockBack[i, k]._block = (item.block > 0) ? true : false;
-                this._blockBack[i, k]._scarp = false;
-                this._blockBack[i, k]._objBlock = null;
-                this._blockBack[i, k]._tempObjBlock = null;
-                this._blockBack[i, k]._crack = null;
-                this._blockBack[i, k]._raceCrack = null;
-                this._blockBack[i, k]._potal = null;
-                this._blockBack[i, k]._lockExit = null;
-                this._blockBack[i, k]._plant = null;
-                this._blockBack[i, k]._keyPlant = null;
-                this._blockBack[i, k]._rock = null;
-                this._blockBack[i, k]._applePlant = null;
-                this._blockBack[i, k]._clockPlant = null;
-                this._blockBack[i, k]._magma = null;
-                this._blockBack[i, k]._sideBlock = 0;
-                this._blockBack[i, k]._water = null;
-                this._blockBack[i, k]._waterMaker = null;
-                this._blockBack[i, k]._cloudBlack = null;
-                this._blockBack[i, k]._cloudWhite = null;
-                this._blockBack[i, k]._sideBlockUp = false;
-                this._blockBack[i, k]._sideBlockRight = false;
-                this._blockBack[i, k]._sideBlockDown = false;
-                this._blockBack[i, k]._sideBlockLeft = false;
-                this._blockBack[i, k]._bonusCount = 0;
-                this._blockBack[i, k]._lava = null;
-                this._blockBack[i, k]._duckPlant = null;
-                this._blockBack[i, k]._rockLineBombV = null;
-                this._blockBack[i, k]._rockLineBombH = null;
-                this._blockBack[i, k]._rockBomb = null;
-                this._blockBack[i, k]._rockRainbowBomb = null;
-                this._blockBack[i, k]._stone = null;
-                this._blockBack[i, k]._slime = null;
-                this._blockBack[i, k]._orange = null;
-                this._blockBack[i, k]._honeyPlant = null;
-                this._blockBack[i, k]._honeyExit = null;
+                _blockBack[i, k]._ground = (item.ground > 0) ? true : false;
+                _blockBack[i, k]._block = (item.block > 0) ? true : false;
+                _blockBack[i, k]._scarp = false;
+                _blockBack[i, k]._objBlock = null;
+                _blockBack[i, k]._tempObjBlock = null;
+                _blockBack[i, k]._crack = null;
+                _blockBack[i, k]._raceCrack = null;
+                _blockBack[i, k]._potal = null;
+                _blockBack[i, k]._lockExit = null;
+                _blockBack[i, k]._plant = null;
+                _blockBack[i, k]._keyPlant = null;
+                _blockBack[i, k]._rock = null;
+                _blockBack[i, k]._applePlant = null;
+                _blockBack[i, k]._clockPlant = null;
+                _blockBack[i, k]._magma = null;
+                _blockBack[i, k]._sideBlock = 0;
+                _blockBack[i, k]._water = null;
+                _blockBack[i, k]._waterMaker = null;
+                _blockBack[i, k]._cloudBlack = null;
+                _blockBack[i, k]._cloudWhite = null;
+                _blockBack[i, k]._sideBlockUp = false;
+                _blockBack[i, k]._sideBlockRight = false;
+                _blockBack[i, k]._sideBlockDown = false;
+                _blockBack[i, k]._sideBlockLeft = false;
+                _blockBack[i, k]._bonusCount = 0;
+                _blockBack[i, k]._lava = null;
+                _blockBack[i, k]._duckPlant = null;
+                _blockBack[i, k]._rockLineBombV = null;
+                _blockBack[i, k]._rockLineBombH = null;
+                _blockBack[i, k]._rockBomb = null;
+                _blockBack[i, k]._rockRainbowBomb = null;
+                _blockBack[i, k]._stone = null;
+                _blockBack[i, k]._slime = null;
+                _blockBack[i, k]._orange = null;
+                _blockBack[i, k]._honeyPlant = null;
+                _blockBack[i, k]._honeyExit = null;
 
-                this._blockBack[i, k].slimeStart = null;
-                this._blockBack[i, k]._backStart = (item.start > 0) ? true : false;
-                this._blockBack[i, k]._slimeStart = (item.slimeStart > 0) ? true : false;
-                this._blockBack[i, k]._backEnd = false;
-                this._blockBack[i, k]._move = false;
-                this._blockBack[i, k]._velocity = 0.0f;
+                _blockBack[i, k].slimeStart = null;
+                _blockBack[i, k]._backStart = (item.start > 0) ? true : false;
+                _blockBack[i, k]._slimeStart = (item.slimeStart > 0) ? true : false;
+                _blockBack[i, k]._backEnd = false;
+                _blockBack[i, k]._move = false;
+                _blockBack[i, k]._velocity = 0.0f;
 
                 if (item.start > 0)
                 {
                     GameObject obj = NGUITools.AddChild(this._anchorBlock, this._objStart);
                     this._listStart.Add(obj);
-                    obj.transform.localPosition = this.GetPosByIndex(k, i);
-                    this._blockBack[i, k]._backStartPositionBlockType = item.startPositionBlockType;
+                    obj.transform.localPosition = GetPosByIndex(k, i);
+                    _blockBack[i, k]._backStartPositionBlockType = item.startPositionBlockType;
                     obj.GetComponent<BlockStart>().startBlockType = item.startPositionBlockType;
                 }
 
@@ -724,9 +724,9 @@ public partial class ManagerBlock : MonoBehaviour
                 {
                     SlimeStart slimeStart = NGUITools.AddChild(this._anchorBlock, this._objSlimeStart).GetComponent<SlimeStart>();
                     this._listSlimeStart.Add(slimeStart);
-                    slimeStart.transform.localPosition = this.GetPosByIndex(k, i);
+                    slimeStart.transform.localPosition = GetPosByIndex(k, i);
                     slimeStart._slimeStartType = item.slimeStart;
-                    this._blockBack[i, k].slimeStart = slimeStart;
+                    _blockBack[i, k].slimeStart = slimeStart;
                 }
 
                 // With no lava limit, column 0 in rows 2 to 11 is forced to no ground before any
@@ -739,13 +739,13 @@ public partial class ManagerBlock : MonoBehaviour
 
                 if (item.ground > 0)
                 {
-                    this._blockBack[i, k]._move = true;
+                    _blockBack[i, k]._move = true;
 
                     if (ManagerGame.State == GameState.eEdit)
                     {
                         GameObject obj = NGUITools.AddChild(this._anchorBlock, this._objBack);
                         this._listBack.Add(obj);
-                        obj.transform.localPosition = this.GetPosByIndex(k, i);
+                        obj.transform.localPosition = GetPosByIndex(k, i);
                     }
                 }
 
@@ -757,24 +757,24 @@ public partial class ManagerBlock : MonoBehaviour
                     Block block = NGUITools.AddChild(this._anchorBlock, this._objBlock.gameObject).GetComponent<Block>();
                     block._indexY = i;
                     block._indexX = k;
-                    block._transform.localPosition = this.GetPosByIndex(k, i);
+                    block._transform.localPosition = GetPosByIndex(k, i);
                     block._targetPos = block._transform.localPosition;
-                    this._blockBack[i, k]._objBlock = block;
+                    _blockBack[i, k]._objBlock = block;
                     block._pangCount = item.blockCount;
                     block._limitPangCount = item.maxBlockCount;
                     block._iceApplePlantPot = item.iceApple;
                     block._bonusCount = item.bonusCount;
                     block.eventBlockType = item.eventPlantType;
-                    if (item.blockType == (int)BlockType.randomCandyCata)
+                    if (item.blockType == (int)BlockType.blockVineFlower)
                     {
                         block._count = item.bonusCount;
                         block.vineType = item.vineType;
                     }
-                    if(item.blockType == (int)BlockType.randomCandy)
+                    if(item.blockType == (int)BlockType.blockVine)
                     {
                         block.vineType = item.vineType;
                     }
-                    if (item.blockType == (int)BlockType.blockLaboratory)
+                    if (item.blockType == (int)BlockType.blockLaboratoryAnimal)
                     {
                         block.count = item.BlockLaboratoryCount;
                     }
@@ -825,7 +825,7 @@ public partial class ManagerBlock : MonoBehaviour
                     if (this.GetBlockItem(item.item) == BlockItem.eLockBlock
                         || this.GetBlockItem(item.item) == BlockItem.eLockChangeBlock)
                     {
-                        this._blockBack[i, k]._move = false;
+                        _blockBack[i, k]._move = false;
                     }
 
                     if (this.GetBlockItem(item.item) == BlockItem.eLockLineH
@@ -833,7 +833,7 @@ public partial class ManagerBlock : MonoBehaviour
                         || this.GetBlockItem(item.item) == BlockItem.eLockBomb)
                     {
                         // Lock-line and lock-bomb cells start with a count of 3 and are immovable.
-                        this._blockBack[i, k]._move = false;
+                        _blockBack[i, k]._move = false;
                         block.count = 3;
                     }
 
@@ -881,7 +881,7 @@ public partial class ManagerBlock : MonoBehaviour
                         block._spriteCherry.gameObject.SetActiveRecursively(false);
                     }
 
-                    if (item.blockType == (int)BlockType.eventStamp)
+                    if (item.blockType == (int)BlockType.blockEvent)
                     {
                         //tool
                         Global._eventitemCount++;
@@ -945,7 +945,7 @@ public partial class ManagerBlock : MonoBehaviour
 
                         if (ManagerTool.instanse != null)
                         {
-                            treasureStartBlockBackData.Add(this._blockBack[i, k]);
+                            treasureStartBlockBackData.Add(_blockBack[i, k]);
                         }
                         else
                         {
@@ -974,7 +974,7 @@ public partial class ManagerBlock : MonoBehaviour
                                     }
                                     else
                                     {
-                                        treasureStartBlockBackData.Add(this._blockBack[i, k]);
+                                        treasureStartBlockBackData.Add(_blockBack[i, k]);
                                     }
                                 }
                                 else
@@ -991,7 +991,7 @@ public partial class ManagerBlock : MonoBehaviour
 
                 // An event piece on a cell with no ground is a separate special block. Outside the
                 // tool it is not created at all on plain-stamp events.
-                if(item.ground == 0 && item.blockType == (int)BlockType.eventStamp)
+                if(item.ground == 0 && item.blockType == (int)BlockType.blockEvent)
                 {
                     Global._eventitemCount++;
 
@@ -1106,7 +1106,7 @@ public partial class ManagerBlock : MonoBehaviour
                 }
 
                 // Apple and clock candies are only built when their bonus count is above zero.
-                if (item.ground > 0 && item.bonusCount > 0 && item.blockType == (int)BlockType.appleCandy)
+                if (item.ground > 0 && item.bonusCount > 0 && item.blockType == (int)BlockType.blockApple)
                 {
                     this.MakeBlockApple(k, i, item.bonusCount);
                 }
@@ -1127,8 +1127,8 @@ public partial class ManagerBlock : MonoBehaviour
                     }
 
                     ManagerScarp.instance.CreateFloor(ofsY);
-                    ManagerScarp.instance.SetTile(k, i, this._blockBack[i, k]);
-                    this._blockBack[i, k]._scarp = true;
+                    ManagerScarp.instance.SetTile(k, i, _blockBack[i, k]);
+                    _blockBack[i, k]._scarp = true;
                 }
 
                 if (ManagerGame.State != GameState.eEdit)
@@ -1140,7 +1140,7 @@ public partial class ManagerBlock : MonoBehaviour
                     }
 
                     ManagerFloor.instance.CreateFloor(ofsY);
-                    ManagerFloor.instance.SetTile(k, i, this._blockBack[i, k]);
+                    ManagerFloor.instance.SetTile(k, i, _blockBack[i, k]);
                 }
 
                 // Race cracks are only placed while fewer than 6 have been counted.
@@ -1154,14 +1154,14 @@ public partial class ManagerBlock : MonoBehaviour
                     if (item.ground > 0 && raceItem.raceCrack[Global._raceCrackIndex.Value * Global._raceCrackGap + Global._raceCrackCount.Value] > 0)
                     {
                         RaceCrack raceCrack = NGUITools.AddChild(this._anchorBlock, this._objRaceCrack.gameObject).GetComponent<RaceCrack>();
-                        raceCrack.transform.localPosition = this.GetPosByIndex(k, i);
+                        raceCrack.transform.localPosition = GetPosByIndex(k, i);
                         raceCrack._indexX = k;
                         raceCrack._indexY = i;
 
                         raceCrack.Reflesh();
 
                         this._listRaceCrack.Add(raceCrack);
-                        this._blockBack[i, k]._raceCrack = raceCrack;
+                        _blockBack[i, k]._raceCrack = raceCrack;
                     }
                 }
 
@@ -1169,64 +1169,64 @@ public partial class ManagerBlock : MonoBehaviour
                 if (item.ground > 0 && item.netPlants > 0)
                 {
                     NetPlants plant = NGUITools.AddChild(this._anchorBlock, this._objNetPlants.gameObject).GetComponent<NetPlants>();
-                    plant.transform.localPosition = this.GetPosByIndex(k, i);
+                    plant.transform.localPosition = GetPosByIndex(k, i);
                     plant._indexY = i;
                     plant._indexX = k;
 
                     this._listNetPlants.Add(plant);
-                    this._blockBack[i, k]._netPlants = plant;
+                    _blockBack[i, k]._netPlants = plant;
 
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._move = false;
                 }
 
                 if (item.ground > 0 && item.tornado > 0)
                 {
                     LockExit exit = NGUITools.AddChild(this._anchorBlock, this._objTornado.gameObject).GetComponent<LockExit>();
-                    exit.transform.localPosition = this.GetPosByIndex(k, i);
+                    exit.transform.localPosition = GetPosByIndex(k, i);
                     exit._indexY = i;
                     exit._indexX = k;
 
-                    this._blockBack[i, k]._lockExit = exit;
+                    _blockBack[i, k]._lockExit = exit;
                     this._listLockExit.Add(exit);
                 }
 
                 if (item.slime > 0)
                 {
                     Slime slime = NGUITools.AddChild(this._anchorBlock, this._objSlime.gameObject).GetComponent<Slime>();
-                    slime.transform.localPosition = this.GetPosByIndex(k, i);
+                    slime.transform.localPosition = GetPosByIndex(k, i);
                     slime._indexX = k;
                     slime._indexY = i;
                     slime._count = 1;
-                    this._blockBack[i, k]._slime = slime;
-                    this._blockBack[i, k]._slime.type = item.slime;
+                    _blockBack[i, k]._slime = slime;
+                    _blockBack[i, k]._slime.type = item.slime;
                     this._listSlime.Add(slime);
                 }
 
                 if (item.orange > 0)
                 {
                     Orange orange = NGUITools.AddChild(this._anchorBlock, this._objOrange.gameObject).GetComponent<Orange>();
-                    orange.transform.localPosition = this.GetPosByIndex(k, i);
+                    orange.transform.localPosition = GetPosByIndex(k, i);
                     orange._indexX = k;
                     orange._indexY = i;
-                    this._blockBack[i, k]._orange = orange;
+                    _blockBack[i, k]._orange = orange;
                     // An orange takes rupinCount as its bonus when it is set, and otherwise
                     // bonusCount.
                     if(item.rupinCount > 0)
                     {
-                        this._blockBack[i, k]._orange.bonusCount = item.rupinCount;
+                        _blockBack[i, k]._orange.bonusCount = item.rupinCount;
                     }
                     else
                     {
-                        this._blockBack[i, k]._orange.bonusCount = item.bonusCount;
+                        _blockBack[i, k]._orange.bonusCount = item.bonusCount;
                     }
-                    this._blockBack[i, k]._orange.OrangeType = item.orange;
+                    _blockBack[i, k]._orange.OrangeType = item.orange;
                     this._listOrange.Add(orange);
                 }
 
                 if (item.portalIn > 0 || item.portalOut > 0)
                 {
                     Potal potal = NGUITools.AddChild(this._anchorBlock, this._objPotal.gameObject).GetComponent<Potal>();
-                    potal.transform.localPosition = this.GetPosByIndex(k, i);
+                    potal.transform.localPosition = GetPosByIndex(k, i);
                     potal._indexY = i;
                     potal._indexX = k;
 
@@ -1243,7 +1243,7 @@ public partial class ManagerBlock : MonoBehaviour
                         potal._potal_In = true;
                     }
 
-                    this._blockBack[i, k]._potal = potal;
+                    _blockBack[i, k]._potal = potal;
                     this._listPotal.Add(potal);
                 }
 
@@ -1252,20 +1252,20 @@ public partial class ManagerBlock : MonoBehaviour
                 if (item.plantType == (int)PlantsType.Duck & item.plantCount > 0 && !plantDuck)
                 {
                     DuckPlant plant = NGUITools.AddChild(this._anchorBlock, this._objDuckPlant.gameObject).GetComponent<DuckPlant>();
-                    plant._transform.localPosition = this.GetPosByIndex(k, i) + Vector3.down * 30.0f;
+                    plant._transform.localPosition = GetPosByIndex(k, i) + Vector3.down * 30.0f;
                     plant._indexX = k;
                     plant._indexY = i;
                     plant._count = item.plantCount;
                     this._listDuckPlant.Add(plant);
-                    this._blockBack[i, k]._duckPlant = plant;
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._duckPlant = plant;
+                    _blockBack[i, k]._move = false;
                     plant.Reflesh();
                 }
                 else if(item.plantType == (int)PlantsType.Duck & plantDuck)
                 {
                     //replace
                     Plant plant = NGUITools.AddChild(this._anchorBlock, this._objPlant.gameObject).GetComponent<Plant>();
-                    plant._transform.localPosition = this.GetPosByIndex(k, i);
+                    plant._transform.localPosition = GetPosByIndex(k, i);
                     plant._indexX = k;
                     plant._indexY = i;
                     plant._count = item.plantCount;
@@ -1284,14 +1284,14 @@ public partial class ManagerBlock : MonoBehaviour
                         plant._createCandy = false;
                     }
                     this._listPlant.Add(plant);
-                    this._blockBack[i, k]._plant = plant;
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._plant = plant;
+                    _blockBack[i, k]._move = false;
                     plant.Reflesh();
                 }
                 else if (item.plantType == (int)PlantsType.Plant & item.plantCount > 0)
                 {
                     Plant plant = NGUITools.AddChild(this._anchorBlock, this._objPlant.gameObject).GetComponent<Plant>();
-                    plant._transform.localPosition = this.GetPosByIndex(k, i);
+                    plant._transform.localPosition = GetPosByIndex(k, i);
                     plant._indexX = k;
                     plant._indexY = i;
                     plant._count = item.plantCount;
@@ -1310,8 +1310,8 @@ public partial class ManagerBlock : MonoBehaviour
                         plant._createCandy = false;
                     }
                     this._listPlant.Add(plant);
-                    this._blockBack[i, k]._plant = plant;
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._plant = plant;
+                    _blockBack[i, k]._move = false;
                     plant.Reflesh();
                 }
                 else if (item.plantType == (int)PlantsType.BalloonPlant & item.plantCount > 0)
@@ -1393,7 +1393,7 @@ public partial class ManagerBlock : MonoBehaviour
                     if (ManagerTool.instanse != null)
                     {
                         this.makeTreasurePlant(k, i, count, true, item.bonusCount, this.treasureBoxIndex);
-                        treasureStartBlockBackData.Add(this._blockBack[i, k]);
+                        treasureStartBlockBackData.Add(_blockBack[i, k]);
                     }
                     else
                     {
@@ -1421,7 +1421,7 @@ public partial class ManagerBlock : MonoBehaviour
                                 else
                                 {
                                     this.makeTreasurePlant(k, i, count, true, item.bonusCount, this.treasureBoxIndex);
-                                    treasureStartBlockBackData.Add(this._blockBack[i, k]);
+                                    treasureStartBlockBackData.Add(_blockBack[i, k]);
                                 }
                             }
                             else
@@ -1438,20 +1438,20 @@ public partial class ManagerBlock : MonoBehaviour
                 if (item.ground > 0 && item.plantType == (int)PlantsType.KeyPlant && item.plantCount > 0)
                 {
                     KeyPlant plant = NGUITools.AddChild(this._anchorBlock, this._objKeyPlant.gameObject).GetComponent<KeyPlant>();
-                    plant._transform.localPosition = this.GetPosByIndex(k, i) + Vector3.down * 30.0f;
+                    plant._transform.localPosition = GetPosByIndex(k, i) + Vector3.down * 30.0f;
                     plant._indexX = k;
                     plant._indexY = i;
                     plant._count = item.plantCount;
                     plant.Reflesh();
                     this._listKeyPlant.Add(plant);
-                    this._blockBack[i, k]._keyPlant = plant;
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._keyPlant = plant;
+                    _blockBack[i, k]._move = false;
                 }
 
                 if (item.plantType == (int)PlantsType.ApplePlant & item.plantCount > 0)
                 {
                     ApplePlant plant = NGUITools.AddChild(this._anchorBlock, this._objApplePlant.gameObject).GetComponent<ApplePlant>();
-                    plant._transform.localPosition = this.GetPosByIndex(k, i) + Vector3.down * 30.0f;
+                    plant._transform.localPosition = GetPosByIndex(k, i) + Vector3.down * 30.0f;
                     plant._indexX = k;
                     plant._indexY = i;
                     plant._count = item.plantCount;
@@ -1459,21 +1459,21 @@ public partial class ManagerBlock : MonoBehaviour
                     plant.iceApple = item.iceApple;
                     plant.Reflesh();
                     this._listApplePlant.Add(plant);
-                    this._blockBack[i, k]._applePlant = plant;
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._applePlant = plant;
+                    _blockBack[i, k]._move = false;
                 }
 
                 if (item.plantType == (int)PlantsType.HoneyPlant & item.plantCount > 0)
                 {
                     HoneyPlant plant = NGUITools.AddChild(this._anchorBlock, this._objHoneyPlant.gameObject).GetComponent<HoneyPlant>();
-                    plant._transform.localPosition = this.GetPosByIndex(k, i) + Vector3.down * 30.0f;
+                    plant._transform.localPosition = GetPosByIndex(k, i) + Vector3.down * 30.0f;
                     plant._indexX = k;
                     plant._indexY = i;
                     plant._count = item.plantCount;
                     plant.Reflesh();
                     this._listHoneyPlants.Add(plant);
-                    this._blockBack[i, k]._honeyPlant = plant;
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._honeyPlant = plant;
+                    _blockBack[i, k]._move = false;
 
                     // The honey plant total is not reset in this method. Here it only goes up.
                     Global._honeyPlantCount++;
@@ -1482,38 +1482,38 @@ public partial class ManagerBlock : MonoBehaviour
                 if (item.ground > 0 && item.honeyExit > 0)
                 {
                     HoneyExit exit = NGUITools.AddChild(this._anchorBlock, this._objHoneyExit.gameObject).GetComponent<HoneyExit>();
-                    exit.transform.localPosition = this.GetPosByIndex(k, i);
+                    exit.transform.localPosition = GetPosByIndex(k, i);
                     exit._indexY = i;
                     exit._indexX = k;
 
-                    this._blockBack[i, k]._honeyExit = exit;
+                    _blockBack[i, k]._honeyExit = exit;
                     this._listHoenyExit.Add(exit);
                 }
 
                 if (item.ground > 0 && item.plantType == (int)PlantsType.ClockPlant && item.plantCount > 0)
                 {
                     ClockPlant plant = NGUITools.AddChild(this._anchorBlock, this._objClockPlant.gameObject).GetComponent<ClockPlant>();
-                    plant._transform.localPosition = this.GetPosByIndex(k, i) + Vector3.down * 30.0f;
+                    plant._transform.localPosition = GetPosByIndex(k, i) + Vector3.down * 30.0f;
                     plant._indexX = k;
                     plant._indexY = i;
                     plant._count = item.plantCount;
                     plant._bonusCount = 5;
                     plant.Reflesh();
                     this._listClockPlant.Add(plant);
-                    this._blockBack[i, k]._clockPlant = plant;
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._clockPlant = plant;
+                    _blockBack[i, k]._move = false;
                 }
 
                 if (item.Rock == (int)StoneType.KeyTree && item.RockCount > 0)
                 {
                     Rock rock = NGUITools.AddChild(this._anchorBlock, this._objRock.gameObject).GetComponent<Rock>();
-                    rock._transform.localPosition = this.GetPosByIndex(k, i);
+                    rock._transform.localPosition = GetPosByIndex(k, i);
                     rock._indexX = k;
                     rock._indexY = i;
                     rock._count = item.RockCount;
                     this._listRock.Add(rock);
-                    this._blockBack[i, k]._rock = rock;
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._rock = rock;
+                    _blockBack[i, k]._move = false;
 
                     if (item.KeyRock)
                     {
@@ -1540,13 +1540,13 @@ public partial class ManagerBlock : MonoBehaviour
                     if(plantBerry)
                     {
                         Rock rock = NGUITools.AddChild(this._anchorBlock, this._objRock.gameObject).GetComponent<Rock>();
-                        rock._transform.localPosition = this.GetPosByIndex(k, i);
+                        rock._transform.localPosition = GetPosByIndex(k, i);
                         rock._indexX = k;
                         rock._indexY = i;
                         rock._count = 2;
                         this._listRock.Add(rock);
-                        this._blockBack[i, k]._rock = rock;
-                        this._blockBack[i, k]._move = false;
+                        _blockBack[i, k]._rock = rock;
+                        _blockBack[i, k]._move = false;
 
                         rock.Reflesh();
                     }
@@ -1554,13 +1554,13 @@ public partial class ManagerBlock : MonoBehaviour
                     else
                     {
                         Stone stone = NGUITools.AddChild(this._anchorBlock, this._objStone.gameObject).GetComponent<Stone>();
-                        stone._transform.localPosition = this.GetPosByIndex(k, i);
+                        stone._transform.localPosition = GetPosByIndex(k, i);
                         stone._indexX = k;
                         stone._indexY = i;
                         stone._count = item.RockCount;
                         this._listStone.Add(stone);
-                        this._blockBack[i, k]._stone = stone;
-                        this._blockBack[i, k]._move = false;
+                        _blockBack[i, k]._stone = stone;
+                        _blockBack[i, k]._move = false;
 
                         stone.Reflesh();
                     }
@@ -1577,7 +1577,7 @@ public partial class ManagerBlock : MonoBehaviour
                         Rock rock = this.makeRock(k, i, item.RockCount, StoneSubType.TREASURE);
                         rock.treasurePosIndex = this.treasureBoxIndex;
                         rock.Reflesh();
-                        treasureStartBlockBackData.Add(this._blockBack[i, k]);
+                        treasureStartBlockBackData.Add(_blockBack[i, k]);
                     }
                     else
                     {
@@ -1604,7 +1604,7 @@ public partial class ManagerBlock : MonoBehaviour
                                     Rock rock = this.makeRock(k, i, item.RockCount, StoneSubType.TREASURE);
                                     rock.treasurePosIndex = this.treasureBoxIndex;
                                     rock.Reflesh();
-                                    treasureStartBlockBackData.Add(this._blockBack[i, k]);
+                                    treasureStartBlockBackData.Add(_blockBack[i, k]);
                                 }
                             }
                             else
@@ -1621,112 +1621,112 @@ public partial class ManagerBlock : MonoBehaviour
                 if (item.Rock == (int)StoneType.StoneLineBombV && item.RockCount > 0)
                 {
                     RockLineBombV rock = NGUITools.AddChild(this._anchorBlock, this._objRockLineBombV.gameObject).GetComponent<RockLineBombV>();
-                    rock._transform.localPosition = this.GetPosByIndex(k, i);
+                    rock._transform.localPosition = GetPosByIndex(k, i);
                     rock._indexX = k;
                     rock._indexY = i;
                     rock._count = item.RockCount;
                     this._listRockLineBombV.Add(rock);
-                    this._blockBack[i, k]._rockLineBombV = rock;
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._rockLineBombV = rock;
+                    _blockBack[i, k]._move = false;
                     rock.Reflesh();
                 }
 
                 if (item.Rock == (int)StoneType.StoneLineBombH && item.RockCount > 0)
                 {
                     RockLineBombH rock = NGUITools.AddChild(this._anchorBlock, this._objRockLineBombH.gameObject).GetComponent<RockLineBombH>();
-                    rock._transform.localPosition = this.GetPosByIndex(k, i);
+                    rock._transform.localPosition = GetPosByIndex(k, i);
                     rock._indexX = k;
                     rock._indexY = i;
                     rock._count = item.RockCount;
                     this._listRockLineBombH.Add(rock);
-                    this._blockBack[i, k]._rockLineBombH = rock;
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._rockLineBombH = rock;
+                    _blockBack[i, k]._move = false;
                     rock.Reflesh();
                 }
 
                 if (item.Rock == (int)StoneType.StoneBomb && item.RockCount > 0)
                 {
                     RockBomb rock = NGUITools.AddChild(this._anchorBlock, this._objRockBomb.gameObject).GetComponent<RockBomb>();
-                    rock._transform.localPosition = this.GetPosByIndex(k, i);
+                    rock._transform.localPosition = GetPosByIndex(k, i);
                     rock._indexX = k;
                     rock._indexY = i;
                     rock._count = item.RockCount;
                     this._listRockBomb.Add(rock);
-                    this._blockBack[i, k]._rockBomb = rock;
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._rockBomb = rock;
+                    _blockBack[i, k]._move = false;
                     rock.Reflesh();
                 }
 
                 if (item.Rock == (int)StoneType.StoneRainbow && item.RockCount > 0)
                 {
                     RockRainbowBomb rock = NGUITools.AddChild(this._anchorBlock, this._objRockRainbowBomb.gameObject).GetComponent<RockRainbowBomb>();
-                    rock._transform.localPosition = this.GetPosByIndex(k, i);
+                    rock._transform.localPosition = GetPosByIndex(k, i);
                     rock._indexX = k;
                     rock._indexY = i;
                     rock._count = item.RockCount;
                     this._listRockRainbowBomb.Add(rock);
-                    this._blockBack[i, k]._rockRainbowBomb = rock;
-                    this._blockBack[i, k]._move = false;
+                    _blockBack[i, k]._rockRainbowBomb = rock;
+                    _blockBack[i, k]._move = false;
                     rock.Reflesh();
                 }
 
                 if (item.ground > 0 && item.magma > 0)
                 {
                     Magma magma = NGUITools.AddChild(this._anchorBlock, this._objMagma.gameObject).GetComponent<Magma>();
-                    magma._transform.localPosition = this.GetPosByIndex(k, i);
+                    magma._transform.localPosition = GetPosByIndex(k, i);
                     magma._indexX = k;
                     magma._indexY = i;
                     magma.count = item.magma;
                     magma.MaxCount();
                     this._listMagma.Add(magma);
-                    this._blockBack[i, k]._magma = magma;
+                    _blockBack[i, k]._magma = magma;
                     magma.Reflesh();
                 }
 
                 if (item.ground > 0 && item.waterMaker > 0)
                 {
                     WaterMaker waterMaker = NGUITools.AddChild(this._anchorBlock, this._objWaterMaker.gameObject).GetComponent<WaterMaker>();
-                    waterMaker._transform.localPosition = this.GetPosByIndex(k, i);
+                    waterMaker._transform.localPosition = GetPosByIndex(k, i);
                     waterMaker._indexX = k;
                     waterMaker._indexY = i;
                     this._listWaterMaker.Add(waterMaker);
-                    this._blockBack[i, k]._move = false;
-                    this._blockBack[i, k]._waterMaker = waterMaker;
+                    _blockBack[i, k]._move = false;
+                    _blockBack[i, k]._waterMaker = waterMaker;
                     waterMaker.Reflesh();
                 }
 
                 if (item.ground > 0 && item.water > 0)
                 {
                     Water water = NGUITools.AddChild(this._anchorBlock, this._objWater.gameObject).GetComponent<Water>();
-                    water._transform.localPosition = this.GetPosByIndex(k, i);
+                    water._transform.localPosition = GetPosByIndex(k, i);
                     water._indexX = k;
                     water._indexY = i;
                     this._listWater.Add(water);
-                    this._blockBack[i, k]._move = false;
-                    this._blockBack[i, k]._water = water;
+                    _blockBack[i, k]._move = false;
+                    _blockBack[i, k]._water = water;
                     water.Reflesh();
                 }
 
                 if (item.ground == 0 & item.scarp == 0 && item.deco > 0)
                 {
                     Deco deco = NGUITools.AddChild(this._anchorBlock, this._objDeco.gameObject).GetComponent<Deco>();
-                    deco._transform.localPosition = this.GetPosByIndex(k, i);
+                    deco._transform.localPosition = GetPosByIndex(k, i);
                     deco._indexX = k;
                     deco._indexY = i;
                     this._listDeco.Add(deco);
-                    this._blockBack[i, k]._deco = deco;
+                    _blockBack[i, k]._deco = deco;
                     deco.SetDecoType(item.deco);
                 }
 
                 if (item.ground > 0 && item.cloudWhite > 0)
                 {
                     CloudWhite cloudWhite = NGUITools.AddChild(this._anchorBlock, this._objCloudWhite.gameObject).GetComponent<CloudWhite>();
-                    cloudWhite._transform.localPosition = this.GetPosByIndex(k, i);
+                    cloudWhite._transform.localPosition = GetPosByIndex(k, i);
                     cloudWhite._indexX = k;
                     cloudWhite._indexY = i;
                     cloudWhite.count = item.cloudWhite;
                     this._listCloudWhite.Add(cloudWhite);
-                    this._blockBack[i, k]._cloudWhite = cloudWhite;
+                    _blockBack[i, k]._cloudWhite = cloudWhite;
                 }
 
 
@@ -1735,7 +1735,7 @@ public partial class ManagerBlock : MonoBehaviour
                 if (item.ground > 0 && item.crack[Global._crackIndex] > 0)
                 {
                     Crack crack = NGUITools.AddChild(this._anchorBlock, this._objCrack.gameObject).GetComponent<Crack>();
-                    crack.transform.localPosition = this.GetPosByIndex(k, i);
+                    crack.transform.localPosition = GetPosByIndex(k, i);
                     crack._count = item.crack[Global._crackIndex];
                     crack._indexY = i;
                     crack._indexX = k;
@@ -1743,7 +1743,7 @@ public partial class ManagerBlock : MonoBehaviour
                     crack.Reflesh();
 
                     this._listCrack.Add(crack);
-                    this._blockBack[i, k]._crack = crack;
+                    _blockBack[i, k]._crack = crack;
 
                     // A crack in the column just right of the lava front shows a warning.
                     if (k == Lava._incIndex + 1 && IsSetClearType(GameClearType.LAVA))
@@ -1753,17 +1753,17 @@ public partial class ManagerBlock : MonoBehaviour
 
                     // A crack under a plant, rock or stone keeps its logic but hides its sprite.
                     if (
-                        this._blockBack[i, k]._plant != null ||
-                        this._blockBack[i, k]._applePlant != null ||
-                        this._blockBack[i, k]._keyPlant != null ||
-                        this._blockBack[i, k]._clockPlant != null ||
-                        this._blockBack[i, k]._duckPlant != null ||
-                        this._blockBack[i, k]._rock != null ||
-                        this._blockBack[i, k]._rockBomb != null ||
-                        this._blockBack[i, k]._rockLineBombH != null ||
-                        this._blockBack[i, k]._rockLineBombV != null ||
-                        this._blockBack[i, k]._rockRainbowBomb != null ||
-                        this._blockBack[i, k]._stone != null)
+                        _blockBack[i, k]._plant != null ||
+                        _blockBack[i, k]._applePlant != null ||
+                        _blockBack[i, k]._keyPlant != null ||
+                        _blockBack[i, k]._clockPlant != null ||
+                        _blockBack[i, k]._duckPlant != null ||
+                        _blockBack[i, k]._rock != null ||
+                        _blockBack[i, k]._rockBomb != null ||
+                        _blockBack[i, k]._rockLineBombH != null ||
+                        _blockBack[i, k]._rockLineBombV != null ||
+                        _blockBack[i, k]._rockRainbowBomb != null ||
+                        _blockBack[i, k]._stone != null)
                         {
                         crack._sprite.gameObject.SetActive(false);
                     }
@@ -1772,7 +1772,7 @@ public partial class ManagerBlock : MonoBehaviour
                 if (item.ground > 0 && item.animalCrack > 0)
                 {
                     Crack crack = NGUITools.AddChild(this._anchorBlock, this._objCrack.gameObject).GetComponent<Crack>();
-                    crack.transform.localPosition = this.GetPosByIndex(k, i);
+                    crack.transform.localPosition = GetPosByIndex(k, i);
                     crack._count = 1;
                     crack._indexY = i;
                     crack._indexX = k;
@@ -1780,20 +1780,20 @@ public partial class ManagerBlock : MonoBehaviour
                     crack.Reflesh();
 
                     this._listAnimalCrack.Add(crack);
-                    this._blockBack[i, k]._crack = crack;
+                    _blockBack[i, k]._crack = crack;
 
                     if (
-                        this._blockBack[i, k]._plant != null ||
-                        this._blockBack[i, k]._applePlant != null ||
-                        this._blockBack[i, k]._keyPlant != null ||
-                        this._blockBack[i, k]._clockPlant != null ||
-                        this._blockBack[i, k]._duckPlant != null ||
-                        this._blockBack[i, k]._rock != null ||
-                        this._blockBack[i, k]._rockBomb != null ||
-                        this._blockBack[i, k]._rockLineBombH != null ||
-                        this._blockBack[i, k]._rockLineBombV != null ||
-                        this._blockBack[i, k]._rockRainbowBomb != null ||
-                        this._blockBack[i, k]._stone != null)
+                        _blockBack[i, k]._plant != null ||
+                        _blockBack[i, k]._applePlant != null ||
+                        _blockBack[i, k]._keyPlant != null ||
+                        _blockBack[i, k]._clockPlant != null ||
+                        _blockBack[i, k]._duckPlant != null ||
+                        _blockBack[i, k]._rock != null ||
+                        _blockBack[i, k]._rockBomb != null ||
+                        _blockBack[i, k]._rockLineBombH != null ||
+                        _blockBack[i, k]._rockLineBombV != null ||
+                        _blockBack[i, k]._rockRainbowBomb != null ||
+                        _blockBack[i, k]._stone != null)
                     {
                         crack._sprite.gameObject.SetActive(false);
                     }
@@ -1817,14 +1817,14 @@ public partial class ManagerBlock : MonoBehaviour
                                     // down still sees it.
                                     item.ground = 1;
 
-                                    lava.transform.localPosition = this.GetPosByIndex(k, i);
+                                    lava.transform.localPosition = GetPosByIndex(k, i);
                                     lava._indexX = k;
                                     lava._indexY = i;
                                     this._listLava.Add(lava);
                                     //fix for acorn block move lava - start
-                                    this._blockBack[i, k]._move = false;
+                                    _blockBack[i, k]._move = false;
                                     //fix for acorn block move lava - end
-                                    this._blockBack[i, k]._lava = lava;
+                                    _blockBack[i, k]._lava = lava;
                                     lava.Reflesh();
                                     RemoveAllObject(k, i);
                                 }
@@ -1845,7 +1845,7 @@ public partial class ManagerBlock : MonoBehaviour
                     // side.
                     if ((item.sideBlockType & 1) > 0)
                     {
-                        Vector3 pos = this.GetPosByIndex(k, i);
+                        Vector3 pos = GetPosByIndex(k, i);
                         UISprite sprite = NGUITools.AddChild(this._anchorBlock, this._objSideBlock).GetComponent<UISprite>();
                         sprite.spriteName = "block_H";
                         sprite.width = 69;
@@ -1853,15 +1853,15 @@ public partial class ManagerBlock : MonoBehaviour
                         sprite.depth = 4;
                         // Upper neighbour is row i - 1. For example, rows at y 100 and 170 put the
                         // wall at y 135.
-                        pos.y = (this.GetPosByIndex(k, i).y + this.GetPosByIndex(k, i - 1).y) / 2.0f;
+                        pos.y = (GetPosByIndex(k, i).y + GetPosByIndex(k, i - 1).y) / 2.0f;
                         sprite.cachedTransform.localPosition = pos;
                         this._listSideBlock.Add(sprite);
-                        this._blockBack[i, k]._sideBlockUp = true;
+                        _blockBack[i, k]._sideBlockUp = true;
                     }
 
                     if ((item.sideBlockType & 4) > 0)
                     {
-                        Vector3 pos = this.GetPosByIndex(k, i);
+                        Vector3 pos = GetPosByIndex(k, i);
                         UISprite sprite = NGUITools.AddChild(this._anchorBlock, this._objSideBlock).GetComponent<UISprite>();
                         sprite.spriteName = "block_V";
                         sprite.width = 18;
@@ -1869,38 +1869,38 @@ public partial class ManagerBlock : MonoBehaviour
                         sprite.depth = 4;
                         // A vertical wall is thin, 18 wide, and is centred between this column and
                         // the one to its right.
-                        pos.x = (this.GetPosByIndex(k, i).x + this.GetPosByIndex(k + 1, i).x) / 2.0f;
+                        pos.x = (GetPosByIndex(k, i).x + GetPosByIndex(k + 1, i).x) / 2.0f;
                         sprite.cachedTransform.localPosition = pos;
                         this._listSideBlock.Add(sprite);
-                        this._blockBack[i, k]._sideBlockRight = true;
+                        _blockBack[i, k]._sideBlockRight = true;
                     }
 
                     if ((item.sideBlockType & 2) > 0)
                     {
-                        Vector3 pos = this.GetPosByIndex(k, i);
+                        Vector3 pos = GetPosByIndex(k, i);
                         UISprite sprite = NGUITools.AddChild(this._anchorBlock, this._objSideBlock).GetComponent<UISprite>();
                         sprite.spriteName = "block_H";
                         sprite.width = 69;
                         sprite.height = 23;
                         sprite.depth = 4;
-                        pos.y = (this.GetPosByIndex(k, i).y + this.GetPosByIndex(k, i + 1).y) / 2.0f;
+                        pos.y = (GetPosByIndex(k, i).y + GetPosByIndex(k, i + 1).y) / 2.0f;
                         sprite.cachedTransform.localPosition = pos;
                         this._listSideBlock.Add(sprite);
-                        this._blockBack[i, k]._sideBlockDown = true;
+                        _blockBack[i, k]._sideBlockDown = true;
                     }
 
                     if ((item.sideBlockType & 8) > 0)
                     {
-                        Vector3 pos = this.GetPosByIndex(k, i);
+                        Vector3 pos = GetPosByIndex(k, i);
                         UISprite sprite = NGUITools.AddChild(this._anchorBlock, this._objSideBlock).GetComponent<UISprite>();
                         sprite.spriteName = "block_V";
                         sprite.width = 18;
                         sprite.height = 69;
                         sprite.depth = 4;
-                        pos.x = (this.GetPosByIndex(k, i).x + this.GetPosByIndex(k - 1, i).x) / 2.0f;
+                        pos.x = (GetPosByIndex(k, i).x + GetPosByIndex(k - 1, i).x) / 2.0f;
                         sprite.cachedTransform.localPosition = pos;
                         this._listSideBlock.Add(sprite);
-                        this._blockBack[i, k]._sideBlockLeft = true;
+                        _blockBack[i, k]._sideBlockLeft = true;
                     }
                 }
 
@@ -2055,7 +2055,7 @@ public partial class ManagerBlock : MonoBehaviour
         }
 
         {
-            if (this.IsSetClearType(GameClearType.RACE))
+            if (IsSetClearType(GameClearType.RACE))
             {
                 // Tries up to 100 random cells in the two rows starting at the topmost row holding
                 // a block, and turns the first plain normal block found into the animal-call
@@ -2104,7 +2104,7 @@ public partial class ManagerBlock : MonoBehaviour
                 // 10. Because of the else-if, booster 6 is ignored when booster 0 is also chosen.
                 if (ManagerGameReadyItem.useItem[0])
                 {
-                    if (this._failType == GameFailType.eMove)
+                    if (_failType == GameFailType.eMove)
                     {
                         this.IncMoveCount(3);
                     }
@@ -2116,7 +2116,7 @@ public partial class ManagerBlock : MonoBehaviour
                 }
                 else if (ManagerGameReadyItem.useItem[6])
                 {
-                    if (this._failType == GameFailType.eMove)
+                    if (_failType == GameFailType.eMove)
                     {
                         this.IncMoveCount(6);
                     }
@@ -2163,7 +2163,7 @@ public partial class ManagerBlock : MonoBehaviour
                 loop_cnt++;
             }
 
-            if (!this.IsSetClearType(GameClearType.BATTLE_MODE))
+            if (!IsSetClearType(GameClearType.BATTLE_MODE))
             {
                 for (int i = 0; i < ManagerGameReadyItem.useItem.Length; i++)
                 {
@@ -2199,7 +2199,7 @@ public partial class ManagerBlock : MonoBehaviour
                     item = BlockItem.eRainbow;
                 }
 
-                if (!this.IsSetClearType(GameClearType.CHERRY_BONUS_MODE) && !IsSetClearType(GameClearType.VEGETABLE_BONUS_MODE))
+                if (!IsSetClearType(GameClearType.CHERRY_BONUS_MODE) && !IsSetClearType(GameClearType.VEGETABLE_BONUS_MODE))
                 {
                     if (ManagerGameReadyItem.useItem[3] || ManagerGameReadyItem.useItem[4] || ManagerGameReadyItem.useItem[5])
                     {

@@ -17,7 +17,7 @@ public partial class ManagerBlock : MonoBehaviour
 		{
 			for (int j = Global.minWCount + 1; j < Global.maxWCount - 1; j++)
 			{
-				BlockBackData blockBack = this.GetBlockBack(j, i, 0, 0);
+				BlockBackData blockBack = GetBlockBack(j, i, 0, 0);
 				if (blockBack != null && blockBack._objBlock != null)
 				{
 					// The item list here is the same eleven items CheckSpecialBlockType treats as
@@ -31,29 +31,29 @@ public partial class ManagerBlock : MonoBehaviour
 						// itself.
 						if (this.GetBlockType(j, i, opt) == BlockType.blockRainbow && this.CanMovePos(j, i, 0, 0))
 						{
-							BlockBackData blockBackCheckExtend = this.GetBlockBackCheckExtend(j, i, 1, 0);
+							BlockBackData blockBackCheckExtend = GetBlockBackCheckExtend(j, i, 1, 0);
 							// A swap across an edge needs both the neighbour's facing side and
 							// this cell's own side free of a side block; each direction below
 							// checks the opposite pair of flags.
-							if (blockBackCheckExtend != null && blockBackCheckExtend._objBlock != null && !this.CheckSpecialBlockType(blockBackCheckExtend._objBlock.Type, blockBack._objBlock.Item, BlockCheckType.All) && this.CanMovePos(j, i, 1, 0) && !this.GetBlockBack(j, i, 1, 0)._sideBlockLeft && !this.GetBlockBack(j, i, 0, 0)._sideBlockRight)
+							if (blockBackCheckExtend != null && blockBackCheckExtend._objBlock != null && !this.CheckSpecialBlockType(blockBackCheckExtend._objBlock.Type, blockBack._objBlock.Item, BlockCheckType.All) && this.CanMovePos(j, i, 1, 0) && !GetBlockBack(j, i, 1, 0)._sideBlockLeft && !GetBlockBack(j, i, 0, 0)._sideBlockRight)
 							{
 								this.AddMatchList(j, i, j + 1, i, j + 1, i, 0, Way.RIGHT);
 								result = true;
 							}
-							blockBackCheckExtend = this.GetBlockBackCheckExtend(j, i, -1, 0);
-							if (blockBackCheckExtend != null && blockBackCheckExtend._objBlock != null && !this.CheckSpecialBlockType(blockBackCheckExtend._objBlock.Type, blockBack._objBlock.Item, BlockCheckType.All) && this.CanMovePos(j, i, -1, 0) && !this.GetBlockBack(j, i, -1, 0)._sideBlockRight && !this.GetBlockBack(j, i, 0, 0)._sideBlockLeft)
+							blockBackCheckExtend = GetBlockBackCheckExtend(j, i, -1, 0);
+							if (blockBackCheckExtend != null && blockBackCheckExtend._objBlock != null && !this.CheckSpecialBlockType(blockBackCheckExtend._objBlock.Type, blockBack._objBlock.Item, BlockCheckType.All) && this.CanMovePos(j, i, -1, 0) && !GetBlockBack(j, i, -1, 0)._sideBlockRight && !GetBlockBack(j, i, 0, 0)._sideBlockLeft)
 							{
 								this.AddMatchList(j, i, j - 1, i, j - 1, i, 0, Way.LEFT);
 								result = true;
 							}
-							blockBackCheckExtend = this.GetBlockBackCheckExtend(j, i, 0, -1);
-							if (blockBackCheckExtend != null && blockBackCheckExtend._objBlock != null && !this.CheckSpecialBlockType(blockBackCheckExtend._objBlock.Type, blockBack._objBlock.Item, BlockCheckType.All) && this.CanMovePos(j, i, 0, -1) && !this.GetBlockBack(j, i, 0, -1)._sideBlockDown && !this.GetBlockBack(j, i, 0, 0)._sideBlockUp)
+							blockBackCheckExtend = GetBlockBackCheckExtend(j, i, 0, -1);
+							if (blockBackCheckExtend != null && blockBackCheckExtend._objBlock != null && !this.CheckSpecialBlockType(blockBackCheckExtend._objBlock.Type, blockBack._objBlock.Item, BlockCheckType.All) && this.CanMovePos(j, i, 0, -1) && !GetBlockBack(j, i, 0, -1)._sideBlockDown && !GetBlockBack(j, i, 0, 0)._sideBlockUp)
 							{
 								this.AddMatchList(j, i, j, i - 1, j, i - 1, 0, Way.UP);
 								result = true;
 							}
-							blockBackCheckExtend = this.GetBlockBackCheckExtend(j, i, 0, 1);
-							if (blockBackCheckExtend != null && blockBackCheckExtend._objBlock != null && !this.CheckSpecialBlockType(blockBackCheckExtend._objBlock.Type, blockBack._objBlock.Item, BlockCheckType.All) && this.CanMovePos(j, i, 0, 1) && !this.GetBlockBack(j, i, 0, 1)._sideBlockUp && !this.GetBlockBack(j, i, 0, 0)._sideBlockDown)
+							blockBackCheckExtend = GetBlockBackCheckExtend(j, i, 0, 1);
+							if (blockBackCheckExtend != null && blockBackCheckExtend._objBlock != null && !this.CheckSpecialBlockType(blockBackCheckExtend._objBlock.Type, blockBack._objBlock.Item, BlockCheckType.All) && this.CanMovePos(j, i, 0, 1) && !GetBlockBack(j, i, 0, 1)._sideBlockUp && !GetBlockBack(j, i, 0, 0)._sideBlockDown)
 							{
 								this.AddMatchList(j, i, j, i + 1, j, i + 1, 0, Way.DOWN);
 								result = true;
@@ -66,25 +66,25 @@ public partial class ManagerBlock : MonoBehaviour
 							// origin as the mover.
 							if (this.CheckNormalBlock(this.GetBlockType(blockBack._indexX, blockBack._indexY, opt)) && this.CheckBombBlock(blockBack._objBlock.Item) && this.CanMovePos(j, i, 0, 0))
 							{
-								BlockBackData blockBackCheckExtend2 = this.GetBlockBackCheckExtend(j, i, 1, 0);
+								BlockBackData blockBackCheckExtend2 = GetBlockBackCheckExtend(j, i, 1, 0);
 								if (blockBackCheckExtend2 != null && blockBackCheckExtend2._objBlock != null && this.CheckNormalBlock(this.GetBlockType(blockBackCheckExtend2._indexX, blockBackCheckExtend2._indexY, opt)) && this.CheckBombBlock(blockBackCheckExtend2._objBlock.Item) && this.CanMovePos(blockBackCheckExtend2._objBlock._indexX, blockBackCheckExtend2._objBlock._indexY, 0, 0) && !blockBackCheckExtend2._sideBlockLeft && !blockBack._sideBlockRight)
 								{
 									this.AddMatchList(j, i, j, i, j + 1, i, 0, Way.RIGHT);
 									result = true;
 								}
-								blockBackCheckExtend2 = this.GetBlockBackCheckExtend(j, i, -1, 0);
+								blockBackCheckExtend2 = GetBlockBackCheckExtend(j, i, -1, 0);
 								if (blockBackCheckExtend2 != null && blockBackCheckExtend2._objBlock != null && this.CheckNormalBlock(this.GetBlockType(blockBackCheckExtend2._indexX, blockBackCheckExtend2._indexY, opt)) && this.CheckBombBlock(blockBackCheckExtend2._objBlock.Item) && this.CanMovePos(blockBackCheckExtend2._objBlock._indexX, blockBackCheckExtend2._objBlock._indexY, 0, 0) && !blockBackCheckExtend2._sideBlockRight && !blockBack._sideBlockLeft)
 								{
 									this.AddMatchList(j, i, j, i, j - 1, i, 0, Way.LEFT);
 									result = true;
 								}
-								blockBackCheckExtend2 = this.GetBlockBackCheckExtend(j, i, 0, 1);
+								blockBackCheckExtend2 = GetBlockBackCheckExtend(j, i, 0, 1);
 								if (blockBackCheckExtend2 != null && blockBackCheckExtend2._objBlock != null && this.CheckNormalBlock(this.GetBlockType(blockBackCheckExtend2._indexX, blockBackCheckExtend2._indexY, opt)) && this.CheckBombBlock(blockBackCheckExtend2._objBlock.Item) && this.CanMovePos(blockBackCheckExtend2._objBlock._indexX, blockBackCheckExtend2._objBlock._indexY, 0, 0) && !blockBackCheckExtend2._sideBlockUp && !blockBack._sideBlockDown)
 								{
 									this.AddMatchList(j, i, j, i, j, i + 1, 0, Way.DOWN);
 									result = true;
 								}
-								blockBackCheckExtend2 = this.GetBlockBackCheckExtend(j, i, 0, -1);
+								blockBackCheckExtend2 = GetBlockBackCheckExtend(j, i, 0, -1);
 								if (blockBackCheckExtend2 != null && blockBackCheckExtend2._objBlock != null && this.CheckNormalBlock(this.GetBlockType(blockBackCheckExtend2._indexX, blockBackCheckExtend2._indexY, opt)) && this.CheckBombBlock(blockBackCheckExtend2._objBlock.Item) && this.CanMovePos(blockBackCheckExtend2._objBlock._indexX, blockBackCheckExtend2._objBlock._indexY, 0, 0) && !blockBackCheckExtend2._sideBlockDown && !blockBack._sideBlockUp)
 								{
 									this.AddMatchList(j, i, j, i, j, i - 1, 0, Way.UP);
@@ -103,19 +103,19 @@ public partial class ManagerBlock : MonoBehaviour
 								// tile at (3,3) moving RIGHT, (5,3) moving LEFT or (4,2) moving
 								// DOWN fills (4,3) and completes the column. CanMovePos on the gap
 								// cell (0,-2) gates all three.
-								if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 0, -1, opt) && this.CanMovePos(j, i, 0, -2))
+								if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 0, -1, opt) && this.CanMovePos(j, i, 0, -2))
 								{
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -1, -2, opt) && this.CanMovePos(j, i, -1, -2) && !this.GetBlockBack(j, i, -1, -2)._sideBlockRight && !this.GetBlockBack(j, i, 0, -2)._sideBlockLeft)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -1, -2, opt) && this.CanMovePos(j, i, -1, -2) && !GetBlockBack(j, i, -1, -2)._sideBlockRight && !GetBlockBack(j, i, 0, -2)._sideBlockLeft)
 									{
 										this.AddMatchList(j, i, j, i - 1, j - 1, i - 2, 2, Way.RIGHT);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 1, -2, opt) && this.CanMovePos(j, i, 1, -2) && !this.GetBlockBack(j, i, 1, -2)._sideBlockLeft && !this.GetBlockBack(j, i, 0, -2)._sideBlockRight)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 1, -2, opt) && this.CanMovePos(j, i, 1, -2) && !GetBlockBack(j, i, 1, -2)._sideBlockLeft && !GetBlockBack(j, i, 0, -2)._sideBlockRight)
 									{
 										this.AddMatchList(j, i, j, i - 1, j + 1, i - 2, 2, Way.LEFT);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 0, -3, opt) && this.CanMovePos(j, i, 0, -3) && !this.GetBlockBack(j, i, 0, -3)._sideBlockDown && !this.GetBlockBack(j, i, 0, -2)._sideBlockUp)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 0, -3, opt) && this.CanMovePos(j, i, 0, -3) && !GetBlockBack(j, i, 0, -3)._sideBlockDown && !GetBlockBack(j, i, 0, -2)._sideBlockUp)
 									{
 										this.AddMatchList(j, i, j, i - 1, j, i - 3, 2, Way.DOWN);
 										result = true;
@@ -123,19 +123,19 @@ public partial class ManagerBlock : MonoBehaviour
 								}
 								// Mirror of the upward pair: the gap is at (0,2) and candidates
 								// sit at (-1,2), (1,2) or (0,3).
-								if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 0, 1, opt) && this.CanMovePos(j, i, 0, 2))
+								if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 0, 1, opt) && this.CanMovePos(j, i, 0, 2))
 								{
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -1, 2, opt) && this.CanMovePos(j, i, -1, 2) && !this.GetBlockBack(j, i, -1, 2)._sideBlockRight && !this.GetBlockBack(j, i, 0, 2)._sideBlockLeft)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -1, 2, opt) && this.CanMovePos(j, i, -1, 2) && !GetBlockBack(j, i, -1, 2)._sideBlockRight && !GetBlockBack(j, i, 0, 2)._sideBlockLeft)
 									{
 										this.AddMatchList(j, i, j, i + 1, j - 1, i + 2, 2, Way.RIGHT);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 1, 2, opt) && this.CanMovePos(j, i, 1, 2) && !this.GetBlockBack(j, i, 1, 2)._sideBlockLeft && !this.GetBlockBack(j, i, 0, 2)._sideBlockRight)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 1, 2, opt) && this.CanMovePos(j, i, 1, 2) && !GetBlockBack(j, i, 1, 2)._sideBlockLeft && !GetBlockBack(j, i, 0, 2)._sideBlockRight)
 									{
 										this.AddMatchList(j, i, j, i + 1, j + 1, i + 2, 2, Way.LEFT);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 0, 3, opt) && this.CanMovePos(j, i, 0, 3) && !this.GetBlockBack(j, i, 0, 3)._sideBlockUp && !this.GetBlockBack(j, i, 0, 2)._sideBlockDown)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 0, 3, opt) && this.CanMovePos(j, i, 0, 3) && !GetBlockBack(j, i, 0, 3)._sideBlockUp && !GetBlockBack(j, i, 0, 2)._sideBlockDown)
 									{
 										this.AddMatchList(j, i, j, i + 1, j, i + 3, 2, Way.UP);
 										result = true;
@@ -143,19 +143,19 @@ public partial class ManagerBlock : MonoBehaviour
 								}
 								// Horizontal pair to the left: the gap is (-2,0), filled from
 								// above, from below or from (-3,0).
-								if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -1, 0, opt) && this.CanMovePos(j, i, -2, 0))
+								if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -1, 0, opt) && this.CanMovePos(j, i, -2, 0))
 								{
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -2, -1, opt) && this.CanMovePos(j, i, -2, -1) && !this.GetBlockBack(j, i, -2, -1)._sideBlockDown && !this.GetBlockBack(j, i, -2, 0)._sideBlockUp)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -2, -1, opt) && this.CanMovePos(j, i, -2, -1) && !GetBlockBack(j, i, -2, -1)._sideBlockDown && !GetBlockBack(j, i, -2, 0)._sideBlockUp)
 									{
 										this.AddMatchList(j, i, j - 1, i, j - 2, i - 1, 2, Way.DOWN);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -2, 1, opt) && this.CanMovePos(j, i, -2, 1) && !this.GetBlockBack(j, i, -2, 1)._sideBlockUp && !this.GetBlockBack(j, i, -2, 0)._sideBlockDown)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -2, 1, opt) && this.CanMovePos(j, i, -2, 1) && !GetBlockBack(j, i, -2, 1)._sideBlockUp && !GetBlockBack(j, i, -2, 0)._sideBlockDown)
 									{
 										this.AddMatchList(j, i, j - 1, i, j - 2, i + 1, 2, Way.UP);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -3, 0, opt) && this.CanMovePos(j, i, -3, 0) && !this.GetBlockBack(j, i, -3, 0)._sideBlockRight && !this.GetBlockBack(j, i, -2, 0)._sideBlockLeft)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -3, 0, opt) && this.CanMovePos(j, i, -3, 0) && !GetBlockBack(j, i, -3, 0)._sideBlockRight && !GetBlockBack(j, i, -2, 0)._sideBlockLeft)
 									{
 										this.AddMatchList(j, i, j - 1, i, j - 3, i, 2, Way.RIGHT);
 										result = true;
@@ -163,19 +163,19 @@ public partial class ManagerBlock : MonoBehaviour
 								}
 								// Horizontal pair to the right: the gap is (2,0), filled from
 								// above, from below or from (3,0).
-								if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 1, 0, opt) && this.CanMovePos(j, i, 2, 0))
+								if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 1, 0, opt) && this.CanMovePos(j, i, 2, 0))
 								{
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 2, -1, opt) && this.CanMovePos(j, i, 2, -1) && !this.GetBlockBack(j, i, 2, -1)._sideBlockDown && !this.GetBlockBack(j, i, 2, 0)._sideBlockUp)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 2, -1, opt) && this.CanMovePos(j, i, 2, -1) && !GetBlockBack(j, i, 2, -1)._sideBlockDown && !GetBlockBack(j, i, 2, 0)._sideBlockUp)
 									{
 										this.AddMatchList(j, i, j + 1, i, j + 2, i - 1, 2, Way.DOWN);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 2, 1, opt) && this.CanMovePos(j, i, 2, 1) && !this.GetBlockBack(j, i, 2, 1)._sideBlockUp && !this.GetBlockBack(j, i, 2, 0)._sideBlockDown)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 2, 1, opt) && this.CanMovePos(j, i, 2, 1) && !GetBlockBack(j, i, 2, 1)._sideBlockUp && !GetBlockBack(j, i, 2, 0)._sideBlockDown)
 									{
 										this.AddMatchList(j, i, j + 1, i, j + 2, i + 1, 2, Way.UP);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 3, 0, opt) && this.CanMovePos(j, i, 3, 0) && !this.GetBlockBack(j, i, 3, 0)._sideBlockLeft && !this.GetBlockBack(j, i, 2, 0)._sideBlockRight)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 3, 0, opt) && this.CanMovePos(j, i, 3, 0) && !GetBlockBack(j, i, 3, 0)._sideBlockLeft && !GetBlockBack(j, i, 2, 0)._sideBlockRight)
 									{
 										this.AddMatchList(j, i, j + 1, i, j + 3, i, 2, Way.LEFT);
 										result = true;
@@ -185,9 +185,9 @@ public partial class ManagerBlock : MonoBehaviour
 								// Either the diagonal tile slides into line with a third tile
 								// (index 1), or the origin slides next to a matching pair (index
 								// 0). Here the diagonal tile is at (1,-1).
-								if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 1, -1, opt) && this.CanMovePos(j, i, 1, -1))
+								if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 1, -1, opt) && this.CanMovePos(j, i, 1, -1))
 								{
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 2, 0, opt) && this.CanMovePos(j, i, 1, 0) & !this.GetBlockBack(j, i, 1, 0)._sideBlockUp && !this.GetBlockBack(j, i, 1, -1)._sideBlockDown)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 2, 0, opt) && this.CanMovePos(j, i, 1, 0) & !GetBlockBack(j, i, 1, 0)._sideBlockUp && !GetBlockBack(j, i, 1, -1)._sideBlockDown)
 									{
 										this.AddMatchList(j, i, j + 1, i - 1, j + 2, i, 1, Way.DOWN);
 										result = true;
@@ -195,17 +195,17 @@ public partial class ManagerBlock : MonoBehaviour
 									// Here the origin itself moves UP into (0,-1) to line up with
 									// (1,-1) and (2,-1), so both the origin and its target must be
 									// movable.
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 2, -1, opt) && this.CanMovePos(j, i, 0, -1) && this.CanMovePos(j, i, 0, 0) && !this.GetBlockBack(j, i, 0, -1)._sideBlockDown && !this.GetBlockBack(j, i, 0, 0)._sideBlockUp)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 2, -1, opt) && this.CanMovePos(j, i, 0, -1) && this.CanMovePos(j, i, 0, 0) && !GetBlockBack(j, i, 0, -1)._sideBlockDown && !GetBlockBack(j, i, 0, 0)._sideBlockUp)
 									{
 										this.AddMatchList(j, i, j + 1, i - 1, j + 2, i - 1, 0, Way.UP);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 0, -2, opt) && this.CanMovePos(j, i, 0, -1) && !this.GetBlockBack(j, i, 0, -1)._sideBlockRight && !this.GetBlockBack(j, i, 1, -1)._sideBlockLeft)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 0, -2, opt) && this.CanMovePos(j, i, 0, -1) && !GetBlockBack(j, i, 0, -1)._sideBlockRight && !GetBlockBack(j, i, 1, -1)._sideBlockLeft)
 									{
 										this.AddMatchList(j, i, j + 1, i - 1, j, i - 2, 1, Way.LEFT);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 1, -2, opt) && this.CanMovePos(j, i, 1, 0) && this.CanMovePos(j, i, 0, 0) && !this.GetBlockBack(j, i, 1, 0)._sideBlockLeft && !this.GetBlockBack(j, i, 0, 0)._sideBlockRight)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 1, -2, opt) && this.CanMovePos(j, i, 1, 0) && this.CanMovePos(j, i, 0, 0) && !GetBlockBack(j, i, 1, 0)._sideBlockLeft && !GetBlockBack(j, i, 0, 0)._sideBlockRight)
 									{
 										this.AddMatchList(j, i, j + 1, i - 1, j + 1, i - 2, 0, Way.RIGHT);
 										result = true;
@@ -213,24 +213,24 @@ public partial class ManagerBlock : MonoBehaviour
 								}
 								// Same as the (1,-1) group, with the diagonal at (1,1), so UP and
 								// DOWN swap roles.
-								if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 1, 1, opt) && this.CanMovePos(j, i, 1, 1))
+								if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 1, 1, opt) && this.CanMovePos(j, i, 1, 1))
 								{
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 2, 0, opt) && this.CanMovePos(j, i, 1, 0) && !this.GetBlockBack(j, i, 1, 1)._sideBlockUp && !this.GetBlockBack(j, i, 1, 0)._sideBlockDown)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 2, 0, opt) && this.CanMovePos(j, i, 1, 0) && !GetBlockBack(j, i, 1, 1)._sideBlockUp && !GetBlockBack(j, i, 1, 0)._sideBlockDown)
 									{
 										this.AddMatchList(j, i, j + 1, i + 1, j + 2, i, 1, Way.UP);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 2, 1, opt) && this.CanMovePos(j, i, 0, 1) && this.CanMovePos(j, i, 0, 0) && !this.GetBlockBack(j, i, 0, 1)._sideBlockUp && !this.GetBlockBack(j, i, 0, 0)._sideBlockDown)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 2, 1, opt) && this.CanMovePos(j, i, 0, 1) && this.CanMovePos(j, i, 0, 0) && !GetBlockBack(j, i, 0, 1)._sideBlockUp && !GetBlockBack(j, i, 0, 0)._sideBlockDown)
 									{
 										this.AddMatchList(j, i, j + 1, i + 1, j + 2, i + 1, 0, Way.DOWN);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 0, 2, opt) && this.CanMovePos(j, i, 0, 1) && !this.GetBlockBack(j, i, 0, 1)._sideBlockRight && !this.GetBlockBack(j, i, 1, 1)._sideBlockLeft)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 0, 2, opt) && this.CanMovePos(j, i, 0, 1) && !GetBlockBack(j, i, 0, 1)._sideBlockRight && !GetBlockBack(j, i, 1, 1)._sideBlockLeft)
 									{
 										this.AddMatchList(j, i, j + 1, i + 1, j, i + 2, 1, Way.LEFT);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 1, 2, opt) && this.CanMovePos(j, i, 1, 0) && this.CanMovePos(j, i, 0, 0) && !this.GetBlockBack(j, i, 1, 0)._sideBlockLeft && !this.GetBlockBack(j, i, 0, 0)._sideBlockRight)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 1, 2, opt) && this.CanMovePos(j, i, 1, 0) && this.CanMovePos(j, i, 0, 0) && !GetBlockBack(j, i, 1, 0)._sideBlockLeft && !GetBlockBack(j, i, 0, 0)._sideBlockRight)
 									{
 										this.AddMatchList(j, i, j + 1, i + 1, j + 1, i + 2, 0, Way.RIGHT);
 										result = true;
@@ -238,24 +238,24 @@ public partial class ManagerBlock : MonoBehaviour
 								}
 								// Diagonal at (-1,-1). The cases that move the origin check (0,0)
 								// plus the cell it moves into.
-								if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -1, -1, opt) && this.CanMovePos(j, i, -1, -1))
+								if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -1, -1, opt) && this.CanMovePos(j, i, -1, -1))
 								{
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 0, -2, opt) && this.CanMovePos(j, i, 0, -1) && !this.GetBlockBack(j, i, 0, -1)._sideBlockLeft && !this.GetBlockBack(j, i, -1, -1)._sideBlockRight)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 0, -2, opt) && this.CanMovePos(j, i, 0, -1) && !GetBlockBack(j, i, 0, -1)._sideBlockLeft && !GetBlockBack(j, i, -1, -1)._sideBlockRight)
 									{
 										this.AddMatchList(j, i, j - 1, i - 1, j, i - 2, 1, Way.RIGHT);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -1, -2, opt) && this.CanMovePos(j, i, -1, 0) && this.CanMovePos(j, i, 0, 0) && !this.GetBlockBack(j, i, -1, 0)._sideBlockRight && !this.GetBlockBack(j, i, 0, 0)._sideBlockLeft)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -1, -2, opt) && this.CanMovePos(j, i, -1, 0) && this.CanMovePos(j, i, 0, 0) && !GetBlockBack(j, i, -1, 0)._sideBlockRight && !GetBlockBack(j, i, 0, 0)._sideBlockLeft)
 									{
 										this.AddMatchList(j, i, j - 1, i - 1, j - 1, i - 2, 0, Way.LEFT);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -2, 0, opt) && this.CanMovePos(j, i, -1, 0) && !this.GetBlockBack(j, i, -1, 0)._sideBlockUp && !this.GetBlockBack(j, i, -1, -1)._sideBlockDown)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -2, 0, opt) && this.CanMovePos(j, i, -1, 0) && !GetBlockBack(j, i, -1, 0)._sideBlockUp && !GetBlockBack(j, i, -1, -1)._sideBlockDown)
 									{
 										this.AddMatchList(j, i, j - 1, i - 1, j - 2, i, 1, Way.DOWN);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -2, -1, opt) && this.CanMovePos(j, i, 0, -1) && this.CanMovePos(j, i, 0, 0) && !this.GetBlockBack(j, i, 0, -1)._sideBlockDown && !this.GetBlockBack(j, i, 0, 0)._sideBlockUp)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -2, -1, opt) && this.CanMovePos(j, i, 0, -1) && this.CanMovePos(j, i, 0, 0) && !GetBlockBack(j, i, 0, -1)._sideBlockDown && !GetBlockBack(j, i, 0, 0)._sideBlockUp)
 									{
 										this.AddMatchList(j, i, j - 1, i - 1, j - 2, i - 1, 0, Way.UP);
 										result = true;
@@ -263,24 +263,24 @@ public partial class ManagerBlock : MonoBehaviour
 								}
 								// Diagonal at (-1,1), the last of the four mirrored diagonal
 								// groups.
-								if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -1, 1, opt) && this.CanMovePos(j, i, -1, 1))
+								if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -1, 1, opt) && this.CanMovePos(j, i, -1, 1))
 								{
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -2, 0, opt) && this.CanMovePos(j, i, -1, 0) && !this.GetBlockBack(j, i, -1, 0)._sideBlockDown && !this.GetBlockBack(j, i, -1, 1)._sideBlockUp)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -2, 0, opt) && this.CanMovePos(j, i, -1, 0) && !GetBlockBack(j, i, -1, 0)._sideBlockDown && !GetBlockBack(j, i, -1, 1)._sideBlockUp)
 									{
 										this.AddMatchList(j, i, j - 1, i + 1, j - 2, i, 1, Way.UP);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -2, 1, opt) && this.CanMovePos(j, i, 0, 1) && this.CanMovePos(j, i, 0, 0) && !this.GetBlockBack(j, i, 0, 1)._sideBlockUp && !this.GetBlockBack(j, i, 0, 0)._sideBlockDown)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -2, 1, opt) && this.CanMovePos(j, i, 0, 1) && this.CanMovePos(j, i, 0, 0) && !GetBlockBack(j, i, 0, 1)._sideBlockUp && !GetBlockBack(j, i, 0, 0)._sideBlockDown)
 									{
 										this.AddMatchList(j, i, j - 1, i + 1, j - 2, i + 1, 0, Way.DOWN);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, 0, 2, opt) && this.CanMovePos(j, i, 0, 1) && !this.GetBlockBack(j, i, -1, 1)._sideBlockRight && !this.GetBlockBack(j, i, 0, 1)._sideBlockLeft)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, 0, 2, opt) && this.CanMovePos(j, i, 0, 1) && !GetBlockBack(j, i, -1, 1)._sideBlockRight && !GetBlockBack(j, i, 0, 1)._sideBlockLeft)
 									{
 										this.AddMatchList(j, i, j - 1, i + 1, j, i + 2, 1, Way.RIGHT);
 										result = true;
 									}
-									if (blockTypeCheckExtend == this.GetBlockTypeCheckExtend(j, i, -1, 2, opt) && this.CanMovePos(j, i, -1, 0) && this.CanMovePos(j, i, 0, 0) && !this.GetBlockBack(j, i, -1, 0)._sideBlockRight && !this.GetBlockBack(j, i, 0, 0)._sideBlockLeft)
+									if (blockTypeCheckExtend == GetBlockTypeCheckExtend(j, i, -1, 2, opt) && this.CanMovePos(j, i, -1, 0) && this.CanMovePos(j, i, 0, 0) && !GetBlockBack(j, i, -1, 0)._sideBlockRight && !GetBlockBack(j, i, 0, 0)._sideBlockLeft)
 									{
 										this.AddMatchList(j, i, j - 1, i + 1, j - 1, i + 2, 0, Way.LEFT);
 										result = true;
@@ -321,7 +321,7 @@ public partial class ManagerBlock : MonoBehaviour
 		for (;;)
 		{
 			index = UnityEngine.Random.Range(0, this._listMatchBlock.Count);
-			if (this.GetBlockCheckExtend((int)this._listMatchBlock[index]._listBlockPos[0].x, (int)this._listMatchBlock[index]._listBlockPos[0].y, 0, 0) != null && this.GetBlockCheckExtend((int)this._listMatchBlock[index]._listBlockPos[1].x, (int)this._listMatchBlock[index]._listBlockPos[1].y, 0, 0) != null && this.GetBlockCheckExtend((int)this._listMatchBlock[index]._listBlockPos[2].x, (int)this._listMatchBlock[index]._listBlockPos[2].y, 0, 0) != null)
+			if (GetBlockCheckExtend((int)this._listMatchBlock[index]._listBlockPos[0].x, (int)this._listMatchBlock[index]._listBlockPos[0].y, 0, 0) != null && GetBlockCheckExtend((int)this._listMatchBlock[index]._listBlockPos[1].x, (int)this._listMatchBlock[index]._listBlockPos[1].y, 0, 0) != null && GetBlockCheckExtend((int)this._listMatchBlock[index]._listBlockPos[2].x, (int)this._listMatchBlock[index]._listBlockPos[2].y, 0, 0) != null)
 			{
 				break;
 			}
@@ -336,7 +336,7 @@ public partial class ManagerBlock : MonoBehaviour
 		// with an arrow.
 		for (int i = 0; i < 3; i++)
 		{
-			Block blockCheckExtend = this.GetBlockCheckExtend((int)this._listMatchBlock[index]._listBlockPos[i].x, (int)this._listMatchBlock[index]._listBlockPos[i].y, 0, 0);
+			Block blockCheckExtend = GetBlockCheckExtend((int)this._listMatchBlock[index]._listBlockPos[i].x, (int)this._listMatchBlock[index]._listBlockPos[i].y, 0, 0);
 			blockCheckExtend._blockWay = Vector3.zero;
 			blockCheckExtend.flash = true;
 			if (this._listMatchBlock[index].index == i)
@@ -373,7 +373,7 @@ public partial class ManagerBlock : MonoBehaviour
 	/// </summary>
 	public void OffBlockFlash()
 	{
-		if (this.IsSetClearType(GameClearType.BATTLE_MODE))
+		if (IsSetClearType(GameClearType.BATTLE_MODE))
 		{
 			if (ManagerBlock._endBattleEvent)
 			{

@@ -110,9 +110,9 @@ public partial class ManagerBlock : MonoBehaviour
 
 	public bool CheckNormalBlock(BlockType type)
 	{
-		// Uses enum order, so every plain colour must be declared between blockGray and
-		// blockWhite.
-		if (type >= BlockType.blockGray && type <= BlockType.blockWhite)
+		// Uses enum order, so every plain colour must be declared between blockRabbit and
+		// blockWildpig.
+		if (type >= BlockType.blockRabbit && type <= BlockType.blockWildpig)
 		{
 			return true;
 		}

@@ -12,6 +12,8 @@ public partial class ManagerBlock : MonoBehaviour
 	private int leftBlockCreateCount = 0;
 	private int rightBlockCreateCount = 0;
 	public bool checkMatchBlock = true;
+	public const int _maxWidth = 11;
+	public const int _maxHeight = 12;
 	
 	public static bool _endBattleEvent = true;
 	public static bool _battleEventCo = false;

@@ -21,6 +21,7 @@ public class ManagerCommand : MonoBehaviour
 	List<Command> commandList = new List<Command>();
 
 	public static ManagerCommand instanse = null;
+	public static class CommandResultType { public const int Success = 1; }
 	static RijndaelManaged RijndaelCipher = new RijndaelManaged();
 
 	void Awake()

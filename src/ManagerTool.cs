@@ -1140,7 +1140,7 @@ public class ManagerTool : MonoBehaviour {
 		
 		tool_state = "Paint Mode : " + paintModeStrings1[(int)_paintMode % 19];
 		
-		if(_paintMode == PaintMode.Empty)
+		if(_paintMode == PaintMode.Start)
 		{
 			if(_paintCount[(int)_paintMode] % 2 == 0)
 			{

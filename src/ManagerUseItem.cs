@@ -666,7 +666,7 @@ public class ManagerUseItem : MonoBehaviour
 					&& data._objBlock != null
 					&& data._netPlants == null
 					&& ManagerBlock.instanse.CheckNormalBlock(data._objBlock.Type) 
-					&& data._objBlock.Item == TypeItem.NONE)
+					&& data._objBlock.Item == BlockItem.NONE)
 				{
 					data._objBlock._spriteBody.depth = 60;
 					if (data._objBlock._spriteCherry != null)
@@ -690,7 +690,7 @@ public class ManagerUseItem : MonoBehaviour
 					&& data._objBlock != null
 					&& data._netPlants == null
 					&& ManagerBlock.instanse.CheckNormalBlock(data._objBlock.Type)
-					&& data._objBlock.Item == TypeItem.NONE)
+					&& data._objBlock.Item == BlockItem.NONE)
 				{
 					data._objBlock._spriteBody.depth = 3;
 					if (data._objBlock._spriteCherry != null)

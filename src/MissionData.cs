@@ -15,6 +15,7 @@ public enum ChapterMissionReward
     ePokogoro = 6,
     eToysBrown = 1002,//特殊ID
     eToysHimura = 1003,//特殊ID
+	eReward_None = eNone,
 }
 /// <summary>
 /// eNone is 9 and not 0, so a default value means eStageClear and not no mission.
@@ -31,5 +32,7 @@ public enum ChapterMissionType
 	eCollecttionCrossLineBomb =7,
 	eCollectionSwitchDoubleBomb =8,
 	eNone = 9,
+	eComplete = eStageClear,
+	eAllStageClear = eStageClear,
 	
 }

@@ -18,4 +18,9 @@ public enum PlantType
 	eCherry		, // チェリー.
     eJewel      , // ジュエル
 	eClover		, // クローバー
+	Apple = eApple,
+	Line = eLineBomb,
+	Bomb = eBomb,
+	Rainbow = eRainbow,
+	Clover = eClover,
 }

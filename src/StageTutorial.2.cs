@@ -469,7 +469,7 @@ public partial class StageTutorial : MonoBehaviour
             yield return new WaitForSeconds(0.03f);
         }
 
-        ManagerBlock.instanse.ShowBlock();
+        ManagerBlock.instanse.ShowBlock(0);
         yield return new WaitForSeconds(0.5f);
 
         // Depth 60 lifts the guided blocks and the apples above the overlay so only they stand out

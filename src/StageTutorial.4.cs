@@ -73,7 +73,7 @@ public partial class StageTutorial : MonoBehaviour
 		_leftMsg.transform.localPosition = new Vector3(119, -303, 0);
 		_leftMsg.gameObject.SetActive(true);
 		_leftMsg._text.text = Global._instanse.GetString(EString.StageTutorial07_01);
-		_leftMsg.ShowMessage();
+		_leftMsg.ShowMessage(false);
 
 		// Dereferenced without a null check. Cell (5,4) must hold a block on this stage or this
 		// line throws.
@@ -269,7 +269,7 @@ public partial class StageTutorial : MonoBehaviour
 		_rightMsg.transform.localPosition = new Vector3(-120, 133, 0);
 		_rightMsg.gameObject.SetActive(true);
 		_rightMsg._text.text = Global._instanse.GetString(EString.StageTutorial07_02);
-		_rightMsg.ShowMessage();
+		_rightMsg.ShowMessage(false);
 
 		_bony.state.SetAnimation(0, "tutorial_07_1", false);
 		_bony.state.AddAnimation(0, "tutorial_07_2", true, 0);
@@ -536,7 +536,7 @@ public partial class StageTutorial : MonoBehaviour
 		_leftMsg.transform.localPosition = new Vector3(119, -303, 0);
 		_leftMsg.gameObject.SetActive(true);
 		_leftMsg._text.text = Global._instanse.GetString(EString.StageTutorial08_01);
-		_leftMsg.ShowMessage();
+		_leftMsg.ShowMessage(false);
 
 		// Cells (4,6) and (5,6) are dereferenced without null checks and must hold blocks on this
 		// stage.
@@ -692,7 +692,7 @@ public partial class StageTutorial : MonoBehaviour
 		_rightMsg.transform.localPosition = new Vector3(-100, 133, 0);
 		_rightMsg.gameObject.SetActive(true);
 		_rightMsg._text.text = Global._instanse.GetString(EString.StageTutorial08_02);
-		_rightMsg.ShowMessage();
+		_rightMsg.ShowMessage(false);
 
 		_bony.state.SetAnimation(0, "tutorial_07_1", false);
 		_bony.state.AddAnimation(0, "tutorial_07_2", true, 0);

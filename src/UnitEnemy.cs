@@ -140,7 +140,7 @@ public class UnitEnemy : MonoBehaviour {
 			SetState(UnitState.NORMAL);
 		}
 		if (_bBoss) {
-			Global.AudioPlay(Global.GetAudioBattle((int)AUDIOS.eEnemyDeadBoss), AudioPriority.eSystem);
+			Global.AudioPlay(Global.GetAudioBattle((int)BattleAudio.audioBattleBossDead), AudioPriority.eSystem);
 			_body.GetComponent<Animation>().Play(DEAD_ANIMATION_NAME);
 			timer = 0;
 			if (Global._bgm) {
@@ -164,7 +164,7 @@ public class UnitEnemy : MonoBehaviour {
 			cherryCount = (int)((1f - (float)life / (float)lifeAll) * (2 * WindowBattleStage._selectStageData.c * UnityEngine.Random.Range(MINIMUM_BODY_SIZE, 1)));
 
 			// cherryCount 개수 만큼 애니메이션 이펙트 생성, UI 대체함
-			AudioClip audioCandy = Global.GetAudioBattle((int)AUDIOS.eComboCherry);
+			AudioClip audioCandy = Global.GetAudioBattle((int)BattleAudio.audioCreateCherry);
 			Vector3 pos = _transform.localPosition;
 			for (int i=0; i<cherryCount; i++) {
 				ComboCherry comboCherry = NGUITools.AddChild(ManagerMenu.instance._anchorCenter.gameObject, ManagerBattle.instance._objComboCherryL).GetComponent<ComboCherry>();
@@ -202,7 +202,7 @@ public class UnitEnemy : MonoBehaviour {
 			Destroy(this.gameObject);
 		} else {
 			_body.GetComponent<Animation>().Stop();
-			AudioClip tempAudio = Global.GetAudioBattle((int)AUDIOS.eEnemyDead);
+			AudioClip tempAudio = Global.GetAudioBattle((int)BattleAudio.audioBattleEnemyDead);
 			if(tempAudio != null)	
 				Global.AudioPlay(tempAudio, AudioPriority.eSystem);
 			// Non-boss death shakes and fades for about 0.5 s; after Destroy the loop yields once
@@ -323,9 +323,9 @@ public class UnitEnemy : MonoBehaviour {
 	public void DecTurn() {
 		_turn--;
 		if (_turn <= 0) {
-			Global.AudioPlay(Global.GetAudioBattle((int)AUDIOS.eEnemyTurnDownEnd), AudioPriority.eSystem);
+			Global.AudioPlay(Global.GetAudioBattle((int)BattleAudio.audioBattleDecEnemyLastTurnCount), AudioPriority.eSystem);
 		} else {
-			Global.AudioPlay(Global.GetAudioBattle((int)AUDIOS.eEnemyTurnDown), AudioPriority.eSystem);
+			Global.AudioPlay(Global.GetAudioBattle((int)BattleAudio.audioBattleDecEnemyTurnCount), AudioPriority.eSystem);
 		}
 		RefreshTurnCountUI();
 		StartCoroutine(CoWarring());
@@ -345,7 +345,7 @@ public class UnitEnemy : MonoBehaviour {
 		Vector3 endPos = ManagerBattle.instance._blockList[in_index]._transform.position;
 		Vector3 startPosShadow = _shadow.cachedTransform.position;
 		Vector3 endPosShadow = endPos;
-		Global.AudioPlay(Global.GetAudioBattle((int)AUDIOS.eEnemyAttack), AudioPriority.eSystem);
+		Global.AudioPlay(Global.GetAudioBattle((int)BattleAudio.audioBattleAtkEnemy), AudioPriority.eSystem);
 		float timer = 0;
 		while (true) {
 			timer += Global._deltaTime * 3;

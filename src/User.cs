@@ -662,7 +662,7 @@ public class User : MonoBehaviour
 			}
 			else
 			{
-				StageItem[] listStageEx = ManagerWorld.instanse._listStageEx;
+				System.Collections.Generic.List<StageItem> listStageEx = ManagerWorld.instanse._listStageEx;
 				foreach (StageItem stageItem in listStageEx)
 				{
 					if (stageItem._stageIndex == _starCountUpStarStageIndex && stageItem._stageExIndex == _starCountUpStarStageIndexEx)

@@ -303,35 +303,35 @@ public class WindowReady : WindowBase
             //=================================
             // 신버전 클리어타입이 없을 경우.
             //=================================
-            if (_oldClearType == (int)EOldGameClearType.CHERRY_BONUS_MODE)
+            if (_oldClearType == (int)OldGameClearType.eBonusStage)
             {
                 _clearType = _clearType | GameClearType.CHERRY_BONUS_MODE;
             }
-            else if (_oldClearType == (int)EOldGameClearType.CRACK)
+            else if (_oldClearType == (int)OldGameClearType.eCrack)
             {
                 _clearType = _clearType | GameClearType.CRACK;
             }
-            else if (_oldClearType == (int)EOldGameClearType.LAVA)
+            else if (_oldClearType == (int)OldGameClearType.eLava)
             {
                 _clearType = _clearType | GameClearType.LAVA;
             }
-            else if (_oldClearType == (int)EOldGameClearType.SCORE)
+            else if (_oldClearType == (int)OldGameClearType.eScore)
             {
                 _clearType = _clearType | GameClearType.SCORE;
             }
-            else if (_oldClearType == (int)EOldGameClearType.KEY)
+            else if (_oldClearType == (int)OldGameClearType.eKey)
             {
                 _clearType = _clearType | GameClearType.KEY;
             }
-            else if (_oldClearType == (int)EOldGameClearType.RACE)
+            else if (_oldClearType == (int)OldGameClearType.eRace)
             {
                 _clearType = _clearType | GameClearType.RACE;
             }
-            else if (_oldClearType == (int)EOldGameClearType.ANIMAL_BLOCK)
+            else if (_oldClearType == (int)OldGameClearType.eAnimalBlock)
             {
                 _clearType = _clearType | GameClearType.ANIMAL_BLOCK;
             }
-            else if (_oldClearType == (int)EOldGameClearType.RAIL)
+            else if (_oldClearType == (int)OldGameClearType.eRail)
             {
                 _clearType = _clearType | GameClearType.RAIL;
             }

@@ -50,7 +50,7 @@ public class WindowValuePack : WindowBase {
 	
 	
 	string GetEventTime(long endTime){
-		System.DateTime dateEndTime = Global.GetDateTime(endTime);
+		System.DateTime dateEndTime = Global.GetDateTime((int)endTime);
 		string stringEndTime = dateEndTime.ToString(DATE_FORMAT);
 		return stringEndTime;
 	}
