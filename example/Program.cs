@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+// The start: plays Unity's part for the game (the scene list, the frame loop) and the player's (taps read from standard
+// input, one a line: "<component type> <handler> [argument, a number or a word]"), with the game server stand-in on this machine.
+// "-v" prints the game's Debug.Log lines too.
+static class Program
+{
+	static int Main(string[] args)
+	{
+		Engine.Quiet = Array.IndexOf(args, "-v") < 0;
+
+		Scenes.Register();
+		GameServer.Start();
+		Engine.LoadFirstScene("Logo");
+		RunUntilIdle();
+
+		// A tap goes to the active object carrying that component, as NGUI sends a button's handler to its window or manager.
+		string line;
+		while ((line = Console.In.ReadLine()) != null)
+		{
+			string[] tap = line.Split(new[] { ' ', '\t' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (tap.Length < 2)
+				continue;
+			Component target = Find(tap[0]);
+			Console.Out.WriteLine("[tap] " + string.Join(" ", tap) + (target ? string.Empty : ": nothing active carries " + tap[0]));
+			int number;
+			object argument = tap.Length < 3 ? null : int.TryParse(tap[2], out number) ? (object)number : tap[2];
+			if (target)
+				target.gameObject.SendMessage(tap[1], argument, SendMessageOptions.DontRequireReceiver);
+			RunUntilIdle();
+		}
+		GameServer.Stop();
+		return 0;
+	}
+
+	static Component Find(string typeName)
+	{
+		Type type = typeof(Global).Assembly.GetType(typeName);
+		if (type == null || !typeof(Component).IsAssignableFrom(type))
+			return null;
+		MethodInfo find = typeof(UnityEngine.Object).GetMethods().First(m => m.Name == "FindObjectOfType" && m.IsGenericMethodDefinition);
+		return (Component)find.MakeGenericMethod(type).Invoke(null, null);
+	}
+
+	// Frames until the game is idle: nothing in flight and 5 s of game time without a new request, at most 20000 frames.
+	// While a request is in flight each frame also waits a millisecond, so game time does not run far ahead of the server.
+	static void RunUntilIdle()
+	{
+		int seen = GameServer.Requests, quiet = 0;
+		for (int frame = 0; frame < 20000 && quiet < 150; frame++)
+		{
+			Engine.Frame();
+			if (Engine.PendingWWW > 0 || GameServer.Requests != seen)
+			{
+				seen = GameServer.Requests;
+				quiet = 0;
+				Thread.Sleep(1);
+			}
+			else
+				quiet++;
+		}
+		Console.Out.WriteLine("[idle] scene " + Application.loadedLevelName + ", windows [" + string.Join(", ", WindowBase._windowList.Select(w => w.GetType().Name))
+			+ "], data loaded " + ManagerData._dataSuccess);
+	}
+}
