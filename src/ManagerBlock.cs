@@ -13,7 +13,7 @@ public partial class ManagerBlock : MonoBehaviour
 	private int rightBlockCreateCount = 0;
 	public bool checkMatchBlock = true;
 	public const int _maxWidth = 11;
-	public const int _maxHeight = 12;
+	public const int _maxHeight = 15;
 	
 	public static bool _endBattleEvent = true;
 	public static bool _battleEventCo = false;

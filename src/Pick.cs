@@ -31,7 +31,7 @@ public class Pick : MonoBehaviour {
 	
 	void OnDrag( Vector2 delta ){
 		if (ManagerBlock.instanse._selectBlock != null) {
-			if (ManagerBlock._failType == GameFailType.eNone) {
+			if (ManagerBlock._failType == GameFailType.eMove) {
 				if( ManagerBlock.instanse.subState == SubState.eInput ){
 					// Drag deltas apply only during input; in other states a zero drag is sent,
 					// except in battle mode.

@@ -57,7 +57,12 @@ namespace UnityEngine
 		internal Transform Root { get { return (object)p == null ? this : p.Root; } }
 
 		public int childCount { get { return kids.Count; } }
-		public Transform GetChild(int index) { return kids[index]; }
+		// On a blank placeholder a missing child (what the prefab held) is made blank, as in FindChild.
+		public Transform GetChild(int index)
+		{
+			while (index >= kids.Count && go.blank > 0) Engine.Blank("child" + kids.Count, this, go.blank + 1);
+			return kids[index];
+		}
 
 		// A name or a path "a/b". On a blank placeholder a missing child is made blank.
 		public Transform FindChild(string name)

@@ -1,0 +1,152 @@
+using System.Collections.Generic;
+using System.Reflection;
+using JsonFx.Json;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The events' rules: the flower event's three rewards (ManagerData, ex1 bits), the flag event's flags, steps and
+	// rewards (FlagEventManager) and the pocket event's stages (PocketEventManager), fed by the server's replies.
+	[Collection("engine")]
+	public class EventTests
+	{
+		static ManagerData MakeData()
+		{
+			Engine.Reset();
+			GameObject global = new GameObject("Global");
+			global.AddComponent<ManagerCommand>();
+			global.AddComponent<ManagerCdn>();
+			return new GameObject("ManagerData").AddComponent<ManagerData>();
+		}
+
+		// A reply as ManagerCommand hands it to the request's callback.
+		static void Reply(object manager, string handler, object proto)
+		{
+			manager.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(manager, BindingFlags.DoNotWrapExceptions, null, new object[] { 1, JsonWriter.Serialize(proto), 0 }, null);
+		}
+
+		[Fact]
+		public void FlowerEvent_EachRewardNeedsItsCount_AndIsTakenOnce()
+		{
+			ManagerData data = MakeData();
+			ManagerCdn.instanse._cdnData.fle = 1;
+			data._protoUser.ex1 = 0x01;
+			Assert.True(data.IsFlowerEvent());
+
+			data._myProfile._flower = 9;
+			data._protoStage = new Protocol_Stage { data = new List<Protocol_Stage_>() };
+			foreach (int star in new[] { 4, 5, 3, 4, 5 })
+				data._protoStage.data.Add(new Protocol_Stage_ { star = star });
+			for (int i = 0; i < 5; i++)
+				data._battleStageData.Add(new Protocol_BattleStage_ { ccnt = i == 0 ? 0 : 2 });
+			Assert.Equal(4, data.GetStarFlowerCount());
+			Assert.False(data.CanGetFlowerEventCloverItem());
+			Assert.False(data.CanGetFlowerEventCherryItem());
+			Assert.False(data.CanGetFlowerEventGemItem());
+
+			data._myProfile._flower = 10;
+			data._protoStage.data.Add(new Protocol_Stage_ { star = 4 });
+			data._battleStageData[0].ccnt = 1;
+			Assert.True(data.CanGetFlowerEventCloverItem());
+			Assert.True(data.CanGetFlowerEventCherryItem());
+			Assert.True(data.CanGetFlowerEventGemItem());
+
+			data._protoUser.ex1 = 0x01 | 0x02 | 0x04;	// clover and cherry taken
+			Assert.False(data.CanGetFlowerEventCloverItem());
+			Assert.False(data.CanGetFlowerEventCherryItem());
+			Assert.True(data.CanGetFlowerEventGemItem());
+			Assert.False(data.CompleteFlowerEvent());
+			data._protoUser.ex1 |= 0x08;
+			Assert.False(data.CanGetFlowerEventGemItem());
+			Assert.True(data.CompleteFlowerEvent());
+
+			data._protoUser.ex1 = 0x0E;	// the event bit is off
+			Assert.False(data.IsFlowerEvent());
+		}
+
+		[Fact]
+		public void FlagEvent_FlagsOnUnclearedStagesWithThreeStars_StepAndMaxRewardsFollowTheClearedCount()
+		{
+			MakeData();
+			CdnLogin cdn = ManagerCdn.instanse._cdnData;
+			cdn.cntFlagStep = 2;
+			cdn.cntFlagStepMax = 3;
+			cdn.maxRewardDatas = new List<ProtocolMaxReward> { new ProtocolMaxReward { type = 9, value = 17 } };
+			FlagEventManager flags = MonoSingleton<FlagEventManager>.Instance;
+			flags.Init();
+			ProtocolFlagEvent reply = new ProtocolFlagEvent { flagInfoDatas = new List<ProtocolFlagInfo>
+			{
+				new ProtocolFlagInfo { stageNo = 41, isClear = 1, isToday = 1 },
+				new ProtocolFlagInfo { stageNo = 42, isClear = 0, isToday = 1 },
+				new ProtocolFlagInfo { stageNo = 43, isClear = 0, isToday = 0 },
+				new ProtocolFlagInfo { stageNo = 44, isClear = 1, isToday = 0 },
+			} };
+			Reply(flags, "OnResultFlagEventData", reply);
+
+			Assert.Equal(1, flags.GetFlagCondition(3, 42));
+			Assert.Equal(0, flags.GetFlagCondition(2, 42));
+			Assert.Equal(0, flags.GetFlagCondition(3, 41));
+			Assert.Equal(new[] { 41, 42, 0 }, flags.GetToadyStageNumber());
+			Assert.Equal(2f, flags.GetCurrentStepCount());
+			Assert.True(flags.IsStepReward());
+			Assert.False(flags.IsMaxStepReward());
+			Assert.True(flags.IsAnimalReward());
+			Assert.Equal(17, flags.GetAnimalNumber());
+
+			// Every flag cleared and the step reward taken: the count stops at the maximum.
+			foreach (ProtocolFlagInfo info in reply.flagInfoDatas)
+				info.isClear = 1;
+			reply.flagInfoDatas.Add(new ProtocolFlagInfo { stageNo = 45, isClear = 1 });
+			reply.isGetStepReward = 1;
+			Reply(flags, "OnResultFlagEventData", reply);
+			Assert.Equal(3f, flags.GetCurrentStepCount());
+			Assert.False(flags.IsStepReward());
+			Assert.True(flags.IsCompleteMaxFlagCount());
+			Assert.True(flags.IsMaxStepReward());
+			Assert.Equal(0, flags.GetFlagCondition(3, 42));
+		}
+
+		[Fact]
+		public void PocketEvent_MarksUnclaimedStages_AndAClaimTakesTheStageOff()
+		{
+			MakeData();
+			PocketEventManager pocket = MonoSingleton<PocketEventManager>.Instance;
+			pocket.Init();
+			Reply(pocket, "DataResponse", new PocketEvent
+			{
+				ret = 1,
+				stageData = new List<PocketEventStageData>
+				{
+					new PocketEventStageData { stageNumber = 12, isFrontStage = 1 },
+					new PocketEventStageData { stageNumber = 13, isGetReward = 1 },
+					new PocketEventStageData { stageNumber = 14 },
+				},
+				rewardData = new List<PocketEventRewardData>
+				{
+					new PocketEventRewardData { stageNumber = 12, rewardType = (int)PocketEventManager.RewardType.ANIMAL, rewardValue = 33 },
+					new PocketEventRewardData { stageNumber = 14, rewardType = (int)PocketEventManager.RewardType.CHERRY, rewardValue = 5 },
+					new PocketEventRewardData { stageNumber = 14, rewardType = (int)PocketEventManager.RewardType.GEM, rewardValue = 2 },
+				},
+			});
+
+			Assert.True(pocket.IsPocketEventStage(12));
+			Assert.False(pocket.IsPocketEventStage(13));
+			Assert.True(pocket.IsFrontStage(12));
+			Assert.False(pocket.IsFrontStage(14));
+			Assert.True(pocket.IsRewardTypeAnimal(12));
+			Assert.Equal(33, pocket.GetAnimalNumber(12));
+			Assert.False(pocket.IsRewardTypeAnimal(14));
+			Assert.Equal(new Vector2(1f, 2.1f), pocket.GetPositionByPocketEvent(11, new Vector2(1f, 2f), true));	// the player stands before stage 12
+
+			// Stage 14 cleared: the claim asks the server, and its answer marks the stage claimed.
+			pocket.RewardResultRequest(14);
+			Assert.Equal(2, pocket.GetRewardCount());
+			Assert.Equal(2, pocket.GetCurrentStageRewardData(1).rewardValue);
+			typeof(PocketEventManager).GetMethod("UpdateStageData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pocket, null);
+			Assert.False(pocket.IsPocketEventStage(14));
+			Assert.True(pocket.IsPocketEventStage(12));
+		}
+	}
+}

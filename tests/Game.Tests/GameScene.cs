@@ -1,0 +1,126 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Xml.Serialization;
+using UnityEngine;
+
+namespace Game.Tests
+{
+	// The "Game" and "GameTool" scenes as the start registers them (example/Program.cs), after the boot's persistent
+	// objects (Global with ManagerCommand, ManagerCaching and ManagerCdn; ManagerData; ManagerMenu).
+	static class GameScene
+	{
+		public static void Register()
+		{
+			Engine.AddScene("Boot", () =>
+			{
+				GameObject global = new GameObject("Global");
+				// The clip the scene wires (ManagerGame.CoStageStageClear plays _audioLastBonusBlockPang[0]).
+				global.AddComponent<Global>()._audioLastBonusBlockPang = new AudioClip[] { new AudioClip() };
+				global.AddComponent<ManagerCommand>().enabled = false;	// requests stay queued for the test to read
+				global.AddComponent<ManagerCaching>();
+				global.AddComponent<ManagerCdn>();
+				ManagerData data = Root<ManagerData>();
+				for (int i = 0; i < data._chapterMissionData.Length; i++)
+					data._chapterMissionData[i] = new ChapterMission();
+				Root<ManagerMenu>();
+			});
+			Engine.AddScene("Game", () => GameRoots(false));
+			Engine.AddScene("GameTool", () => GameRoots(true));
+		}
+
+		// The editor wakes before ManagerBlock (whose Awake makes its guides) and starts after ManagerGame (whose Start sets
+		// the state ManagerTool.Start turns to eEdit): Unity's script order runs Awake and Start in one order.
+		static void GameRoots(bool tool)
+		{
+			Root<ManagerGame>().gameObject.AddComponent<AudioSource>();
+			Root<ToolScoreEditor>();
+			if (tool)
+				Root<ManagerTool>();
+			Root<ManagerBlock>().gameObject.AddComponent<AudioSource>();
+			// The five goal flowers the scene wires (ManagerGameUI.InitFlower reads _flowers[0..4] and their parents).
+			ManagerGameUI ui = Root<ManagerGameUI>();
+			ui._flowers = new SkeletonAnimation[5];
+			for (int i = 0; i < ui._flowers.Length; i++)
+			{
+				GameObject slot = new GameObject("flowerSlot" + i);
+				slot.transform.parent = ui.transform;
+				ui._flowers[i] = new GameObject("flower" + i).AddComponent<SkeletonAnimation>();
+				ui._flowers[i].transform.parent = slot.transform;
+			}
+			Root<ManagerBattle>();
+			// No ManagerUseItem: GameItem makes one for each item use (GameItem.cs:315), and while one is there Pick hands
+			// taps to it rather than to the blocks.
+			Root<ManagerGameReadyItem>();
+			Root<ManagerBattleRank>();
+			Root<Pick>();
+			Root<ManagerFloor>();
+			Root<ManagerScarp>();
+		}
+
+		static T Root<T>() where T : Component
+		{
+			return new GameObject(typeof(T).Name).AddComponent<T>();
+		}
+
+		// A fresh program with an empty data folder, booted as far as the persistent objects.
+		public static string Boot()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "game-scene-tests-" + Environment.ProcessId);
+			if (Directory.Exists(dir))
+				Directory.Delete(dir, true);
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+			Engine.Reset();
+			Register();
+			Engine.LoadFirstScene("Boot");
+			return dir;
+		}
+
+		// A stage file as the CDN serves it: the plain XMLStage encrypted into an XMLStageSave, under the hash of its name.
+		public static void WriteStage(string fileName, XMLStage stage)
+		{
+			StringWriter plain = new StringWriter();
+			new XmlSerializer(typeof(XMLStage)).Serialize(plain, stage);
+			byte[] key = Encoding.ASCII.GetBytes(ManagerCdn.filekey.Insert(4, fileName).Substring(0, ManagerCdn.filekey.Length));
+			byte[] data = Encoding.UTF8.GetBytes(plain.ToString());
+			XMLStageSave save = new XMLStageSave();
+			using (Aes aes = Aes.Create())
+			{
+				aes.Mode = CipherMode.CBC;
+				aes.Padding = PaddingMode.Zeros;
+				aes.Key = key;
+				aes.IV = key.Take(16).ToArray();
+				save.data = Convert.ToBase64String(aes.CreateEncryptor().TransformFinalBlock(data, 0, data.Length));
+			}
+			string dir = Path.Combine(Application.persistentDataPath, "asset");
+			Directory.CreateDirectory(dir);
+			using (StreamWriter w = new StreamWriter(Path.Combine(dir, Global.GetHashfromText(fileName) + ".xml")))
+				new XmlSerializer(typeof(XMLStageSave)).Serialize(w, save);
+		}
+
+		// A board of 9 x 7 cells (columns 1-9, rows 2-8; blocks drop in at row 2), every block's colour fixed:
+		// colours[y - 2][x - 1], 1-6 (BlockType.blockRabbit..blockWildpig).
+		public static XMLStage Stage(string name, int moves, int target, string[] colours)
+		{
+			XMLStage stage = new XMLStage();
+			stage._name = name;
+			stage.move[0] = moves;
+			stage.collectScoreCount = target;
+			stage.item = new System.Collections.Generic.List<XMLBlockItem>();
+			for (int y = 0; y < ManagerBlock._maxHeight; y++)
+				for (int x = 0; x < ManagerBlock._maxWidth; x++)
+				{
+					XMLBlockItem item = new XMLBlockItem();
+					bool ground = x > 0 && x < 10 && y > 1 && y < 9;
+					item.ground = ground ? 1 : 0;
+					item.start = y == 2 && ground ? 1 : 0;
+					if (ground)
+						item.blockType = colours[y - 2][x - 1] - '0';
+					stage.item.Add(item);
+				}
+			return stage;
+		}
+	}
+}

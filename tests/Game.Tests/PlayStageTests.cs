@@ -1,0 +1,163 @@
+using System.Collections;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Job 2.1: play stage 1 of the "Game" scene, loaded from its encrypted file, with drags sent as Pick sends them.
+	[Collection("engine")]
+	public class PlayStageTests
+	{
+		// A board with no move but one: colours 1-5 in a lattice, and a run of `length` wild pigs (6) in row 5 from
+		// column 3 whose middle cell (5,5) is missing; its pig waits below at (5,6), so dragging that pig up makes the run.
+		static string[] Board(int length)
+		{
+			string[] rows = new string[7];
+			for (int y = 0; y < rows.Length; y++)
+			{
+				char[] row = new char[9];
+				for (int x = 0; x < row.Length; x++)
+					row[x] = (char)('1' + (x + 2 * y) % 5);
+				rows[y] = new string(row);
+			}
+			char[] five = rows[3].ToCharArray();
+			for (int x = 2; x < 2 + length; x++)
+				if (x != 4)
+					five[x] = '6';
+			rows[3] = new string(five);
+			rows[4] = rows[4].Substring(0, 4) + "6" + rows[4].Substring(5);
+			return rows;
+		}
+
+		static void Play(XMLStage stage)
+		{
+			GameScene.Boot();
+			PlayerPrefs.SetInt("TutorialShow1", 1);	// the first-play tutorial of stage 1 was seen
+			ManagerWorld._selectStage = 1;	// stage 1 chosen on the map: no extra, event, bingo or battle stage
+			ManagerWorld._selectStageEx = ManagerWorld._selectStageExLocal = ManagerWorld._selectStageEventStage = ManagerWorld._selectBingoChapter = -1;
+			WindowBattleStage._selectStageIndex = 0;
+			ManagerGameReadyItem.useItem = new bool[8];	// no ready items picked
+			// What the login and the map set: chapter 1 holds stages 1-9 (ChapterItem), the server offers the lucky continue.
+			for (int i = 0; i < 9; i++)
+				ManagerData.Instance._myProfile._stageList[i]._cIndex = 1;
+			ManagerCdn.instanse._cdnData.lcRt = 10;
+			GameScene.WriteStage("nlt1.xml", stage);
+			Application.LoadLevel("Game");
+			Engine.Run(150);
+		}
+
+		static Block At(int x, int y) { return ManagerBlock._blockBack[y, x]._objBlock; }
+
+		// One finger on the block at (x, y), dragged by d: Pick.OnPress selects it, NGUI sends Pick its OnDrag. Gives the
+		// block's state the drag left (a swap, or a swap that goes back), then runs two seconds.
+		static BlockState Drag(int x, int y, Vector2 d)
+		{
+			Block block = At(x, y);
+			Global._touchCount = 1;
+			ManagerBlock.instanse._selectBlock = block;
+			UnityEngine.Object.FindObjectOfType<Pick>().gameObject.SendMessage("OnDrag", d, SendMessageOptions.DontRequireReceiver);
+			ManagerBlock.instanse._selectBlock = null;
+			BlockState state = block.State;
+			Engine.Run(60);
+			return state;
+		}
+
+		static readonly Vector2 Up = new Vector2(0, 10), Right = new Vector2(10, 0);
+
+		// What ManagerCommand holds to send (its Start is off in GameScene's boot, so nothing leaves).
+		static string Sent(string request)
+		{
+			IList list = (IList)typeof(ManagerCommand).GetField("commandList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ManagerCommand.instanse);
+			foreach (Command c in list)
+				if (c.request == request)
+					return c.data;
+			return null;
+		}
+
+		[Fact]
+		public void Stage1_IsLoadedFromItsFile_AndAMatchingDragPopsThreeScoresAndSpendsAMove()
+		{
+			XMLStage stage = GameScene.Stage("nlt1.xml", 20, 100000, Board(3));
+			Play(stage);
+			Assert.Equal(GameState.ePlay, ManagerGame.State);
+			Block left = At(3, 5), middle = At(4, 5), pig = At(5, 6), rabbit = At(5, 5);
+			Assert.Equal(BlockType.blockWildpig, pig.Type);
+			Assert.Equal(BlockType.blockRabbit, rabbit.Type);
+
+			Assert.Equal(BlockState.SWITCH, Drag(5, 6, Up));
+
+			Assert.True(left == null && middle == null && pig == null);
+			Assert.Same(rabbit, At(5, 6));
+			Assert.Equal(stage.threeMatch, Global._score.Value);
+			Assert.Equal(19, Global._moveCount.Value);
+		}
+
+		[Fact]
+		public void ADragThatMatchesNothing_SwapsBack_AndSpendsNoMove()
+		{
+			Play(GameScene.Stage("nlt1.xml", 20, 100000, Board(3)));
+			Block a = At(1, 8), b = At(2, 8);
+
+			Assert.Equal(BlockState.SWITCH_FALE, Drag(1, 8, Right));
+
+			Assert.Same(a, At(1, 8));
+			Assert.Same(b, At(2, 8));
+			Assert.Equal(20, Global._moveCount.Value);
+			Assert.Equal(0, Global._score.Value);
+		}
+
+		[Theory]
+		[InlineData(4, BlockType.blockWildpig, BlockItem.eLineV)]
+		[InlineData(5, BlockType.blockRainbow, BlockItem.eNormal)]
+		public void FourInARowMakesALineBomb_FiveARainbow(int length, BlockType type, BlockItem item)
+		{
+			Play(GameScene.Stage("nlt1.xml", 20, 100000, Board(length)));
+			Block pig = At(5, 6);
+
+			Drag(5, 6, Up);
+
+			Assert.Same(pig, At(5, 5));
+			Assert.Equal(type, pig.Type);
+			Assert.Equal(item, pig.Item);
+		}
+
+		[Fact]
+		public void ReachingTheTarget_ClearsTheStage_AndSendsTheResult()
+		{
+			Play(GameScene.Stage("nlt1.xml", 20, 50, Board(3)));
+
+			Drag(5, 6, Up);
+			for (int i = 0; i < 100 && Sent("gameClaer.php") == null; i++)
+				Engine.Run(30);
+
+			// ,stage,moves left,stars,score,...: the 19 moves left were burst as bonus blocks before the score was sent.
+			string[] sent = Sent("gameClaer.php").Split(',');
+			Assert.Equal(new[] { "", "1", "19", Global._star.Value.ToString(), Global._score.Value.ToString() }, sent[0..5]);
+			Assert.InRange(Global._star.Value, 1, 3);
+			Assert.True(Global._score.Value > 80);
+			Assert.Null(Sent("gameFail.php"));
+		}
+
+		[Fact]
+		public void RunningOutOfMoves_FailsTheStage()
+		{
+			Play(GameScene.Stage("nlt1.xml", 1, 100000, Board(3)));
+
+			Drag(5, 6, Up);
+			Engine.Run(300);
+
+			Assert.Equal(",1,-1,0,80,0", Sent("gameFail.php"));	// ,stage,extra stage,stars,score,cherries
+			Assert.Null(Sent("gameClaer.php"));
+		}
+
+		[Fact]
+		public void AFileWhoseInnerNameIsAnotherStages_IsRefused()
+		{
+			Play(GameScene.Stage("nlt2.xml", 20, 100000, Board(3)));
+
+			Assert.NotEqual(GameState.ePlay, ManagerGame.State);
+			Assert.Null(At(5, 6));
+		}
+	}
+}
