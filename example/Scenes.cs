@@ -9,7 +9,8 @@ public static class Scenes
 		Engine.AddScene("Logo", () =>
 		{
 			GameObject global = new GameObject("Global");
-			global.AddComponent<Global>();
+			// The clip the scene wires (ManagerGame.CoStageStageClear plays _audioLastBonusBlockPang[0]).
+			global.AddComponent<Global>()._audioLastBonusBlockPang = new AudioClip[] { new AudioClip() };
 			global.AddComponent<ManagerCommand>();
 			global.AddComponent<ManagerCaching>();
 			global.AddComponent<ManagerCdn>();
@@ -31,23 +32,33 @@ public static class Scenes
 			Root<User>();
 			Root<ManagerMountain>();
 		});
-		Engine.AddScene("Game", GameRoots);
-		Engine.AddScene("GameTool", () =>
-		{
-			Root<ManagerTool>();
-			GameRoots();
-		});
+		Engine.AddScene("Game", () => GameRoots(false));
+		Engine.AddScene("GameTool", () => GameRoots(true));
 		Engine.AddScene("Empty", () => { });
 	}
 
-	static void GameRoots()
+	// The editor wakes before ManagerBlock (whose Awake makes its guides) and starts after ManagerGame (whose Start sets
+	// the state ManagerTool.Start turns to eEdit): Unity's script order runs Awake and Start in one order.
+	static void GameRoots(bool tool)
 	{
 		Root<ManagerGame>().gameObject.AddComponent<AudioSource>();
 		Root<ToolScoreEditor>();	// before ManagerBlock, whose Awake calls it
+		if (tool)
+			Root<ManagerTool>();
 		Root<ManagerBlock>().gameObject.AddComponent<AudioSource>();
-		Root<ManagerGameUI>();
+		// The five goal flowers the scene wires (ManagerGameUI.InitFlower reads _flowers[0..4] and their parents).
+		ManagerGameUI ui = Root<ManagerGameUI>();
+		ui._flowers = new SkeletonAnimation[5];
+		for (int i = 0; i < ui._flowers.Length; i++)
+		{
+			GameObject slot = new GameObject("flowerSlot" + i);
+			slot.transform.parent = ui.transform;
+			ui._flowers[i] = new GameObject("flower" + i).AddComponent<SkeletonAnimation>();
+			ui._flowers[i].transform.parent = slot.transform;
+		}
 		Root<ManagerBattle>();
-		Root<ManagerUseItem>();
+		// No ManagerUseItem: GameItem makes one for each item use (GameItem.cs:315), and while one is there Pick hands
+		// taps to it rather than to the blocks.
 		Root<ManagerGameReadyItem>();
 		Root<ManagerBattleRank>();
 		Root<Pick>();

@@ -8,8 +8,8 @@ using UnityEngine;
 
 namespace Game.Tests
 {
-	// The "Game" and "GameTool" scenes as the start registers them (example/Program.cs), after the boot's persistent
-	// objects (Global with ManagerCommand, ManagerCaching and ManagerCdn; ManagerData; ManagerMenu).
+	// The program's scenes (example/Scenes.cs) after a short "Boot" scene that holds the boot's persistent objects
+	// (Global with ManagerCommand, ManagerCaching and ManagerCdn; ManagerData; ManagerMenu).
 	static class GameScene
 	{
 		public static void Register()
@@ -27,37 +27,7 @@ namespace Game.Tests
 					data._chapterMissionData[i] = new ChapterMission();
 				Root<ManagerMenu>();
 			});
-			Engine.AddScene("Game", () => GameRoots(false));
-			Engine.AddScene("GameTool", () => GameRoots(true));
-		}
-
-		// The editor wakes before ManagerBlock (whose Awake makes its guides) and starts after ManagerGame (whose Start sets
-		// the state ManagerTool.Start turns to eEdit): Unity's script order runs Awake and Start in one order.
-		static void GameRoots(bool tool)
-		{
-			Root<ManagerGame>().gameObject.AddComponent<AudioSource>();
-			Root<ToolScoreEditor>();
-			if (tool)
-				Root<ManagerTool>();
-			Root<ManagerBlock>().gameObject.AddComponent<AudioSource>();
-			// The five goal flowers the scene wires (ManagerGameUI.InitFlower reads _flowers[0..4] and their parents).
-			ManagerGameUI ui = Root<ManagerGameUI>();
-			ui._flowers = new SkeletonAnimation[5];
-			for (int i = 0; i < ui._flowers.Length; i++)
-			{
-				GameObject slot = new GameObject("flowerSlot" + i);
-				slot.transform.parent = ui.transform;
-				ui._flowers[i] = new GameObject("flower" + i).AddComponent<SkeletonAnimation>();
-				ui._flowers[i].transform.parent = slot.transform;
-			}
-			Root<ManagerBattle>();
-			// No ManagerUseItem: GameItem makes one for each item use (GameItem.cs:315), and while one is there Pick hands
-			// taps to it rather than to the blocks.
-			Root<ManagerGameReadyItem>();
-			Root<ManagerBattleRank>();
-			Root<Pick>();
-			Root<ManagerFloor>();
-			Root<ManagerScarp>();
+			Scenes.Register();
 		}
 
 		static T Root<T>() where T : Component
