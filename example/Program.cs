@@ -46,12 +46,12 @@ static class Program
 		return (Component)find.MakeGenericMethod(type).Invoke(null, null);
 	}
 
-	// Frames until the game is idle: nothing in flight and 5 s of game time without a new request, at most 20000 frames.
+	// Frames until the game is idle: nothing in flight and 20 s of game time without a new request (the first walk onto the map takes about 10), at most 20000 frames.
 	// While a request is in flight each frame also waits a millisecond, so game time does not run far ahead of the server.
 	static void RunUntilIdle()
 	{
 		int seen = GameServer.Requests, quiet = 0;
-		for (int frame = 0; frame < 20000 && quiet < 150; frame++)
+		for (int frame = 0; frame < 20000 && quiet < 600; frame++)
 		{
 			Engine.Frame();
 			if (Engine.PendingWWW > 0 || GameServer.Requests != seen)

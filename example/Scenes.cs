@@ -11,10 +11,12 @@ public static class Scenes
 			GameObject global = new GameObject("Global");
 			// The clip the scene wires (ManagerGame.CoStageStageClear plays _audioLastBonusBlockPang[0]).
 			global.AddComponent<Global>()._audioLastBonusBlockPang = new AudioClip[] { new AudioClip() };
+			// The prefabs a stage start instantiates (WindowReady.BtnStart, then FlyClover): blank ones carrying their script.
+			global.GetComponent<Global>()._spineLoading = Resources.Load("Loading") as GameObject;
 			global.AddComponent<ManagerCommand>();
 			global.AddComponent<ManagerCaching>();
 			global.AddComponent<ManagerCdn>();
-			Root<ManagerMenu>();
+			Root<ManagerMenu>()._objFlyClover = Resources.Load("FlyClover") as GameObject;
 			Root<ScreenIntro>();
 		});
 		// ManagerData sits here rather than in the first scene: ManagerCommand.ReBoot destroys its object and loads "Load".
@@ -22,15 +24,40 @@ public static class Scenes
 		{
 			ManagerData data = Root<ManagerData>();
 			for (int i = 0; i < data._chapterMissionData.Length; i++)
-				data._chapterMissionData[i] = new ChapterMission();	// the chapter missions the scene holds
+				data._chapterMissionData[i] = new ChapterMission { _missionType = ChapterMissionType.eStageClear, _missionTargetCount = 9 };	// the chapter missions the scene holds
+			// The prefabs the scene wires: ManagerData instantiates them (CreateThirdparty, CreateManagerMissionStamp).
+			data._objThridParty = (GameObject)Resources.Load("ThirdPartyManager");
+			data._objManagerMissionStamp = (GameObject)Resources.Load("ManagerMissionStamp");
 			Root<ScreenLoad>();
 		});
 		Engine.AddScene("Intro", () => Root<Intro>().gameObject.AddComponent<AudioSource>());
 		Engine.AddScene("Menu", () =>
 		{
 			Root<ManagerWorld>().gameObject.AddComponent<AudioSource>();
-			Root<User>();
-			Root<ManagerMountain>();
+			Root<User>().gameObject.AddComponent<TweenPosition>();	// User._tPos: the marker's walk
+			// No ManagerMountain: nothing calls its slides and its _path (NonSerialized) is never set, so the Mountains
+			// it makes would throw in every Update (Mountain.cs:87).
+			// The map: the chapters the server opens (cdn cho = 4: 9, 16, 15, 15 stages, ManagerData.FillStageName), then
+			// the end chapter, which ManagerWorld.Start needs at _listChapter[cho]. A chapter's _tempStages are its path
+			// points: start point, one per stage, end point; ChapterItem.Start puts a StageItem on each stage point.
+			Transform map = new GameObject("Map").transform;	// ManagerWorld reads the chapters' parent height
+			int[] stages = { 9, 16, 15, 15, 0 };
+			for (int c = 0, before = 0; c < stages.Length; before += stages[c++])
+			{
+				ChapterItem chapter = new GameObject("Chapter" + (c + 1)).AddComponent<ChapterItem>();
+				chapter.transform.parent = map;
+				chapter.transform.localPosition = Vector3.up * 400f * c;
+				chapter._chapterIndex = c;
+				chapter._chapterBeforeStageIndex = before;
+				chapter._endChapter = stages[c] == 0;
+				chapter._tempStages = new GameObject[stages[c] == 0 ? 0 : stages[c] + 2];
+				for (int i = 0; i < chapter._tempStages.Length; i++)
+				{
+					chapter._tempStages[i] = new GameObject("pos" + i);
+					chapter._tempStages[i].transform.parent = chapter.transform;
+					chapter._tempStages[i].transform.localPosition = Vector3.up * 20f * i;
+				}
+			}
 		});
 		Engine.AddScene("Game", () => GameRoots(false));
 		Engine.AddScene("GameTool", () => GameRoots(true));

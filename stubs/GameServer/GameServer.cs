@@ -221,22 +221,15 @@ public static class GameServer
 			Save();
 			return new { p.clover };
 		case "gameClaer":	// ,stage,moves left,stars,score,cherries,chapter opened,mission 1,mission 2,event or extra stage,…
-		{
-			int number = int.Parse(q[7]), star = int.Parse(q[9]), score = int.Parse(q[10]);
-			Protocol_Stage_ best = p.stages.Find(s => s.stageno == number);
-			if (best == null)
-				p.stages.Add(best = new Protocol_Stage_ { stageno = number });
-			// A flower the first time a stage reaches 3 stars (the rule of ManagerCaching.Commend_gameClaer).
-			if (best.star < 3 && star >= 3)
-				p.flow++;
-			best.star = Math.Max(best.star, star);
-			best.score = Math.Max(best.score, score);
-			best.ccnt++;
-			p.stage = Math.Max(p.stage, number);
+			Clear(p, int.Parse(q[7]), int.Parse(q[9]), int.Parse(q[10]));
 			p.coin += int.Parse(q[11]);
 			Save();
 			return new { p.flow, p.coin, p.jewel, p.clover };
-		}
+		case "setCache":	// ,the offline queue (ManagerCaching.CoSynchronization: ProtocolCaching with its commas as "|")
+			foreach (ProtocolCaching_gameClaer c in JsonConvert.DeserializeObject<ProtocolCaching>(string.Join(",", q, 7, q.Length - 7).Replace('|', ',')).gameClear)
+				Clear(p, c.stageno, c.star, c.score);
+			Save();
+			return new object();
 		case "gameFail":
 			return new { p.coin };
 		case "gameContinue":
@@ -245,6 +238,20 @@ public static class GameServer
 		}
 		ret = -1;
 		return new object();
+	}
+
+	static void Clear(Player p, int number, int star, int score)
+	{
+		Protocol_Stage_ best = p.stages.Find(s => s.stageno == number);
+		if (best == null)
+			p.stages.Add(best = new Protocol_Stage_ { stageno = number });
+		// A flower the first time a stage reaches 3 stars (the rule of ManagerCaching.Commend_gameClaer).
+		if (best.star < 3 && star >= 3)
+			p.flow++;
+		best.star = Math.Max(best.star, star);
+		best.score = Math.Max(best.score, score);
+		best.ccnt++;
+		p.stage = Math.Max(p.stage, number);
 	}
 
 	// The login reply (Protocol_user). Every CdnLogin value keeps its default: battle off, every event off, text version 1.
@@ -258,7 +265,8 @@ public static class GameServer
 			ani = new object[0],
 			notice = new object[0],
 			chapter = new[] { new { chapterno = 1, state = (int)ChapterState.eOpen, mstate = 0, mprog = 0 } },
-			cdn = new[] { new { cdnversion = 1 } },
+			// The eight ready items' prices (cherries) that FlyClover and the ready window read.
+			cdn = new[] { new { cdnversion = 1, readyItemData = new { info = Enumerable.Repeat(new { priceType = 0, price = 100 }, 8) } } },
 		};
 	}
 
