@@ -43,7 +43,7 @@ namespace UnityEngine
 			Engine.makingAsset = true;
 			GameObject g = new GameObject(name) { blank = 1 };
 			Engine.makingAsset = false;
-			Type t = typeof(Object).Assembly.GetType(name);
+			Type t = typeof(Object).Assembly.GetType(name, false, true);	// Resources paths ignore case
 			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters) Engine.Add(g, t);
 			if (type == null || !typeof(Component).IsAssignableFrom(type)) return g;
 			foreach (Component c in g.comps) if (type.IsInstanceOfType(c)) return c;
