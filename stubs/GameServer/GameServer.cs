@@ -34,9 +34,10 @@ public static class GameServer
 	static readonly List<Protocol_StageCdn_> stageList = new List<Protocol_StageCdn_>();
 	static int requests;
 
-	// The game's own cipher (src/ManagerCommand.cs): its DecryptString reads q, and the key it keeps (XOR 38) encrypts the reply.
+	// The game's own cipher (src/ManagerCommand.cs): its DecryptString reads q; the reply is encrypted with the same
+	// placeholder key, which the server holds as its own copy.
 	static readonly MethodInfo decryptString = typeof(ManagerCommand).GetMethod("DecryptString", BindingFlags.Instance | BindingFlags.NonPublic);
-	static readonly FieldInfo passwordBytes = typeof(ManagerCommand).GetField("Passwordbytes", BindingFlags.Instance | BindingFlags.NonPublic);
+	static readonly byte[] replyKey = Encoding.ASCII.GetBytes("YOUR_AES_KEY_16B");
 
 	// Requests answered so far (the start runs frames until this stops moving).
 	public static int Requests { get { return Volatile.Read(ref requests); } }
@@ -159,8 +160,7 @@ public static class GameServer
 		reply["ret"] = ret;
 		reply["ats"] = int.Parse(q[0]);
 		Console.Out.WriteLine("[server] " + command + " ret " + ret);
-		byte[] key = Array.ConvertAll((byte[])passwordBytes.GetValue(ManagerCommand.instanse), b => (byte)(b ^ 38));
-		return Encoding.ASCII.GetBytes(Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(reply.ToString(Newtonsoft.Json.Formatting.None)), key)));
+		return Encoding.ASCII.GetBytes(Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(reply.ToString(Newtonsoft.Json.Formatting.None)), replyKey)));
 	}
 
 	// The replies, in the shapes of the Protocol classes their callers read. Any other request, or one from a player who has

@@ -54,8 +54,7 @@ namespace Game.Tests
 		public TinyServer(int port, Func<string[], string> reply)
 		{
 			MethodInfo decrypt = typeof(ManagerCommand).GetMethod("DecryptString", BindingFlags.Instance | BindingFlags.NonPublic);
-			byte[] key = Array.ConvertAll((byte[])typeof(ManagerCommand).GetField("Passwordbytes", BindingFlags.Instance | BindingFlags.NonPublic)
-				.GetValue(ManagerCommand.instanse), b => (byte)(b ^ 38));
+			byte[] key = Encoding.ASCII.GetBytes("YOUR_AES_KEY_16B");	// the game's placeholder key, as the server holds it
 			Global.gameServerAddress = "http://127.0.0.1:" + port + "/app/";
 			listener.Prefixes.Add(Global.gameServerAddress);
 			listener.Start();
