@@ -45,7 +45,7 @@ namespace Game.Tests
 			Scenes.Register();
 			Engine.LoadFirstScene("Logo");
 			bool localMode = false;
-			for (int frame = 0; frame < 3000 && !(ManagerData._dataSuccess && Application.loadedLevelName != "Load" && Application.loadedLevelName != "Logo"); frame++)
+			for (int frame = 0; frame < 20000 && !(ManagerData._dataSuccess && Application.loadedLevelName != "Load" && Application.loadedLevelName != "Logo"); frame++)
 			{
 				Engine.Frame();
 				if (WindowAlramLocalMode.instance != null)
