@@ -212,7 +212,7 @@ public class PurchaseManager : MonoSingleton<PurchaseManager>
         {
             case PurchasePlaceType.GEM_SHOP:
             case PurchasePlaceType.SPOT_DIAMOND:
-                ManagerCommand.instanse.AddCommend("buyDiamond.php", data, managerData.CommandDelegate_BuyDiamondResult);
+                ManagerCommand.instanse.AddCommend("getJewel.php", data, managerData.CommandDelegate_BuyDiamondResult);
                 break;
             case PurchasePlaceType.ITEM_BOX:
                 ManagerCommand.instanse.AddCommend("buyItemBox.php", data, managerData.CommandDelegate_BuyItemBoxResult);

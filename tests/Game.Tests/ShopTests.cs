@@ -82,7 +82,7 @@ namespace Game.Tests
 
 			MonoSingleton<PurchaseManager>.Instance.OnPurchase("gem_100", "USD", "0.99");
 			Engine.Run(2);
-			Assert.False(ManagerCommand.instanse.CanCommand());	// buyDiamond.php
+			Assert.False(ManagerCommand.instanse.CanCommand());	// getJewel.php
 			RunUntil(() => GameServer.Requests > sent);
 			Assert.Equal("0.99", MonoSingleton<ManagerData>.Instance.buyJewelPrice);
 		}
