@@ -5,7 +5,7 @@ using System.Threading;
 using UnityEngine;
 
 // The start: plays Unity's part for the game (the scene list, the frame loop) and the player's (taps read from standard
-// input, one a line: "<component type> <handler> [argument, a number or a word]"), with the game server stand-in on this machine.
+// input, one a line: "<component type or object name> <handler> [argument, a number or a word]"), with the game server stand-in on this machine.
 // "-v" prints the game's Debug.Log lines too.
 static class Program
 {
@@ -18,7 +18,7 @@ static class Program
 		Engine.LoadFirstScene("Logo");
 		RunUntilIdle();
 
-		// A tap goes to the active object carrying that component, as NGUI sends a button's handler to its window or manager.
+		// A tap goes to the active object carrying that component (or of that name), as NGUI sends a button's handler to its window or manager.
 		string line;
 		while ((line = Console.In.ReadLine()) != null)
 		{
@@ -41,7 +41,7 @@ static class Program
 	{
 		Type type = typeof(Global).Assembly.GetType(typeName);
 		if (type == null || !typeof(Component).IsAssignableFrom(type))
-			return null;
+			return Engine.Find(typeName) ? Engine.Find(typeName).transform : null;	// an object's name
 		MethodInfo find = typeof(UnityEngine.Object).GetMethods().First(m => m.Name == "FindObjectOfType" && m.IsGenericMethodDefinition);
 		return (Component)find.MakeGenericMethod(type).Invoke(null, null);
 	}
