@@ -8,26 +8,14 @@ public static class Scenes
 		// The first scene's name never appears in the code.
 		Engine.AddScene("Logo", () =>
 		{
-			GameObject global = new GameObject("Global");
-			// The clip the scene wires (ManagerGame.CoStageStageClear plays _audioLastBonusBlockPang[0]).
-			global.AddComponent<Global>()._audioLastBonusBlockPang = new AudioClip[] { new AudioClip() };
-			// The prefabs a stage start instantiates (WindowReady.BtnStart, then FlyClover): blank ones carrying their script.
-			global.GetComponent<Global>()._spineLoading = Resources.Load("Loading") as GameObject;
-			global.AddComponent<ManagerCommand>();
-			global.AddComponent<ManagerCaching>();
-			global.AddComponent<ManagerCdn>();
+			Persistent();
 			Root<ManagerMenu>()._objFlyClover = Resources.Load("FlyClover") as GameObject;
 			Root<ScreenIntro>();
 		});
 		// ManagerData sits here rather than in the first scene: ManagerCommand.ReBoot destroys its object and loads "Load".
 		Engine.AddScene("Load", () =>
 		{
-			ManagerData data = Root<ManagerData>();
-			for (int i = 0; i < data._chapterMissionData.Length; i++)
-				data._chapterMissionData[i] = new ChapterMission { _missionType = ChapterMissionType.eStageClear, _missionTargetCount = 9 };	// the chapter missions the scene holds
-			// The prefabs the scene wires: ManagerData instantiates them (CreateThirdparty, CreateManagerMissionStamp).
-			data._objThridParty = (GameObject)Resources.Load("ThirdPartyManager");
-			data._objManagerMissionStamp = (GameObject)Resources.Load("ManagerMissionStamp");
+			Data();
 			Root<ScreenLoad>();
 		});
 		Engine.AddScene("Intro", () => Root<Intro>().gameObject.AddComponent<AudioSource>());
@@ -91,6 +79,32 @@ public static class Scenes
 		Root<Pick>();
 		Root<ManagerFloor>();
 		Root<ManagerScarp>();
+	}
+
+	// The first scene's persistent object: Global and the managers that sit on it.
+	public static GameObject Persistent()
+	{
+		GameObject global = new GameObject("Global");
+		// The clip the scene wires (ManagerGame.CoStageStageClear plays _audioLastBonusBlockPang[0]).
+		global.AddComponent<Global>()._audioLastBonusBlockPang = new AudioClip[] { new AudioClip() };
+		// The prefabs a stage start instantiates (WindowReady.BtnStart, then FlyClover): blank ones carrying their script.
+		global.GetComponent<Global>()._spineLoading = Resources.Load("Loading") as GameObject;
+		global.AddComponent<ManagerCommand>();
+		global.AddComponent<ManagerCaching>();
+		global.AddComponent<ManagerCdn>();
+		return global;
+	}
+
+	// ManagerData with what the "Load" scene wires on it.
+	public static ManagerData Data()
+	{
+		ManagerData data = Root<ManagerData>();
+		for (int i = 0; i < data._chapterMissionData.Length; i++)
+			data._chapterMissionData[i] = new ChapterMission { _missionType = ChapterMissionType.eStageClear, _missionTargetCount = 9 };	// the chapter missions the scene holds
+		// The prefabs the scene wires: ManagerData instantiates them (CreateThirdparty, CreateManagerMissionStamp).
+		data._objThridParty = (GameObject)Resources.Load("ThirdPartyManager");
+		data._objManagerMissionStamp = (GameObject)Resources.Load("ManagerMissionStamp");
+		return data;
 	}
 
 	static T Root<T>() where T : Component

@@ -16,23 +16,11 @@ namespace Game.Tests
 		{
 			Engine.AddScene("Boot", () =>
 			{
-				GameObject global = new GameObject("Global");
-				// The clip the scene wires (ManagerGame.CoStageStageClear plays _audioLastBonusBlockPang[0]).
-				global.AddComponent<Global>()._audioLastBonusBlockPang = new AudioClip[] { new AudioClip() };
-				global.AddComponent<ManagerCommand>().enabled = false;	// requests stay queued for the test to read
-				global.AddComponent<ManagerCaching>();
-				global.AddComponent<ManagerCdn>();
-				ManagerData data = Root<ManagerData>();
-				for (int i = 0; i < data._chapterMissionData.Length; i++)
-					data._chapterMissionData[i] = new ChapterMission();
-				Root<ManagerMenu>();
+				Scenes.Persistent().GetComponent<ManagerCommand>().enabled = false;	// requests stay queued for the test to read
+				Scenes.Data();
+				new GameObject("ManagerMenu").AddComponent<ManagerMenu>();
 			});
 			Scenes.Register();
-		}
-
-		static T Root<T>() where T : Component
-		{
-			return new GameObject(typeof(T).Name).AddComponent<T>();
 		}
 
 		// A fresh program with an empty data folder, booted as far as the persistent objects.

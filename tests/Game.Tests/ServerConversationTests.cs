@@ -25,11 +25,7 @@ namespace Game.Tests
 				Directory.Delete(folder, true);
 			Environment.SetEnvironmentVariable("GAME_DATA_PATH", folder);
 			Engine.Reset();
-			GameObject global = new GameObject("Global");
-			global.AddComponent<Global>();
-			global.AddComponent<ManagerCommand>();
-			global.AddComponent<ManagerCaching>();
-			global.AddComponent<ManagerCdn>();
+			Scenes.Persistent();
 			Engine.Frame();
 		}
 
