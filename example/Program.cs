@@ -41,7 +41,7 @@ static class Program
 	{
 		Type type = typeof(Global).Assembly.GetType(typeName);
 		if (type == null || !typeof(Component).IsAssignableFrom(type))
-			return Engine.Find(typeName) ? Engine.Find(typeName).transform : null;	// an object's name
+			return Engine.Find(typeName)?.transform;	// an object's name
 		MethodInfo find = typeof(UnityEngine.Object).GetMethods().First(m => m.Name == "FindObjectOfType" && m.IsGenericMethodDefinition);
 		return (Component)find.MakeGenericMethod(type).Invoke(null, null);
 	}
