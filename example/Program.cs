@@ -7,7 +7,7 @@ using UnityEngine;
 // The start: plays Unity's part for the game (the scene list, the frame loop) and the player's (taps read from standard
 // input, one a line: "<component type or object name> <handler> [argument, a number or a word]"), with the game server stand-in on this machine.
 // "-v" prints the game's Debug.Log lines too.
-static class Program
+static partial class Program
 {
 	static int Main(string[] args)
 	{
@@ -23,6 +23,12 @@ static class Program
 		while ((line = Console.In.ReadLine()) != null)
 		{
 			string[] tap = line.Split(new[] { ' ', '\t' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			// The player's finger and keyboard (Touches.cs) and the editor's GUI (Gui.cs).
+			if (tap.Length > 0 && (Touch(tap) || Gui(tap)))
+			{
+				RunUntilIdle();
+				continue;
+			}
 			if (tap.Length < 2)
 				continue;
 			Component target = Find(tap[0]);

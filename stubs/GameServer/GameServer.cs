@@ -18,9 +18,9 @@ using Newtonsoft.Json.Linq;
 // Setting: GAME_SERVER_PORT (default 18080). Requests: POST <gameServerAddress><name>.php with the form field q (and n for
 // join); stage files: GET <cdnAddress>/stage/<hash>.xml. The players are kept in <GAME_DATA_PATH>/game-server.json, so a
 // second run knows the player.
-public static class GameServer
+public static partial class GameServer
 {
-	class Player
+	partial class Player
 	{
 		public string name;
 		public int stage, flow, coin, jewel, clover = 5, cloverts;
@@ -236,6 +236,11 @@ public static class GameServer
 		case "useItem":	// the prices are the client's (CDN data); it sends only what the player's jewels pay for
 			return new { p.jewel };
 		}
+		// The requests of the other jobs, each answered in its own file.
+		object answer = Tool(command, q, p, ref ret) ?? Battle(command, q, p, ref ret) ?? Shop(command, q, p, ref ret)
+			?? Friends(command, q, p, ref ret) ?? Bingo(command, q, p, ref ret) ?? Events(command, q, p, ref ret);
+		if (answer != null)
+			return answer;
 		ret = -1;
 		return new object();
 	}
@@ -257,7 +262,7 @@ public static class GameServer
 	// The login reply (Protocol_user). Every CdnLogin value keeps its default: battle off, every event off, text version 1.
 	static object User(Player p)
 	{
-		return new
+		JObject user = JObject.FromObject(new
 		{
 			p.coin, p.jewel, p.clover, p.cloverts, p.stage, p.flow,
 			star = p.stages.Sum(s => s.star),
@@ -267,7 +272,16 @@ public static class GameServer
 			chapter = new[] { new { chapterno = 1, state = (int)ChapterState.eOpen, mstate = 0, mprog = 0 } },
 			// The eight ready items' prices (cherries) that FlyClover and the ready window read.
 			cdn = new[] { new { cdnversion = 1, readyItemData = new { info = Enumerable.Repeat(new { priceType = 0, price = 100 }, 8) } } },
-		};
+		});
+		// What the other jobs' files add to it.
+		JObject cdn = (JObject)user["cdn"][0];
+		LoginTool(p, user, cdn);
+		LoginBattle(p, user, cdn);
+		LoginShop(p, user, cdn);
+		LoginFriends(p, user, cdn);
+		LoginBingo(p, user, cdn);
+		LoginEvents(p, user, cdn);
+		return user;
 	}
 
 	static void Save()

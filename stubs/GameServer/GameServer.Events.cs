@@ -1,0 +1,16 @@
+// Stand-in for the game's PHP game server, not rebuilt: the events (flower, flag, pocket, find-friend, vegetable, bonus, race, web, toys).
+using Newtonsoft.Json.Linq;
+
+public static partial class GameServer
+{
+	// What the login reply (Protocol_user and its cdn, CdnLogin) holds for these jobs.
+	static void LoginEvents(Player p, JObject user, JObject cdn)
+	{
+	}
+
+	// The replies; null for a request of another job.
+	static object Events(string command, string[] q, Player p, ref int ret)
+	{
+		return null;
+	}
+}

@@ -1,0 +1,16 @@
+// Stand-in for the game's PHP game server, not rebuilt: the shops, purchases, attendance, options, coupons and notices.
+using Newtonsoft.Json.Linq;
+
+public static partial class GameServer
+{
+	// What the login reply (Protocol_user and its cdn, CdnLogin) holds for these jobs.
+	static void LoginShop(Player p, JObject user, JObject cdn)
+	{
+	}
+
+	// The replies; null for a request of another job.
+	static object Shop(string command, string[] q, Player p, ref int ret)
+	{
+		return null;
+	}
+}
