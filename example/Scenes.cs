@@ -1,8 +1,29 @@
 using UnityEngine;
 
 // Unity's scene list for the start and the tests: the root objects of each scene the game loads by name.
-public static class Scenes
+public static partial class Scenes
 {
+	// Each job's part of the scenes' wiring, in example/Scenes.<job>.cs: called with the part being built ("Persistent",
+	// "Data", "Menu", "Game", "GameTool") after the part's own roots.
+	static partial void WireTutorial(string part);
+	static partial void WireMap(string part);
+	static partial void WireTool(string part);
+	static partial void WireBattle(string part);
+	static partial void WireShop(string part);
+	static partial void WireBingo(string part);
+	static partial void WireEvents(string part);
+
+	static void Wire(string part)
+	{
+		WireTutorial(part);
+		WireMap(part);
+		WireTool(part);
+		WireBattle(part);
+		WireShop(part);
+		WireBingo(part);
+		WireEvents(part);
+	}
+
 	public static void Register()
 	{
 		// The first scene's name never appears in the code.
@@ -46,6 +67,7 @@ public static class Scenes
 					chapter._tempStages[i].transform.localPosition = Vector3.up * 20f * i;
 				}
 			}
+			Wire("Menu");
 		});
 		Engine.AddScene("Game", () => GameRoots(false));
 		Engine.AddScene("GameTool", () => GameRoots(true));
@@ -79,6 +101,7 @@ public static class Scenes
 		Root<Pick>();
 		Root<ManagerFloor>();
 		Root<ManagerScarp>();
+		Wire(tool ? "GameTool" : "Game");
 	}
 
 	// The first scene's persistent object: Global and the managers that sit on it.
@@ -92,6 +115,7 @@ public static class Scenes
 		global.AddComponent<ManagerCommand>();
 		global.AddComponent<ManagerCaching>();
 		global.AddComponent<ManagerCdn>();
+		Wire("Persistent");
 		return global;
 	}
 
@@ -104,6 +128,7 @@ public static class Scenes
 		// The prefabs the scene wires: ManagerData instantiates them (CreateThirdparty, CreateManagerMissionStamp).
 		data._objThridParty = (GameObject)Resources.Load("ThirdPartyManager");
 		data._objManagerMissionStamp = (GameObject)Resources.Load("ManagerMissionStamp");
+		Wire("Data");
 		return data;
 	}
 

@@ -73,6 +73,20 @@ public static partial class GameServer
 		string text = File.ReadAllText(file);
 		string name = Path.GetFileName(file);
 		XMLStage stage = (XMLStage)new XmlSerializer(typeof(XMLStage)).Deserialize(new StringReader(text));
+		cdn["stage/" + Global.GetHashfromText(name) + ".xml"] = StageFile(name, stage, text);
+		stageList.Add(new Protocol_StageCdn_ { stage = int.Parse(name.Substring(3, name.Length - 7)), v = stage.version });
+	}
+
+	// The stage file of any kind of stage (normal, battle, bingo, event...) for the CDN, keyed by its file name (nm);
+	// text is the plain XMLStage as written (null: the stage serialized).
+	static byte[] StageFile(string name, XMLStage stage, string text = null)
+	{
+		if (text == null)
+		{
+			StringWriter plain = new StringWriter();
+			new XmlSerializer(typeof(XMLStage)).Serialize(plain, stage);
+			text = plain.ToString();
+		}
 		XMLStageSave save = new XMLStageSave();
 		save.version = stage.version;
 		save.collectKeyCount = stage.collectKeyCount;
@@ -91,8 +105,7 @@ public static partial class GameServer
 		MemoryStream xml = new MemoryStream();
 		using (XmlWriter w = XmlWriter.Create(xml, new XmlWriterSettings { Encoding = new UTF8Encoding(false) }))
 			new XmlSerializer(typeof(XMLStageSave)).Serialize(w, save);
-		cdn["stage/" + Global.GetHashfromText(name) + ".xml"] = xml.ToArray();
-		stageList.Add(new Protocol_StageCdn_ { stage = int.Parse(name.Substring(3, name.Length - 7)), v = stage.version });
+		return xml.ToArray();
 	}
 
 	// AES (CBC, zero padding, IV = the key's first 16 bytes): ManagerCommand's cipher with its 16-byte key, ManagerCdn's with 32.
