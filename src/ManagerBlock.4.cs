@@ -800,6 +800,10 @@ public partial class ManagerBlock : MonoBehaviour
         {
             clear_type |= GameClearType.CHERRY_BONUS_MODE;
         }
+        if (in_data.raceMode)
+        {
+            clear_type |= GameClearType.RACE;
+        }
         if (in_data.railCount > 0)
         {
             clear_type |= GameClearType.RAIL;

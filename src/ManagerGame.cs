@@ -434,15 +434,15 @@ public class ManagerGame : MonoBehaviour
 				yield break;
 			}
 
-			if( tempData.raceMode )
-			{
-				ManagerBlock.instanse.InitRaceCrack();
-			}
-			
 			Global.blockExtWCount = tempData.extBlockWCount;
 
 			ManagerBlock.instanse.MapDataBackupByMapSizeChange();
 			ManagerBlock.instanse._data = tempData;
+			
+			if( tempData.raceMode )
+			{
+				ManagerBlock.instanse.InitRaceCrack();
+			}
 			ManagerBlock._clearType = ManagerBlock.GetGameClearType( tempData );
 
 			SetStageData();

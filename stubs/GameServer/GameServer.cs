@@ -145,6 +145,8 @@ public static partial class GameServer
 		// The game doubles some slashes (cdnAddress + "/stage/…"), so the path is read by its parts.
 		string[] path = request.Url.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 		string last = path.Length > 0 ? path[path.Length - 1] : string.Empty;
+		if (path.Length == 2 && path[0] == "web")
+			return WebPage(last);	// the web event's page (GameServer.Events.cs)
 		if (!last.EndsWith(".php"))
 		{
 			int at = Array.IndexOf(path, "cdn");
@@ -215,8 +217,6 @@ public static partial class GameServer
 			return new { chapterV = 1, chapterList = Enumerable.Range(1, new CdnLogin().cho).Select(i => new { ind = i }) };
 		case "getListStage":
 			return new { stageV = 1, stageList };
-		case "getToy":
-			return new { data = new object[0], deco = new object[0] };
 		case "getVegetableData":
 			return new { version = 1, data = new object[0] };
 		case "fortuneCookie":
