@@ -8,6 +8,15 @@ public static partial class Scenes
 		// The flag event's button prefab names its handler; FlagEventManager makes itself the button's target.
 		if (part == "Persistent")
 			Resources.Load<GameObject>("Prefab/FlagEvent/FlagEventButton").GetComponent<PokoButton>().functionName = "OnFlagEventClick";
+		// The goal panel that a bonus stage removes (ManagerGameUI.cs:767) holds the goal's background.
+		if (part == "Game")
+		{
+			ManagerGameUI ui = Object.FindObjectOfType<ManagerGameUI>();
+			GameObject panel = new GameObject("targetPanel");
+			panel.transform.parent = ui.transform;
+			ui._tTargetBg = new GameObject("_tTargetBg").AddComponent<UISprite>();
+			ui._tTargetBg.transform.parent = panel.transform;
+		}
 		if (part != "Menu")
 			return;
 		// The find-friend event's hidden friends (ChapterItem._eventFindFriendList), one of each kind on the first chapter,

@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using JsonFx.Json;
 using UnityEngine;
@@ -7,7 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
 	// The events' rules: the flower event's three rewards (ManagerData, ex1 bits), the flag event's flags, steps and
-	// rewards (FlagEventManager) and the pocket event's stages (PocketEventManager), fed by the server's replies.
+	// rewards (FlagEventManager) and the pocket event's stages (PocketEventManager), fed by the server's replies; the race
+	// and vegetable stages played to their end in the "Game" scene.
 	[Collection("engine")]
 	public class EventTests
 	{
@@ -25,6 +28,93 @@ namespace Game.Tests
 		{
 			manager.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
 				.Invoke(manager, BindingFlags.DoNotWrapExceptions, null, new object[] { 1, JsonWriter.Serialize(proto), 0 }, null);
+		}
+
+		// A timed stage of the "Game" scene (5 seconds, no move made) loaded from its file, as the map leaves it: stage 1,
+		// no extra, event, bingo or battle stage.
+		static void Play(XMLStage stage, string file, System.Action login = null)
+		{
+			string dir = GameScene.Boot();
+			login?.Invoke();
+			PlayerPrefs.SetInt("TutorialShow1", 1);
+			ManagerWorld._selectStage = 1;
+			ManagerWorld._selectStageEx = ManagerWorld._selectStageExLocal = ManagerWorld._selectStageEventStage = ManagerWorld._selectBingoChapter = -1;
+			WindowBattleStage._selectStageIndex = 0;
+			ManagerGameReadyItem.useItem = new bool[8];
+			ManagerCdn.instanse._cdnData.lcRt = 10;
+			stage.limitTime = 5;
+			GameScene.WriteStage(stage._name, stage);
+			string asset = Path.Combine(dir, "asset");
+			File.Move(Path.Combine(asset, Global.GetHashfromText(stage._name) + ".xml"), Path.Combine(asset, file + ".xml"));
+			Application.LoadLevel("Game");
+			Engine.Run(150);
+			Assert.Equal(GameState.ePlay, ManagerGame.State);
+		}
+
+		static XMLStage Board(string name)
+		{
+			string[] rows = new string[7];
+			for (int y = 0; y < rows.Length; y++)
+				rows[y] = "123451234512345".Substring(2 * y % 5, 9);
+			return GameScene.Stage(name, 20, 100000, rows);
+		}
+
+		// What ManagerCommand holds to send (its Start is off in GameScene's boot).
+		static string Sent(string request)
+		{
+			foreach (Command c in (IList)typeof(ManagerCommand).GetField("commandList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ManagerCommand.instanse))
+				if (c.request == request)
+					return c.data;
+			return null;
+		}
+
+		static string RunUntilSent(string request)
+		{
+			for (int i = 0; i < 100 && Sent(request) == null; i++)
+				Engine.Run(30);
+			return Sent(request);
+		}
+
+		[Fact]
+		public void RaceStage_EndsWithItsScoreSentToRaceGameEnd()
+		{
+			XMLStage stage = Board("nlt1.xml");
+			stage.raceMode = true;
+			stage.collectType[0] = (int)BlockType.blockRabbit;	// a goal the race never reaches: the door stays shut, the clock runs
+			stage.collectCount[0] = 1000;
+			stage.raceCrack = new List<XMLBlockRCItem>();	// one entry a cell, as the editor saves a race stage
+			foreach (XMLBlockItem cell in stage.item)
+				stage.raceCrack.Add(new XMLBlockRCItem());
+			Play(stage, Global.GetHashfromText("nlt1.xml"));
+
+			Assert.True(ManagerBlock.IsSetClearType(GameClearType.RACE));
+			Assert.NotNull(RunUntilSent("gameFail.php"));	// the play's log, then the race's end
+			Reply(ManagerGame.instanse, "CommandDelegate_ResultLog", new object());
+			Assert.Equal(",0,0", RunUntilSent("raceGameEnd.php"));	// ,score,cherries
+		}
+
+		[Fact]
+		public void VegetableStage_SendsWhatWasGathered_AndItsWindowShowsTheReply()
+		{
+			ManagerGame.bonusStageType = ManagerGame.BonusStageType.VEGETABLE;	// WindowVegetableStage's start
+			Play(Board("veg-1.xml"), "veg-1", () =>
+			{
+				ManagerCdn.instanse._cdnData.vegetable_ver = 1;
+				MonoSingleton<VegetableStageManager>.Instance.ResetGetVegetableData();
+			});
+			ManagerData data = MonoSingleton<ManagerData>.Instance;
+			data._protoUser.vegetableStage = new ProtocolVegetableStage();
+			data._protoUser.i2 = 4;
+
+			Assert.Equal(",0,0,0,0,0", RunUntilSent("vegetableStageClear.php"));	// ,acorns,carrots,radishes,mushrooms,cherries
+			WindowClearVegetable window = Object.FindObjectOfType<WindowClearVegetable>();
+			Reply(window, "CommandDelegate_GameClear", new ProtocolClearVegetableStage { coin = 70, i1 = 1, i2 = 6, clearTime = 5, nextPlayTime = 9 });
+			Engine.Run(60);
+
+			Assert.Equal(6, data._protoUser.i2);
+			Assert.Equal(70, Global._cherry);
+			Assert.Equal(9, data._protoUser.vegetableStage.nextPlayTime);
+			Assert.Equal("6", window._objVegetInfo._textVeget02.text);
 		}
 
 		[Fact]
