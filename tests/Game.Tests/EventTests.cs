@@ -199,9 +199,9 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PocketEvent_MarksUnclaimedStages_AndAClaimTakesTheStageOff()
+		public void PocketEvent_MarksUnclaimedStages_AndAClaimTakesTheStageOff_AndShowsItsRewards()
 		{
-			MakeData();
+			GameScene.Boot();
 			PocketEventManager pocket = MonoSingleton<PocketEventManager>.Instance;
 			pocket.Init();
 			Reply(pocket, "DataResponse", new PocketEvent
@@ -230,13 +230,15 @@ namespace Game.Tests
 			Assert.False(pocket.IsRewardTypeAnimal(14));
 			Assert.Equal(new Vector2(1f, 2.1f), pocket.GetPositionByPocketEvent(11, new Vector2(1f, 2f), true));	// the player stands before stage 12
 
-			// Stage 14 cleared: the claim asks the server, and its answer marks the stage claimed.
+			// Stage 14 cleared: the claim asks the server, and its answer marks the stage claimed and shows its rewards.
 			pocket.RewardResultRequest(14);
-			Assert.Equal(2, pocket.GetRewardCount());
-			Assert.Equal(2, pocket.GetCurrentStageRewardData(1).rewardValue);
-			typeof(PocketEventManager).GetMethod("UpdateStageData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pocket, null);
+			Reply(pocket, "RewardResultResponse", new object());
+			Engine.Run(2);
 			Assert.False(pocket.IsPocketEventStage(14));
 			Assert.True(pocket.IsPocketEventStage(12));
+			WindowPocketReward window = Object.FindObjectOfType<WindowPocketReward>();
+			Assert.Equal(new[] { "gift103", "gift102" }, System.Array.ConvertAll(window._window.GetComponentsInChildren<UISprite>(), r => r.spriteName));
+			Assert.Equal(new[] { "5", "2" }, System.Array.ConvertAll(window._window.GetComponentsInChildren<UILabel>(), r => r.text));
 		}
 	}
 }
