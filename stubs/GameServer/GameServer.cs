@@ -1,4 +1,6 @@
-// Stand-in for the game's PHP game server and its CDN, not rebuilt: plain HTTP on 127.0.0.1 that answers the boot's and a stage's requests from a small player state, and serves the first chapter's stage files from data/ (copied beside the program).
+// Stand-in for the game's PHP game server and its CDN, not rebuilt: plain HTTP on 127.0.0.1 that answers the boot's, the map's
+// and a stage's requests from a small player state, and serves the stage files of the map's chapters (those in data/, copied
+// beside the program, and plain ones made for the rest) and a blank image for any image path.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -17,21 +19,42 @@ using Newtonsoft.Json.Linq;
 
 // Setting: GAME_SERVER_PORT (default 18080). Requests: POST <gameServerAddress><name>.php with the form field q (and n for
 // join); stage files: GET <cdnAddress>/stage/<hash>.xml. The players are kept in <GAME_DATA_PATH>/game-server.json, so a
-// second run knows the player.
+// second run knows the player (and a player can be given progress there: README).
 public static partial class GameServer
 {
 	partial class Player
 	{
 		public string name;
-		public int stage, flow, coin, jewel, clover = 5, cloverts;
+		// A new player's purse: coins (cherries) for the ready items; jewels come from the chapter missions.
+		public int stage, flow, coin = 1000, jewel, clover = 5, cloverts, fp;
+		public int[] f = new int[11];	// items in stock (Protocol_user f1-f11): ready items f1-f6, in-game items f7-f11
 		public List<Protocol_Stage_> stages = new List<Protocol_Stage_>();
+		public List<Protocol_ChapterList_> chapter;	// chapters 1..cho (null: made from stage at the next login)
 	}
+
+	// The prices the login hands the client (CdnLogin) and the server charges. They are the client's own base prices
+	// (Global.readyItemPrice, gameItemPrice, normalContinuePrice), so no sale shows: the eight ready items (readyItemData;
+	// priceType 0 coins, 1 jewels), the in-game items by TypeGameItem (gt1-gt5; userGameItemList for BATTLE_RAINBOW), a
+	// continue by its number (con is the first), a chapter door in jewels (chp).
+	static readonly int[] readyPrice = { 200, 500, 1000, 3, 5, 7, 600, 1200 }, readyPriceType = { 0, 0, 0, 1, 1, 1, 0, 0 };
+	static readonly int[] itemPrice = { 0, 5, 8, 20, 15, 5, 0, 7 };
+	static readonly int[] continuePrice = { 10, 12, 16, 20, 24 };
+	const int doorPrice = 10;
+	// The chapter table (getChapterList): every chapter's door takes one friend point, its mission gives 10 jewels.
+	const int doorFp = 1, missionReward = (int)ChapterMissionReward.eJewel, missionRewardCount = 10;
+	static readonly int chapters = new CdnLogin().cho;
+	// The lucky continue's chance in percent (lcRt; 0 would also turn off gameFail.php, ManagerGame.cs:2454).
+	const int luckyContinueRate = 10;
 
 	static HttpListener listener;
 	static Dictionary<string, Player> players;
 	static string saveFile;
 	static readonly Dictionary<string, byte[]> cdn = new Dictionary<string, byte[]>();
+	static readonly Dictionary<string, string> stageNames = new Dictionary<string, string>();	// "stage/<hash>.xml" -> file name
 	static readonly List<Protocol_StageCdn_> stageList = new List<Protocol_StageCdn_>();
+	static readonly string stageFolder = Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "data", "stage");
+	// A blank (transparent) 1x1 PNG, the CDN's answer to any image path (not 8x8, which PhotoHelp takes for a failed load).
+	static readonly byte[] blankImage = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
 	static int requests;
 
 	// The game's own cipher (src/ManagerCommand.cs): its DecryptString reads q; the reply is encrypted with the same
@@ -48,9 +71,25 @@ public static partial class GameServer
 		saveFile = Path.Combine(UnityEngine.Application.persistentDataPath, "game-server.json");
 		players = File.Exists(saveFile) ? JsonConvert.DeserializeObject<Dictionary<string, Player>>(File.ReadAllText(saveFile)) : new Dictionary<string, Player>();
 		cdn.Clear();
+		stageNames.Clear();
 		stageList.Clear();
-		foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "data", "stage"), "nlt*.xml").OrderBy(f => f.Length).ThenBy(f => f))
-			AddStage(file);
+		// The map's stage files: those the game's own ManagerData.FillStageName names for chapters 1..cho (sub-stages
+		// "nltN-k" first), and any other file in data/stage. Each file is made when it is first asked for.
+		ManagerData map = new ManagerData();
+		List<string> names = new List<string>();
+		for (int c = 1; c <= chapters; c++)
+		{
+			map.FillStageName(c);
+			names.AddRange(map.stageName.Select(n => n + ".xml"));
+		}
+		names.AddRange(Directory.GetFiles(stageFolder, "nlt*.xml").Select(Path.GetFileName));
+		foreach (string name in names.Distinct())
+		{
+			stageNames["stage/" + Global.GetHashfromText(name) + ".xml"] = name;
+			string[] number = name.Substring(3, name.Length - 7).Split('-');
+			stageList.Add(new Protocol_StageCdn_ { stage = int.Parse(number[0]), ex = number.Length > 1 ? int.Parse(number[1]) : 0, v = 1 });
+		}
+		stageList.Sort((a, b) => a.ex != b.ex ? a.ex - b.ex : a.stage - b.stage);
 
 		string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
 		HttpListener l = listener = new HttpListener();
@@ -66,15 +105,41 @@ public static partial class GameServer
 		listener = null;
 	}
 
-	// A stage file as the CDN holds it (ManagerData.CoLoadStageData, ManagerGame.CoGameStart): an XMLStageSave with the
-	// stage's goals for the ready window, whose <data> is the plain XMLStage encrypted with ManagerCdn's key for its file name.
-	static void AddStage(string file)
+	// A map stage's file: the one in data/stage as written (nlt1.xml, the tutorial's board), else a plain stage.
+	static byte[] MapStage(string name)
 	{
+		string file = Path.Combine(stageFolder, name);
+		if (!File.Exists(file))
+			return StageFile(name, PlainStage(name));
 		string text = File.ReadAllText(file);
-		string name = Path.GetFileName(file);
-		XMLStage stage = (XMLStage)new XmlSerializer(typeof(XMLStage)).Deserialize(new StringReader(text));
-		cdn["stage/" + Global.GetHashfromText(name) + ".xml"] = StageFile(name, stage, text);
-		stageList.Add(new Protocol_StageCdn_ { stage = int.Parse(name.Substring(3, name.Length - 7)), v = stage.version });
+		return StageFile(name, (XMLStage)new XmlSerializer(typeof(XMLStage)).Deserialize(new StringReader(text)), text);
+	}
+
+	// A plain stage named `name` (its nm, e.g. "nlt12.xml", "nlt12-1.xml", "blt1001.xml"): 9 x 7 cells of ground (columns
+	// 1-9, rows 2-8 of the 11 x 15 grid; blocks drop in at row 2), every block's colour fixed in a lattice that holds no
+	// match and one move: the wild pig at (5,6) dragged up completes a row of three pigs at (3,5)-(5,5). 20 moves; the score
+	// goal and the first star are that one match's score (threeMatch), so that drag clears the stage (the moves left are then
+	// burst as bonus blocks, which reach the second and third stars). Other kinds of stage start from it and set their own
+	// fields; StageFile(name, stage) makes the CDN's file of it.
+	static XMLStage PlainStage(string name)
+	{
+		XMLStage stage = new XMLStage { _name = name, version = 1, item = new List<XMLBlockItem>() };
+		stage.move[0] = 20;
+		stage.collectScoreCount = stage.scoreStar1 = stage.threeMatch;
+		stage.scoreStar2 = 3 * stage.threeMatch;
+		stage.scoreStar3 = 6 * stage.threeMatch;
+		for (int y = 0; y < ManagerBlock._maxHeight; y++)
+			for (int x = 0; x < ManagerBlock._maxWidth; x++)
+			{
+				XMLBlockItem cell = new XMLBlockItem();
+				bool ground = x > 0 && x < 10 && y > 1 && y < 9;
+				cell.ground = ground ? 1 : 0;
+				cell.start = ground && y == 2 ? 1 : 0;
+				if (ground)	// 1-5 the colours (BlockType.blockRabbit..), 6 the wild pig
+					cell.blockType = y == 5 && (x == 3 || x == 4) || y == 6 && x == 5 ? 6 : 1 + (x - 1 + 2 * (y - 2)) % 5;
+				stage.item.Add(cell);
+			}
+		return stage;
 	}
 
 	// The stage file of any kind of stage (normal, battle, bingo, event...) for the CDN, keyed by its file name (nm);
@@ -150,10 +215,12 @@ public static partial class GameServer
 			int at = Array.IndexOf(path, "cdn");
 			byte[] file = null;
 			string name = at < 0 ? last : string.Join("/", path, at + 1, path.Length - at - 1);
-			if (at >= 0)
-				cdn.TryGetValue(name, out file);
-			Console.Out.WriteLine("[server] cdn/" + name + (file == null ? " not found" : " sent"));
-			return file;
+			string stage;
+			if (at >= 0 && !cdn.TryGetValue(name, out file) && stageNames.TryGetValue(name, out stage))
+				cdn[name] = file = MapStage(stage);
+			bool image = at >= 0 && file == null && (name.EndsWith(".png") || name.EndsWith(".jpg") || name.EndsWith("/small"));
+			Console.Out.WriteLine("[server] cdn/" + name + (image ? " blank image" : file == null ? " not found" : " sent"));
+			return image ? blankImage : file;
 		}
 
 		string command = last.Substring(0, last.Length - 4);
@@ -185,20 +252,22 @@ public static partial class GameServer
 		players.TryGetValue(q[2], out p);
 		if (p == null && command != "gettime" && command != "login" && command != "join")
 			command = string.Empty;
+		Chapters(p);
 
 		switch (command)
 		{
 		case "gettime":
-			return new { ts = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+			return new { ts = Now() };
 		case "login":
 			if (p == null)
 				ret = -10;
 			return p == null ? new object() : User(p);
 		case "join":
 			if (p == null)
-				players[q[2]] = p = new Player { name = displayName };
+				Chapters(players[q[2]] = p = new Player { name = displayName });
+			object joined = User(p);
 			Save();
-			return User(p);
+			return joined;
 		case "getListUserStage":
 			return new { data = p.stages };
 		case "getListUserInfo":
@@ -212,7 +281,7 @@ public static partial class GameServer
 		case "getListBattle":
 			return new { battleListV = 1, data = new object[0] };
 		case "getChapterList":
-			return new { chapterV = 1, chapterList = Enumerable.Range(1, new CdnLogin().cho).Select(i => new { ind = i }) };
+			return new { chapterV = 1, chapterList = Enumerable.Range(1, chapters).Select(i => new { ind = i, fp = doorFp, rty = missionReward, rc = missionRewardCount }) };
 		case "getListStage":
 			return new { stageV = 1, stageList };
 		case "getToy":
@@ -222,10 +291,9 @@ public static partial class GameServer
 		case "fortuneCookie":
 			return new { p.coin, p.jewel, p.clover };
 
-		case "gameStart":	// ,clovers were full,stage,items owned,items paid,event or extra stage
-			p.clover = Math.Max(0, p.clover - 1);
-			if (q[7] == "1")
-				p.cloverts = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ManagerData.cloverReloadDelta;
+		case "gameStart":	// ,clovers were full,stage,ready items from stock,ready items used (numbers from 1, "|" between),event or extra stage
+			int[] stock = Numbers(q[9]);
+			StartStage(p, Now(), stock, Numbers(q[10]).Except(stock));
 			Save();
 			return new { p.coin, p.jewel, p.clover };
 		case "clover_refill":	// ,clovers added,next refill time (ManagerData.RefleshClover, sent as soon as clovers are short)
@@ -234,20 +302,45 @@ public static partial class GameServer
 			Save();
 			return new { p.clover };
 		case "gameClaer":	// ,stage,moves left,stars,score,cherries,chapter opened,mission 1,mission 2,event or extra stage,…
-			Clear(p, int.Parse(q[7]), int.Parse(q[9]), int.Parse(q[10]));
+			Clear(p, int.Parse(q[7]), int.Parse(q[15]), int.Parse(q[9]), int.Parse(q[10]), int.Parse(q[13]), int.Parse(q[14]), int.Parse(q[12]));
 			p.coin += int.Parse(q[11]);
 			Save();
 			return new { p.flow, p.coin, p.jewel, p.clover };
-		case "setCache":	// ,the offline queue (ManagerCaching.CoSynchronization: ProtocolCaching with its commas as "|")
-			foreach (ProtocolCaching_gameClaer c in JsonConvert.DeserializeObject<ProtocolCaching>(string.Join(",", q, 7, q.Length - 7).Replace('|', ',')).gameClear)
-				Clear(p, c.stageno, c.star, c.score);
+		case "setCache":	// ,the offline queue (ManagerCaching.CoSynchronization: ProtocolCaching with its commas as "|"), replayed
+			ProtocolCaching queue = JsonConvert.DeserializeObject<ProtocolCaching>(string.Join(",", q, 7, q.Length - 7).Replace('|', ','));
+			foreach (ProtocolCaching_gameStart s in queue.gameStart.OrderBy(s => s.ts))	// item: bought, itemf: from stock
+				StartStage(p, s.ts, Enumerable.Range(1, 8).Where(i => s.itemf[i - 1] > 0), Enumerable.Range(1, 8).Where(i => s.item[i - 1] > 0));
+			foreach (ProtocolCaching_useItem u in queue.gameItem)
+				UseItem(p, u.index - (int)TypeItem.jelly);
+			p.jewel -= continuePrice[0] * queue.gameContinue.Count;	// the queue keeps no count: the first price, as offline play charged
+			foreach (ProtocolCaching_gameClaer c in queue.gameClear)	// offline clears carry no cherries
+				Clear(p, c.stageno, c.stageex, c.star, c.score, c.prog1, c.prog2, c.openchapter);
 			Save();
 			return new object();
-		case "gameFail":
+		case "gameFail":	// ,stage,event or extra stage,stars,score,cherries
 			return new { p.coin };
-		case "gameContinue":
-		case "useItem":	// the prices are the client's (CDN data); it sends only what the player's jewels pay for
+		case "useItem":	// ,in-game item (TypeGameItem),stage,event or extra stage,bingo
+			UseItem(p, int.Parse(q[7]));
+			Save();
 			return new { p.jewel };
+		case "gameContinue":	// ,stage,event or extra stage,continue number (1 for the lucky continue),0 (bingo: ,chapter,stage,number,1)
+			p.jewel -= continuePrice[Math.Min(int.Parse(q[9]), continuePrice.Length) - 1];
+			Save();
+			return new { p.jewel };
+		case "chapterMClear":	// ,chapter: its mission's reward, once (User.Start, when the chapter's mission is done)
+			Protocol_ChapterList_ done = p.chapter[int.Parse(q[7]) - 1];
+			if (done.mstate == (int)ChapterMissionState.eIncomplete)
+				p.jewel += missionRewardCount;
+			done.mstate = (int)ChapterMissionState.eComplete;
+			Save();
+			return new { p.coin, p.jewel, p.fp, p.clover };
+		case "chapterOpen":	// ,chapter,paid with: 1 jewels, 2 a friend point, 3 flowers (WindowDoor)
+			int pay = int.Parse(q[8]);
+			p.jewel -= pay == 1 ? doorPrice : 0;
+			p.fp -= pay == 2 ? doorFp : 0;
+			p.chapter[int.Parse(q[7]) - 1].state = (int)ChapterState.eOpen;
+			Save();
+			return new { p.fp, p.coin, p.jewel };
 		}
 		// The requests of the other jobs, each answered in its own file.
 		object answer = Tool(command, q, p, ref ret) ?? Battle(command, q, p, ref ret) ?? Shop(command, q, p, ref ret)
@@ -258,34 +351,95 @@ public static partial class GameServer
 		return new object();
 	}
 
-	static void Clear(Player p, int number, int star, int score)
+	// The chapters 1..cho of a player who has none (a new one, or one given progress by hand): open up to the chapter of
+	// the player's next stage, the rest not reached.
+	static void Chapters(Player p)
 	{
-		Protocol_Stage_ best = p.stages.Find(s => s.stageno == number);
+		if (p != null && p.chapter == null)
+			p.chapter = Enumerable.Range(1, chapters).Select(c => new Protocol_ChapterList_ { chapterno = c,
+				state = (int)(c <= ManagerData.GetChapterByStage(p.stage) ? ChapterState.eOpen : ChapterState.eNone) }).ToList();
+	}
+
+	static int Now()
+	{
+		return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+	}
+
+	// "1|3" -> {1, 3}; "" -> {}.
+	static int[] Numbers(string list)
+	{
+		return list.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+	}
+
+	// A start at time ts spends a clover (the refill clock starts when they were full) and the ready items it uses
+	// (numbers from 1): from stock, or paid at their price.
+	static void StartStage(Player p, int ts, IEnumerable<int> fromStock, IEnumerable<int> bought)
+	{
+		if (p.clover == 5)
+			p.cloverts = ts + ManagerData.cloverReloadDelta;
+		p.clover = Math.Max(0, p.clover - 1);
+		foreach (int i in fromStock)
+			p.f[i - 1] = Math.Max(0, p.f[i - 1] - 1);
+		foreach (int i in bought)
+			if (readyPriceType[i - 1] == (int)PRICE_TYPE.COIN)
+				p.coin -= readyPrice[i - 1];
+			else
+				p.jewel -= readyPrice[i - 1];
+	}
+
+	// An in-game item (TypeGameItem) comes from stock (f7-f11 for types 1-5), else is paid in jewels.
+	static void UseItem(Player p, int type)
+	{
+		if (type >= 1 && type <= 5 && p.f[5 + type] > 0)
+			p.f[5 + type]--;
+		else
+			p.jewel -= itemPrice[type];
+	}
+
+	// A clear of a normal stage (ex 0) or an extra one (ex > 0): the best stars and score, the stage missions' progress, and
+	// the chapter whose door the clear reached (the client sends it while that chapter has no state).
+	static void Clear(Player p, int number, int ex, int star, int score, int prog1, int prog2, int openChapter)
+	{
+		ex = Math.Max(ex, 0);
+		Protocol_Stage_ best = p.stages.Find(s => s.stageno == number && Math.Max(s.stageex, 0) == ex);
 		if (best == null)
-			p.stages.Add(best = new Protocol_Stage_ { stageno = number });
+			p.stages.Add(best = new Protocol_Stage_ { stageno = number, stageex = ex });
 		// A flower the first time a stage reaches 3 stars (the rule of ManagerCaching.Commend_gameClaer).
 		if (best.star < 3 && star >= 3)
 			p.flow++;
 		best.star = Math.Max(best.star, star);
 		best.score = Math.Max(best.score, score);
+		best.mprog1 = Math.Max(best.mprog1, prog1);
+		best.mprog2 = Math.Max(best.mprog2, prog2);
 		best.ccnt++;
-		p.stage = Math.Max(p.stage, number);
+		if (ex == 0 && number < 5000)	// event stages are numbered from 5001
+			p.stage = Math.Max(p.stage, number);
+		if (openChapter > 0 && p.chapter[openChapter - 1].state == (int)ChapterState.eNone)
+			p.chapter[openChapter - 1].state = (int)ChapterState.eLock;
 	}
 
-	// The login reply (Protocol_user). Every CdnLogin value keeps its default: battle off, every event off, text version 1.
+	// The login reply (Protocol_user) and its cdn (CdnLogin): the chapters, the prices and lcRt; every other CdnLogin value keeps its
+	// default (battle off, every event off, text version 1).
 	static object User(Player p)
 	{
 		JObject user = JObject.FromObject(new
 		{
-			p.coin, p.jewel, p.clover, p.cloverts, p.stage, p.flow,
+			p.coin, p.jewel, p.clover, p.cloverts, p.stage, p.flow, p.fp,
 			star = p.stages.Sum(s => s.star),
 			msgon = 1,
 			ani = new object[0],
 			notice = new object[0],
-			chapter = new[] { new { chapterno = 1, state = (int)ChapterState.eOpen, mstate = 0, mprog = 0 } },
-			// The eight ready items' prices (cherries) that FlyClover and the ready window read.
-			cdn = new[] { new { cdnversion = 1, readyItemData = new { info = Enumerable.Repeat(new { priceType = 0, price = 100 }, 8) } } },
+			p.chapter,
+			cdn = new[] { new
+			{
+				cdnversion = 1, lcRt = luckyContinueRate, chp = doorPrice, con = continuePrice[0],
+				gt1 = itemPrice[1], gt2 = itemPrice[2], gt3 = itemPrice[3], gt4 = itemPrice[4], gt5 = itemPrice[5],
+				userGameItemList = new[] { new { gemPrice = itemPrice[7] } },
+				readyItemData = new { info = readyPrice.Select((price, i) => new { priceType = readyPriceType[i], price }) },
+			} },
 		});
+		for (int i = 0; i < p.f.Length; i++)
+			user["f" + (i + 1)] = p.f[i];
 		// What the other jobs' files add to it.
 		JObject cdn = (JObject)user["cdn"][0];
 		LoginTool(p, user, cdn);
