@@ -1997,6 +1997,7 @@ public class ManagerData : MonoSingleton<ManagerData>
                     // must be in the range 1–1000.
                     StageInfo normalInfo = _myProfile._stageList[stage.stageno - 1];
                     normalInfo._index = stage.stageno;
+                    normalInfo._cIndex = GetChapterByStage(stage.stageno - 1);
                     normalInfo._indexEx = stage.stageex;
                     normalInfo._score = stage.score;
                     normalInfo._star = Mathf.Clamp(stage.star, 0, 5);

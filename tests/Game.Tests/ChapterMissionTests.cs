@@ -29,10 +29,8 @@ namespace Game.Tests
 		[Fact]
 		public void StageListReply_AddsPositiveProgressPerChapter_AndAStageResultRecountsIt()
 		{
+			// At boot, before the map's chapters stamp their stages (stages 1-9 chapter 1, 10-25 chapter 2, 26-40 chapter 3).
 			ManagerData data = MakeData();
-			// The world map's chapters stamp their stages: stages 1-9 chapter 1, 10-25 chapter 2, 26-40 chapter 3.
-			for (int i = 0; i < 40; i++)
-				data._myProfile._stageList[i]._cIndex = i < 9 ? 1 : i < 25 ? 2 : 3;
 			Protocol_Stage reply = new Protocol_Stage { ret = 1, data = new List<Protocol_Stage_>
 			{
 				Stage(3, 2, 1), Stage(7, 1, 0), Stage(12, 3, 0), Stage(14, -2, -1),

@@ -79,6 +79,44 @@ namespace Game.Tests
 			}
 		}
 
+		// The game-server stand-in replays the queue: a stage begun offline spends its clover (starting the refill clock, as
+		// clovers were full) and its bought ready item, so the next login gives the clovers and coins the server counts.
+		[Fact]
+		public void TheSyncedStart_SpendsItsCloverAndItsBoughtItem_OnTheServer()
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "18715");
+			GameServer.Start();
+			string address = Global.gameServerAddress;
+			try
+			{
+				Global.gameServerAddress = "http://127.0.0.1:18715/app/";
+				ManagerCommand.instanse.AddCommend("join.php", string.Empty, Reply);
+				ConversationRig.RunUntil(() => replies.Count == 1);
+				Protocol_user joined = JsonReader.Deserialize<Protocol_user>(replies[0].TrimEnd('\0'));
+				ManagerCdn.instanse._cdnData = joined.cdn[0];	// the prices the login gives
+				Global.ResetTime((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());	// the clock gettime sets
+				data._protoUser.f1 = 0;
+				ManagerGameReadyItem.useItem[0] = true;	// a ready item not in stock: bought with coins
+				caching.Commend_gameStart(Reply);
+
+				caching.TrySynchronization();
+				ConversationRig.RunUntil(() => caching._synchronizationEnd);
+				ManagerCommand.instanse.AddCommend("login.php", string.Empty, Reply);
+				ConversationRig.RunUntil(() => replies.Count == 3);
+
+				Protocol_user user = JsonReader.Deserialize<Protocol_user>(replies[2].TrimEnd('\0'));
+				Assert.Equal(joined.clover - 1, user.clover);
+				Assert.InRange(user.cloverts - Global.GetTime(), ManagerData.cloverReloadDelta - 10, ManagerData.cloverReloadDelta);
+				Assert.Equal(joined.coin - joined.cdn[0].readyItemData.info[0].price, user.coin);
+			}
+			finally
+			{
+				GameServer.Stop();
+				Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+				Global.gameServerAddress = address;
+			}
+		}
+
 		[Fact]
 		public void AWorseReplay_LowersNothing_AndGivesNoFlower()
 		{
