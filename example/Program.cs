@@ -1,11 +1,10 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
 // The start: plays Unity's part for the game (the scene list, the frame loop) and the player's (taps read from standard
-// input, one a line: "<component type or object name> <handler> [argument, a number or a word]"), with the game server stand-in on this machine.
+// input, one a line: "<component type or object name>[#n] <handler> [argument, a number or a word]"), with the game server stand-in on this machine.
 // "-v" prints the game's Debug.Log lines too.
 static partial class Program
 {
@@ -43,13 +42,19 @@ static partial class Program
 		return 0;
 	}
 
+	// "<name>" or "<name>#<n>": the n-th active one, from 1, in the order they were made (rows and cells share names).
 	static Component Find(string typeName)
 	{
+		int n = 1, hash = typeName.LastIndexOf('#'), nth;
+		if (hash > 0 && int.TryParse(typeName.Substring(hash + 1), out nth))
+		{
+			n = nth;
+			typeName = typeName.Substring(0, hash);
+		}
 		Type type = typeof(Global).Assembly.GetType(typeName);
 		if (type == null || !typeof(Component).IsAssignableFrom(type))
-			return Engine.Find(typeName)?.transform;	// an object's name
-		MethodInfo find = typeof(UnityEngine.Object).GetMethods().First(m => m.Name == "FindObjectOfType" && m.IsGenericMethodDefinition);
-		return (Component)find.MakeGenericMethod(type).Invoke(null, null);
+			return Engine.Find(typeName, n)?.transform;	// an object's name
+		return Engine.Find(type, n);
 	}
 
 	// Frames until the game is idle: nothing in flight and 20 s of game time without a new request (the first walk onto the map takes about 10), at most 20000 frames.

@@ -1,4 +1,5 @@
-// Stand-in for NGUI (outside library, not rebuilt): NGUITools, UICamera (with this build's input lock counter) and EventDelegate.
+// Stand-in for NGUI (outside library, not rebuilt): NGUITools, UICamera (with this build's input lock counter, and the
+// touches it hands on) and EventDelegate.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,6 +60,18 @@ public class UICamera : MonoBehaviour
 	public static void LockInput() { mInputLocks++; }
 	public static void UnlockInput() { if (mInputLocks > 0) mInputLocks--; }
 	public static void ResetLockInput() { mInputLocks = 0; }
+
+	// The host's finger, handed on as UICamera hands on a touch: to the object under it OnPress(true) when it lands,
+	// OnDrag(the move) when it moves, OnPress(false) when it lifts. Input holds the same touch for the frame.
+	public static void Touch(GameObject under, Vector2 position, TouchPhase phase)
+	{
+		Vector3 delta = (Vector3)position - Input.mousePosition;
+		Input.Put(position, phase);
+		if (phase == TouchPhase.Began || phase == TouchPhase.Ended)
+			under.SendMessage("OnPress", phase == TouchPhase.Began, SendMessageOptions.DontRequireReceiver);
+		else if (phase == TouchPhase.Moved)
+			under.SendMessage("OnDrag", (Vector2)delta, SendMessageOptions.DontRequireReceiver);
+	}
 }
 
 public class EventDelegate

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine), not rebuilt: the devices (sound, camera, touch, screen, particles):
-// plain and silent, fields that hold values and methods that do nothing or answer defaults.
+// plain and silent, fields that hold values and methods that do nothing or answer defaults; the touch screen holds the
+// host's one finger.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -86,23 +87,40 @@ namespace UnityEngine
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
+		internal TouchPhase set;
+		internal Vector2 at;
 		public int fingerId { get { return 0; } }
-		public TouchPhase phase { get { return TouchPhase.Began; } }
-		public Vector2 position { get { return Vector2.zero; } }
+		public TouchPhase phase { get { return set; } }
+		public Vector2 position { get { return at; } }
 	}
 
-	// No touches, no keys, no buttons.
+	// One finger at most, which the host puts down, moves and lifts (UICamera.Touch). In the frame it is given its phase
+	// is Began, Moved or Ended, then Stationary until it moves again; after the Ended frame there is no touch. As on a
+	// phone, the first finger is also the mouse: its position, and the "Fire1" button, held from Began until it lifts.
+	// No keys.
 	public static class Input
 	{
-		public static bool GetButton(string buttonName) { return false; }
-		public static bool GetButtonDown(string buttonName) { return false; }
-		public static bool GetButtonUp(string buttonName) { return false; }
+		static Touch finger;
+		static int given = -1;	// the frame the finger was last given, -1: none yet
+
+		internal static void Put(Vector2 position, TouchPhase phase) { finger.at = position; finger.set = phase; given = Time.frames; }
+		internal static void Reset() { finger = new Touch(); given = -1; }
+		static bool Now(string buttonName, TouchPhase phase) { return buttonName == "Fire1" && given == Time.frames && finger.set == phase; }
+
+		public static bool GetButton(string buttonName) { return buttonName == "Fire1" && touchCount > 0 && GetTouch(0).phase != TouchPhase.Ended; }
+		public static bool GetButtonDown(string buttonName) { return Now(buttonName, TouchPhase.Began); }
+		public static bool GetButtonUp(string buttonName) { return Now(buttonName, TouchPhase.Ended); }
 		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static Touch GetTouch(int index) { return new Touch(); }
+		public static Touch GetTouch(int index)
+		{
+			Touch t = finger;
+			if (given != Time.frames) t.set = TouchPhase.Stationary;
+			return t;
+		}
 		public static Vector3 acceleration { get { return Vector3.zero; } }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static int touchCount { get { return 0; } }
+		public static Vector3 mousePosition { get { return finger.at; } }
+		public static int touchCount { get { return given < 0 || finger.set == TouchPhase.Ended && given != Time.frames ? 0 : 1; } }
 	}
 
 	public static class Gizmos
