@@ -172,7 +172,7 @@ public static partial class GameServer
 		JObject reply = JObject.FromObject(Reply(command, q, form["n"], out ret));
 		reply["ret"] = ret;
 		reply["ats"] = int.Parse(q[0]);
-		Console.Out.WriteLine("[server] " + command + " ret " + ret);
+		Console.Out.WriteLine("[server] " + command + " ret " + ret + (UnityEngine.Engine.Quiet ? string.Empty : " for " + string.Join(",", q, 7, q.Length - 7)));	// -v: the request's own fields
 		return Encoding.ASCII.GetBytes(Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(reply.ToString(Newtonsoft.Json.Formatting.None)), replyKey)));
 	}
 

@@ -49,15 +49,19 @@ namespace Game.Tests
 
 		static Block At(int x, int y) { return ManagerBlock._blockBack[y, x]._objBlock; }
 
-		// One finger on the block at (x, y), dragged by d: Pick.OnPress selects it, NGUI sends Pick its OnDrag. Gives the
-		// block's state the drag left (a swap, or a swap that goes back), then runs two seconds.
+		// One finger on the block at (x, y), where ManagerBlock lays the cell out for Pick, moved by d a frame later and lifted
+		// a frame after that, as NGUI hands a touch to the board. Gives the block's state the move left (a swap, or a swap
+		// that goes back), then runs two seconds.
 		static BlockState Drag(int x, int y, Vector2 d)
 		{
 			Block block = At(x, y);
-			Global._touchCount = 1;
-			ManagerBlock.instanse._selectBlock = block;
-			UnityEngine.Object.FindObjectOfType<Pick>().gameObject.SendMessage("OnDrag", d, SendMessageOptions.DontRequireReceiver);
-			ManagerBlock.instanse._selectBlock = null;
+			GameObject board = UnityEngine.Object.FindObjectOfType<Pick>().gameObject;
+			Vector2 at = Pick._startPos + new Vector3(x, -y) * Pick._startSize;
+			UICamera.Touch(board, at, TouchPhase.Began);
+			Engine.Frame();
+			UICamera.Touch(board, at + d, TouchPhase.Moved);
+			Engine.Frame();
+			UICamera.Touch(board, at + d, TouchPhase.Ended);
 			BlockState state = block.State;
 			Engine.Run(60);
 			return state;
