@@ -31,6 +31,7 @@ public static partial class Scenes
 		{
 			Persistent();
 			Root<ManagerMenu>()._objFlyClover = Resources.Load("FlyClover") as GameObject;
+			UnityEngine.Object.FindObjectOfType<ManagerMenu>().gameObject.AddComponent<UIRoot>().manualHeight = Screen.height;	// the windows' root: the screen's height in pixels
 			Root<ScreenIntro>();
 		});
 		// ManagerData sits here rather than in the first scene: ManagerCommand.ReBoot destroys its object and loads "Load".

@@ -127,9 +127,17 @@ public class UIAnchor : MonoBehaviour
 {
 }
 
+// Scales its object so that the screen's height, manualHeight units of the UI, spans 2 world units, as a root of fixed
+// size does: a widget's world y is then -1 at the bottom of the screen and 1 at its top.
 public class UIRoot : MonoBehaviour
 {
 	public int manualHeight = 720;
+
+	void Start()
+	{
+		float size = 2f / manualHeight;
+		transform.localScale = new Vector3(size, size, size);
+	}
 }
 
 // Springs a scroll view's object to a target local position over game time, shifting its panel's clip offset the other way, then calls onFinished.
