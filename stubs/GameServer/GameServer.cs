@@ -117,17 +117,16 @@ public static partial class GameServer
 
 	// A plain stage named `name` (its nm, e.g. "nlt12.xml", "nlt12-1.xml", "blt1001.xml"): 9 x 7 cells of ground (columns
 	// 1-9, rows 2-8 of the 11 x 15 grid; blocks drop in at row 2), every block's colour fixed in a lattice that holds no
-	// match and one move: the wild pig at (5,6) dragged up completes a row of three pigs at (3,5)-(5,5). 20 moves; the score
-	// goal and the first star are that one match's score (threeMatch), so that drag clears the stage (the moves left are then
-	// burst as bonus blocks, which reach the second and third stars). Other kinds of stage start from it and set their own
-	// fields; StageFile(name, stage) makes the CDN's file of it.
+	// match and two moves, and one move to play. `drag 5 6 up` (the wild pig at (5,6) up) makes a row of four pigs at
+	// (3,5)-(6,5): a four-match's score reaches the goal (and the three stars) and clears the stage; `drag 3 7 down` makes a
+	// row of three at (1,8)-(3,8): a three-match's score falls short and the stage is failed. Other kinds of stage start from
+	// it and set their own fields; StageFile(name, stage) makes the CDN's file of it.
 	static XMLStage PlainStage(string name)
 	{
 		XMLStage stage = new XMLStage { _name = name, version = 1, item = new List<XMLBlockItem>() };
-		stage.move[0] = 20;
-		stage.collectScoreCount = stage.scoreStar1 = stage.threeMatch;
-		stage.scoreStar2 = 3 * stage.threeMatch;
-		stage.scoreStar3 = 6 * stage.threeMatch;
+		stage.move[0] = 1;
+		stage.fourMatch = 10 * stage.threeMatch;
+		stage.collectScoreCount = stage.scoreStar1 = stage.scoreStar2 = stage.scoreStar3 = 5 * stage.threeMatch;
 		for (int y = 0; y < ManagerBlock._maxHeight; y++)
 			for (int x = 0; x < ManagerBlock._maxWidth; x++)
 			{
@@ -136,7 +135,7 @@ public static partial class GameServer
 				cell.ground = ground ? 1 : 0;
 				cell.start = ground && y == 2 ? 1 : 0;
 				if (ground)	// 1-5 the colours (BlockType.blockRabbit..), 6 the wild pig
-					cell.blockType = y == 5 && (x == 3 || x == 4) || y == 6 && x == 5 ? 6 : 1 + (x - 1 + 2 * (y - 2)) % 5;
+					cell.blockType = y == 5 && (x == 3 || x == 4 || x == 6) || y == 6 && x == 5 ? 6 : x == 2 && y == 8 ? 3 : 1 + (x - 1 + 2 * (y - 2)) % 5;
 				stage.item.Add(cell);
 			}
 		return stage;
