@@ -115,8 +115,8 @@ public static partial class GameServer
 		return StageFile(name, (XMLStage)new XmlSerializer(typeof(XMLStage)).Deserialize(new StringReader(text)), text);
 	}
 
-	// A plain stage named `name` (its nm, e.g. "nlt12.xml", "nlt12-1.xml", "blt1001.xml"): 9 x 7 cells of ground (columns
-	// 1-9, rows 2-8 of the 11 x 15 grid; blocks drop in at row 2), every block's colour fixed in a lattice that holds no
+	// A plain stage named `name` (its nm, e.g. "nlt12.xml", "nlt12-1.xml", "blt1001.xml"): 9 x 10 cells of ground (columns
+	// 1-9, rows 2-11 of the 11 x 15 grid, as nlt1's; blocks drop in at row 2), every block's colour fixed in a lattice that holds no
 	// match and two moves, and one move to play. `drag 5 6 up` (the wild pig at (5,6) up) makes a row of four pigs at
 	// (3,5)-(6,5): a four-match's score reaches the goal (and the three stars) and clears the stage; `drag 3 7 down` makes a
 	// row of three at (1,8)-(3,8): a three-match's score falls short and the stage is failed. Other kinds of stage start from
@@ -131,7 +131,7 @@ public static partial class GameServer
 			for (int x = 0; x < ManagerBlock._maxWidth; x++)
 			{
 				XMLBlockItem cell = new XMLBlockItem();
-				bool ground = x > 0 && x < 10 && y > 1 && y < 9;
+				bool ground = x > 0 && x < 10 && y > 1 && y < 12;
 				cell.ground = ground ? 1 : 0;
 				cell.start = ground && y == 2 ? 1 : 0;
 				if (ground)	// 1-5 the colours (BlockType.blockRabbit..), 6 the wild pig
