@@ -110,7 +110,7 @@ public static partial class GameServer
 	{
 		string file = Path.Combine(stageFolder, name);
 		if (!File.Exists(file))
-			return StageFile(name, PlainStage(name));
+			return StageFile(name, TutorialStage(name));
 		string text = File.ReadAllText(file);
 		return StageFile(name, (XMLStage)new XmlSerializer(typeof(XMLStage)).Deserialize(new StringReader(text)), text);
 	}
@@ -125,8 +125,8 @@ public static partial class GameServer
 	{
 		XMLStage stage = new XMLStage { _name = name, version = 1, item = new List<XMLBlockItem>() };
 		stage.move[0] = 1;
-		stage.fourMatch = 10 * stage.threeMatch;
-		stage.collectScoreCount = stage.scoreStar1 = stage.scoreStar2 = stage.scoreStar3 = 5 * stage.threeMatch;
+		stage.fourMatch = 50 * stage.threeMatch;
+		stage.collectScoreCount = stage.scoreStar1 = stage.scoreStar2 = stage.scoreStar3 = 25 * stage.threeMatch;
 		for (int y = 0; y < ManagerBlock._maxHeight; y++)
 			for (int x = 0; x < ManagerBlock._maxWidth; x++)
 			{
@@ -138,6 +138,38 @@ public static partial class GameServer
 					cell.blockType = y == 5 && (x == 3 || x == 4 || x == 6) || y == 6 && x == 5 ? 6 : x == 2 && y == 8 ? 3 : 1 + (x - 1 + 2 * (y - 2)) % 5;
 				stage.item.Add(cell);
 			}
+		return stage;
+	}
+
+	// The map's stages with a first-play tutorial (StageTutorial.TutorialNN, shown while the stage is ahead of the player)
+	// script swaps on given cells, then set the board back (ManagerBlock.Reflesh) for the player's own move. Their boards
+	// are the plain one with those cells set, "x y colour" or "x y crack" (so that each scripted swap is a match), and a
+	// move more for each scripted swap.
+	static readonly Dictionary<string, KeyValuePair<int, string>> tutorialCells = new Dictionary<string, KeyValuePair<int, string>>
+	{
+		{ "nlt4.xml", new KeyValuePair<int, string>(1, "4 7 6, 6 7 6, 4 7 crack, 5 7 crack, 6 7 crack, 5 6 crack") },
+		{ "nlt5.xml", new KeyValuePair<int, string>(2, "6 4 6, 7 6 6, 5 7 1, 7 8 1") },
+		{ "nlt7.xml", new KeyValuePair<int, string>(2, "5 4 6, 5 7 6, 4 8 6, 6 8 6") },
+		{ "nlt8.xml", new KeyValuePair<int, string>(2, "5 4 5, 5 5 5, 5 7 5, 5 8 5, 4 6 5") },
+		{ "nlt10.xml", new KeyValuePair<int, string>(1, "1 9 4, 3 9 4, 2 10 4") },
+	};
+
+	static XMLStage TutorialStage(string name)
+	{
+		XMLStage stage = PlainStage(name);
+		KeyValuePair<int, string> tutorial;
+		if (!tutorialCells.TryGetValue(name, out tutorial))
+			return stage;
+		stage.move[0] += tutorial.Key;
+		foreach (string cell in tutorial.Value.Split(", "))
+		{
+			string[] c = cell.Split(' ');
+			XMLBlockItem item = stage.item[int.Parse(c[1]) * ManagerBlock._maxWidth + int.Parse(c[0])];
+			if (c[2] == "crack")
+				item.crack[0] = 1;
+			else
+				item.blockType = int.Parse(c[2]);
+		}
 		return stage;
 	}
 
