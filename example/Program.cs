@@ -15,7 +15,8 @@ static partial class Program
 
 		Scenes.Register();
 		GameServer.Start();
-		Engine.LoadFirstScene("Logo");
+		// A scene named on the command line starts instead of the logo (the stage editor: GameTool).
+		Engine.LoadFirstScene(args.FirstOrDefault(a => a != "-v") ?? "Logo");
 		RunUntilIdle();
 
 		// A tap goes to the active object carrying that component (or of that name), as NGUI sends a button's handler to its window or manager.

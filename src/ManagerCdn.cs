@@ -83,14 +83,15 @@ public class ManagerCdn : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reads an XML file saved under persistentDataPath and deserializes it into T. The caller
-	/// steps this enumerator to its end and then takes the result from Current: the last item is
-	/// the T, or null when the file could not be read. The editor, the only caller, loads its own
-	/// plain saves (in_cdn and in_encrypt false), and that is the only form read here.
+	/// Reads an XML file saved under persistentDataPath, or with in_cdn the one WWW_Upload sent,
+	/// from the CDN under its name, and deserializes it into T. The caller steps this enumerator
+	/// to its end and then takes the result from Current: the last item is the T, or null when the
+	/// file could not be read. The editor, the only caller, loads its own plain saves (in_encrypt
+	/// false), and that is the only form read here.
 	/// </summary>
 	public static IEnumerator WWW_LoadData<T>(string in_fileName, bool in_cdn, bool in_encrypt)
 	{
-		WWW www = new WWW("file:///" + Application.persistentDataPath + "/" + in_fileName);
+		WWW www = new WWW(in_cdn ? Global.cdnAddress + in_fileName : "file:///" + Application.persistentDataPath + "/" + in_fileName);
 		yield return www;
 
 		if( www.error != null )

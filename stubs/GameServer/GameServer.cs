@@ -158,6 +158,8 @@ public static partial class GameServer
 
 		string command = last.Substring(0, last.Length - 4);
 		NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(request.InputStream).ReadToEnd());
+		if (command == "tool_upload")	// the editor's upload: plain fields, no q
+			return ToolUpload(form["name"], form["data"]);
 		string[] q;
 		try { q = ((string)decryptString.Invoke(ManagerCommand.instanse, new object[] { form["q"].Replace('_', '+') })).TrimEnd('\0').Split(','); }
 		catch (Exception)
@@ -177,13 +179,13 @@ public static partial class GameServer
 	}
 
 	// The replies, in the shapes of the Protocol classes their callers read. Any other request, or one from a player who has
-	// not joined, gets ret -1, which the game shows as a network error.
+	// not joined (but the editor's tool_*), gets ret -1, which the game shows as a network error.
 	static object Reply(string command, string[] q, string displayName, out int ret)
 	{
 		ret = 1;
 		Player p;
 		players.TryGetValue(q[2], out p);
-		if (p == null && command != "gettime" && command != "login" && command != "join")
+		if (p == null && command != "gettime" && command != "login" && command != "join" && !command.StartsWith("tool_"))	// the editor sends no player id
 			command = string.Empty;
 
 		switch (command)

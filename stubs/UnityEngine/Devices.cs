@@ -40,7 +40,12 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public Ray ScreenPointToRay(Vector3 position) { return new Ray(); }
+		// An orthographic view along the camera's z: the ray leaves the screen point's world place on the near plane.
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			Vector3 p = ScreenToWorldPoint(position);
+			return new Ray(new Vector3(p.x, p.y, transform.position.z + nearClipPlane), Vector3.forward);
+		}
 		public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
 		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
