@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.IO;
 using System.Threading;
 using System.Xml.Serialization;
@@ -6,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Job 2.2: the stage editor of the "GameTool" scene (ManagerTool), its home tab's buttons sent as messages.
+	// Job 2.2: the stage editor of the "GameTool" scene (ManagerTool), worked through its own GUI (OnGUI) and its ray.
 	[Collection("engine")]
 	public class StageEditorTests
 	{
@@ -17,44 +19,83 @@ namespace Game.Tests
 			return w.ToString();
 		}
 
-		[Fact]
-		public void ASavedBoard_LoadsBackTheSame()
+		// One frame's GUI pass with a click or a keystroke armed, then the frames its requests need.
+		static void Gui(Action arm)
 		{
-			string dir = GameScene.Boot(), server = Global.gameServerAddress;
-			Global.gameServerAddress = "http://127.0.0.1:9/";	// no tool server: the upload after the save fails
+			arm();
+			Engine.Frame();
+			for (int i = 0; i < 200 && Engine.PendingWWW > 0; i++)
+				Thread.Sleep(10);
+			Engine.Run(10);
+		}
+
+		// The finger held on a cell's guide, where the tool's camera shows it, and lifted.
+		static void Paint(int x, int y)
+		{
+			GameObject guide = ManagerTool.instanse._listGuide[y * Global.blockMaxWCount + x];
+			Vector2 at = ManagerTool.instanse._currentCamera.WorldToScreenPoint(guide.transform.position);
+			UICamera.Touch(guide, at, TouchPhase.Began);
+			Engine.Run(6);
+			UICamera.Touch(guide, at, TouchPhase.Ended);
+			Engine.Run(2);
+		}
+
+		[Fact]
+		public void APaintedBoard_IsSavedUploadedAndLoadedBack_ThenPlayed()
+		{
+			string dir = GameScene.Boot(), server = Global.gameServerAddress, cdn = Global.cdnAddress;
+			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "18716");
+			GameServer.Start();
+			Global.gameServerAddress = "http://127.0.0.1:18716/pokopoko/";
+			Global.cdnAddress = "http://127.0.0.1:18716/cdn/";
 			try
 			{
-				PlayerPrefs.SetString("fileName", "tool1");
 				Application.LoadLevel("GameTool");
 				Engine.Run(30);
 				Assert.Equal(GameState.eEdit, ManagerGame.State);
-				GameObject tool = ManagerTool.instanse.gameObject;
 
-				tool.SendMessage("InitData", null, SendMessageOptions.DontRequireReceiver);	// "초기화" (reset)
-				XMLStage made = ManagerBlock.instanse._data;
-				made.item[5 * Global.blockMaxWCount + 3].blockType = (int)BlockType.blockWildpig;	// what painting a cell writes
-				made.item[6 * Global.blockMaxWCount + 4].ground = 0;
-				made.move[0] = 17;
-				made.collectScoreCount = 1234;
-				tool.SendMessage("LevelSave", null, SendMessageOptions.DontRequireReceiver);	// "저장" (save)
+				Gui(() => GUIInput.press = "초기화");	// reset
+				Gui(() => { GUIInput.toggle = "편집1"; GUIInput.toggleOn = true; });	// the first paint tab
+				Gui(() => GUIInput.press = "블록타입");	// paint a block's colour: 1 (rabbit)
+				Paint(3, 5);
+				Paint(4, 6);
+				Assert.Equal((int)BlockType.blockRabbit, ManagerBlock.instanse._data.item[5 * Global.blockMaxWCount + 3].blockType);
+				Assert.Equal(BlockType.blockRabbit, ManagerBlock._blockBack[6, 4]._objBlock.Type);
+				Gui(() => { GUIInput.toggle = "홈"; GUIInput.toggleOn = true; });
+				Gui(() => { GUIInput.field = 1; GUIInput.text = "tool1"; });	// the file name
+				Gui(() => { GUIInput.field = 10; GUIInput.text = "17"; });	// the moves
+				Gui(() => { GUIInput.field = 14; GUIInput.text = "1234"; });	// the score goal
+				Gui(() => GUIInput.press = "저장");	// save, then upload
 				Assert.True(File.Exists(Path.Combine(dir, "tool1.xml")));
-				string saved = Xml(made);
+				string saved = Xml(ManagerBlock.instanse._data);
+				Assert.Equal(1234, ManagerBlock.instanse._data.collectScoreCount);
 
-				tool.SendMessage("InitData", null, SendMessageOptions.DontRequireReceiver);	// "읽기" (load): reset, then load
+				// The CDN serves the upload back under its name.
+				IEnumerator fromCdn = ManagerCdn.WWW_LoadData<XMLStage>("tool1.xml", true, false);
+				while (fromCdn.MoveNext())
+					while (fromCdn.Current is WWW www && !www.isDone)
+						Thread.Sleep(10);
+				Assert.Equal(saved, Xml((XMLStage)fromCdn.Current));
+
+				Gui(() => GUIInput.press = "초기화");
 				Assert.NotEqual(saved, Xml(ManagerBlock.instanse._data));
-				tool.SendMessage("LevelLoad", null, SendMessageOptions.DontRequireReceiver);
-				for (int i = 0; i < 200 && Engine.PendingWWW > 0; i++)	// the upload's refusal
-					Thread.Sleep(10);
-				Engine.Run(10);
-
-				Assert.NotSame(made, ManagerBlock.instanse._data);
+				Gui(() => GUIInput.press = "읽기");	// load
 				Assert.Equal(saved, Xml(ManagerBlock.instanse._data));
-				Assert.Equal(BlockType.blockWildpig, ManagerBlock._blockBack[5, 3]._objBlock.Type);
-				Assert.False(ManagerBlock._blockBack[6, 4]._ground);
+				Assert.Equal(BlockType.blockRabbit, ManagerBlock._blockBack[5, 3]._objBlock.Type);
+
+				Gui(() => GUIInput.press = "게임시작");	// the playtest, on the painted board
+				Engine.Run(60);
+				Assert.Equal(GameState.ePlay, ManagerGame.State);
+				Assert.Equal(17, Global._moveCount.Value);
+				Assert.Equal(BlockType.blockRabbit, ManagerBlock._blockBack[5, 3]._objBlock.Type);
+				Assert.Equal(BlockType.blockRabbit, ManagerBlock._blockBack[6, 4]._objBlock.Type);
 			}
 			finally
 			{
+				GameServer.Stop();
+				Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
 				Global.gameServerAddress = server;
+				Global.cdnAddress = cdn;
 			}
 		}
 	}
