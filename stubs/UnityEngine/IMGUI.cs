@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine), not rebuilt: the immediate-mode GUI (GUI, GUILayout) and the physics ray.
 // The engine sends OnGUI once a frame; nothing is drawn. A control answers what the host's GUIInput holds for that
 // frame, as a click or a keystroke would: the button (or Toolbar, SelectionGrid entry) of that text pressed, the n-th
-// text field drawn typed into, the toggle of that text set. The physics ray meets box colliders only, as boxes on the world axes.
+// text field drawn typed into, the toggle of that text set. The physics ray meets box colliders only, as boxes on the
+// world axes.
 namespace UnityEngine
 {
 	public struct Ray
