@@ -1,10 +1,8 @@
 // Stand-in for the game's PHP game server, not rebuilt: the events (flower, flag, pocket, find-friend, vegetable, bonus, race, web, toys).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text;
-using System.Xml.Serialization;
 using Newtonsoft.Json.Linq;
 
 // Every event is open, from now to a week ahead. Its state is the player's (saved with it); the rewards go straight to
@@ -28,18 +26,17 @@ public static partial class GameServer
 
 	const int Week = 7 * 86400, Day = 86400;
 	// The events' settings: the flag event's step and final rewards (FlagEventRewardType), the flower-up reward
-	// (Protocol_FlowerUpEvent.rType), the bonus stage on chapter 2's first branch (ManagerGame.cs: stage 12, ex 1).
+	// (Protocol_FlowerUpEvent.rType), the bonus stage on chapter 2's first branch (ManagerGame.cs: stage 12, ex 1), the
+	// race on the map's last stage.
 	const int FlagStepType = 2, FlagStepCount = 1000, FlagMaxType = 3, FlagMaxCount = 10, FlagSteps = 1, Flags = 3;
-	const int FlowerUpType = 1, FlowerUpCount = 3, BonusStage = 12, BonusEx = 1;
-
-	static int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+	const int FlowerUpType = 1, FlowerUpCount = 3, BonusStage = 12, BonusEx = 1, RaceStage = 55;
 
 	// What the login reply (Protocol_user and its cdn, CdnLogin) holds for these jobs.
 	static void LoginEvents(Player p, JObject user, JObject cdn)
 	{
 		EventFiles();
 		string web = listener.Prefixes.First() + "web";
-		int end = Now + Week;
+		int end = Now() + Week;
 		user["ex1"] = p.ex1;
 		cdn["fle"] = 1;
 		user["flowerUpEventOn"] = 1;
@@ -90,9 +87,11 @@ public static partial class GameServer
 			Save();
 			return new { p.ex1, p.clover, p.coin, p.jewel };
 
-		case "getFlowerUpEvent":	// the first open stage without 5 stars; its reward once it has them
+		case "getFlowerUpEvent":	// the last stage cleared without 5 stars (or the next one); its reward once it has them
 			if (p.flowerUp == 0)
-				p.flowerUp = Enumerable.Range(1, p.stage + 1).First(n => Star(p, n) < 5 || n == p.stage + 1);
+				p.flowerUp = Enumerable.Range(1, p.stage).LastOrDefault(n => Star(p, n) < 5);
+			if (p.flowerUp == 0)
+				p.flowerUp = p.stage + 1;
 			bool bloomed = Star(p, p.flowerUp) >= 5;
 			if (bloomed && !p.flowerUpTaken)
 			{
@@ -102,9 +101,9 @@ public static partial class GameServer
 			Save();
 			return new { stageNo = p.flowerUp, rType = FlowerUpType, rCount = FlowerUpCount, isClear = bloomed ? 1 : 0 };
 
-		case "getFlagEvent":	// ,1 after a clear that earned a flag: the flag stages with 3 stars are cleared
+		case "getFlagEvent":	// flags on the three stages after the player's; ,1 after a clear that earned one: those with 3 stars
 			if (p.flags == null)
-				p.flags = Enumerable.Range(Math.Max(1, p.stage - 1), Flags).Select(n => new ProtocolFlagInfo { stageNo = n, isToday = 1 }).ToList();
+				p.flags = Enumerable.Range(p.stage + 1, Flags).Select(n => new ProtocolFlagInfo { stageNo = n, isToday = 1 }).ToList();
 			if (q[7] == "1")
 				foreach (ProtocolFlagInfo flag in p.flags)
 					if (Star(p, flag.stageNo) >= 3)
@@ -158,7 +157,7 @@ public static partial class GameServer
 			return new { friendCnt = p.friends, type = 1, value = 1, p.clover, p.coin };
 
 		case "vegetableStageStart":	// the next play a day later
-			p.vegetableNext = Now + Day;
+			p.vegetableNext = Now() + Day;
 			Save();
 			return new { nextPlayTime = p.vegetableNext };
 		case "vegetableStageClear":	// ,acorns,carrots,radishes,mushrooms,cherries gathered
@@ -167,12 +166,12 @@ public static partial class GameServer
 			p.i3 += int.Parse(q[9]);
 			p.i4 += int.Parse(q[10]);
 			p.coin += int.Parse(q[11]);
-			p.vegetableClear = Now;
+			p.vegetableClear = Now();
 			Save();
 			return new { p.coin, clearTime = p.vegetableClear, nextPlayTime = p.vegetableNext, p.i1, p.i2, p.i3, p.i4 };
 
 		case "bonusGameStart":	// ,stage,ex: the next play a day later
-			Bonus(p).mts = Now + Day;
+			Bonus(p).mts = Now() + Day;
 			Save();
 			return new { p.coin, p.jewel, p.clover };
 		case "bonusGameReult":	// ,stage,ex,cherries: the best score is the most cherries
@@ -234,25 +233,22 @@ public static partial class GameServer
 			yield return new PocketEventRewardData { stageNumber = stage, rewardType = 2, rewardValue = 2 };
 	}
 
-	// The events' files on the CDN: the vegetable stage, the bonus stage and the web event's pages.
+	// The events' stage files on the CDN, timed plain stages (GameServer.PlainStage): the vegetable stage, the bonus stage
+	// (a map sub-stage) and the race. The race has a goal it can't reach in its time (with none the goal's door would open
+	// at once and clear it) and, as the editor saves a race stage, a race-crack entry a cell (none set).
 	static void EventFiles()
 	{
 		if (cdn.ContainsKey("vegetableStage/veg-1.xml"))
 			return;
-		XMLStage vegetable = EventStage("veg-1.xml");
-		vegetable.limitTime = 30;
-		cdn["vegetableStage/veg-1.xml"] = StageFile("veg-1.xml", vegetable);
-		XMLStage bonus = EventStage("nlt12-1.xml");
-		bonus.limitTime = 20;
-		cdn["stage/" + Global.GetHashfromText("nlt12-1.xml") + ".xml"] = StageFile("nlt12-1.xml", bonus);
-		stageList.Add(new Protocol_StageCdn_ { stage = BonusStage, ex = BonusEx, v = bonus.version });
-	}
-
-	static XMLStage EventStage(string name)
-	{
-		XMLStage stage = (XMLStage)new XmlSerializer(typeof(XMLStage)).Deserialize(new StringReader(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "data", "stage", "nlt1.xml"))));
-		stage._name = name;
-		return stage;
+		XMLStage vegetable = PlainStage("veg-1.xml"), bonus = PlainStage("nlt12-1.xml"), race = PlainStage("nlt" + RaceStage + ".xml");
+		vegetable.limitTime = bonus.limitTime = race.limitTime = 20;
+		race.raceMode = true;
+		race.raceCrack = race.item.Select(cell => new XMLBlockRCItem()).ToList();
+		race.collectType[0] = (int)BlockType.blockRabbit;
+		race.collectCount[0] = 500;
+		cdn["vegetableStage/veg-1.xml"] = StageFile(vegetable._name, vegetable);
+		foreach (XMLStage stage in new[] { bonus, race })
+			cdn["stage/" + Global.GetHashfromText(stage._name) + ".xml"] = StageFile(stage._name, stage);
 	}
 
 	// The web event's plain pages (ManagerWebEvent.GetURL: <web_url>/<web_file>.php?mid=…&cv=…&lang=…): its links to
