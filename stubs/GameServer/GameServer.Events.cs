@@ -241,7 +241,7 @@ public static partial class GameServer
 		if (cdn.ContainsKey("vegetableStage/veg-1.xml"))
 			return;
 		XMLStage vegetable = PlainStage("veg-1.xml"), bonus = PlainStage("nlt12-1.xml"), race = PlainStage("nlt" + RaceStage + ".xml");
-		vegetable.limitTime = bonus.limitTime = race.limitTime = 20;
+		vegetable.limitTime = bonus.limitTime = race.limitTime = 30;
 		race.raceMode = true;
 		race.raceCrack = race.item.Select(cell => new XMLBlockRCItem()).ToList();
 		race.collectType[0] = (int)BlockType.blockRabbit;
