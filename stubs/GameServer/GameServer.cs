@@ -118,7 +118,8 @@ public static partial class GameServer
 	// A plain stage named `name` (its nm, e.g. "nlt12.xml", "nlt12-1.xml", "blt1001.xml"): 9 x 10 cells of ground (columns
 	// 1-9, rows 2-11 of the 11 x 15 grid, as nlt1's; blocks drop in at row 2), every block's colour fixed in a lattice that holds no
 	// match and two moves, and one move to play. `drag 5 6 up` (the wild pig at (5,6) up) makes a row of four pigs at
-	// (3,5)-(6,5): a four-match's score reaches the goal (and the three stars) and clears the stage; `drag 3 7 down` makes a
+	// (3,5)-(6,5): a four-match's score reaches the goal (and the three stars, and in a chapter of all flowers the
+	// fourth, the fifth on the flower-up event's stage) and clears the stage; `drag 3 7 down` makes a
 	// row of three at (1,8)-(3,8): a three-match's score falls short and the stage is failed. Other kinds of stage start from
 	// it and set their own fields; StageFile(name, stage) makes the CDN's file of it.
 	static XMLStage PlainStage(string name)
@@ -126,7 +127,7 @@ public static partial class GameServer
 		XMLStage stage = new XMLStage { _name = name, version = 1, item = new List<XMLBlockItem>() };
 		stage.move[0] = 1;
 		stage.fourMatch = 50 * stage.threeMatch;
-		stage.collectScoreCount = stage.scoreStar1 = stage.scoreStar2 = stage.scoreStar3 = 25 * stage.threeMatch;
+		stage.collectScoreCount = stage.scoreStar1 = stage.scoreStar2 = stage.scoreStar3 = stage.scoreStar4 = 25 * stage.threeMatch;
 		for (int y = 0; y < ManagerBlock._maxHeight; y++)
 			for (int x = 0; x < ManagerBlock._maxWidth; x++)
 			{
