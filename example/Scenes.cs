@@ -4,7 +4,9 @@ using UnityEngine;
 public static partial class Scenes
 {
 	// Each job's part of the scenes' wiring, in example/Scenes.<job>.cs: called with the part being built ("Persistent",
-	// "Data", "Menu", "Game", "GameTool") after the part's own roots.
+	// "Data", "Menu", "Game", "GameTool") after the part's own roots, and once with "Prefabs" before any scene loads, for
+	// what prefabs and scenes give fields (Engine.Wire: the counts of the arrays the code indexes, prefab references;
+	// Engine.PrefabScript).
 	static partial void WireTutorial(string part);
 	static partial void WireMap(string part);
 	static partial void WireTool(string part);
@@ -26,6 +28,7 @@ public static partial class Scenes
 
 	public static void Register()
 	{
+		Wire("Prefabs");
 		// The first scene's name never appears in the code.
 		Engine.AddScene("Logo", () =>
 		{
@@ -42,15 +45,18 @@ public static partial class Scenes
 		Engine.AddScene("Intro", () => Root<Intro>().gameObject.AddComponent<AudioSource>());
 		Engine.AddScene("Menu", () =>
 		{
-			Root<ManagerWorld>().gameObject.AddComponent<AudioSource>();
+			// The marker wakes before ManagerWorld: after a clear, User.Awake reads the map's chapter and stage lists through
+			// ManagerWorld.instanse, still the map of the last visit until the new ManagerWorld wakes (ChapterItem.Start,
+			// which fills the new lists, reads what User.Awake decides).
 			Root<User>().gameObject.AddComponent<TweenPosition>();	// User._tPos: the marker's walk
+			Root<ManagerWorld>().gameObject.AddComponent<AudioSource>();
 			// No ManagerMountain: nothing calls its slides and its _path (NonSerialized) is never set, so the Mountains
 			// it makes would throw in every Update (Mountain.cs:87).
 			// The map: the chapters the server opens (cdn cho = 4: 9, 16, 15, 15 stages, ManagerData.FillStageName), then
 			// the end chapter, which ManagerWorld.Start needs at _listChapter[cho]. A chapter's _tempStages are its path
 			// points: start point, one per stage, end point; ChapterItem.Start puts a StageItem on each stage point.
 			Transform map = new GameObject("Map").transform;	// ManagerWorld reads the chapters' parent height
-			int[] stages = { 9, 16, 15, 15, 0 };
+			int[] stages = chapterStages;
 			for (int c = 0, before = 0; c < stages.Length; before += stages[c++])
 			{
 				ChapterItem chapter = new GameObject("Chapter" + (c + 1)).AddComponent<ChapterItem>();
@@ -73,6 +79,8 @@ public static partial class Scenes
 		Engine.AddScene("GameTool", () => GameRoots(true));
 		Engine.AddScene("Empty", () => { });
 	}
+
+	static readonly int[] chapterStages = { 9, 16, 15, 15, 0 };
 
 	// The editor wakes before ManagerBlock (whose Awake makes its guides) and starts after ManagerGame (whose Start sets
 	// the state ManagerTool.Start turns to eEdit): Unity's script order runs Awake and Start in one order.
@@ -124,7 +132,8 @@ public static partial class Scenes
 	{
 		ManagerData data = Root<ManagerData>();
 		for (int i = 0; i < data._chapterMissionData.Length; i++)
-			data._chapterMissionData[i] = new ChapterMission { _missionType = ChapterMissionType.eStageClear, _missionTargetCount = 9 };	// the chapter missions the scene holds
+			data._chapterMissionData[i] = new ChapterMission { _missionType = ChapterMissionType.eStageClear, _missionTargetCount = 9,	// the chapter missions the scene holds
+				_needFP = 3, _needFlower = i > 0 && i <= chapterStages.Length ? chapterStages[i - 1] : 0 };	// a door asks the flowers of the chapter before
 		// The prefabs the scene wires: ManagerData instantiates them (CreateThirdparty, CreateManagerMissionStamp).
 		data._objThridParty = (GameObject)Resources.Load("ThirdPartyManager");
 		data._objManagerMissionStamp = (GameObject)Resources.Load("ManagerMissionStamp");

@@ -7,11 +7,12 @@ using System.Text;
 namespace UnityEngine
 {
 	// Reads the Resources folder shipped beside the program: a .txt/.xml/.json/.bytes file is a TextAsset. Anything else
-	// is missing art: a blank placeholder (a prefab GameObject carrying the game's component of the same name, if any,
-	// or a blank object of the asked type).
+	// is missing art: a blank placeholder (a prefab GameObject carrying the game's component of the same name, or the one
+	// registered with Engine.PrefabScript, if any, or a blank object of the asked type).
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		internal static readonly Dictionary<string, Type> scripts = new Dictionary<string, Type>();	// Engine.PrefabScript
 		static readonly string[] textExtensions = { ".txt", ".xml", ".json", ".bytes" };
 
 		public static Object Load(string path) { return Load(path, null); }
@@ -43,7 +44,8 @@ namespace UnityEngine
 			Engine.makingAsset = true;
 			GameObject g = new GameObject(name) { blank = 1 };
 			Engine.makingAsset = false;
-			Type t = typeof(Object).Assembly.GetType(name, false, true);	// Resources paths ignore case
+			Type t;
+			if (!scripts.TryGetValue(path, out t)) t = typeof(Object).Assembly.GetType(name, false, true);	// Resources paths ignore case
 			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters) Engine.Add(g, t);
 			if (type == null || !typeof(Component).IsAssignableFrom(type)) return g;
 			foreach (Component c in g.comps) if (type.IsInstanceOfType(c)) return c;
