@@ -42,6 +42,14 @@ static partial class Program
 		UICamera.Touch(board.gameObject, to, TouchPhase.Moved);
 		Engine.Frame();
 		UICamera.Touch(board.gameObject, to, TouchPhase.Ended);
+		// The player watches the board until the score and the moves have stood still for 5 s (a clear bursts the moves
+		// left one by one before it is sent).
+		for (int frame = 0, still = 0; frame < 20000 && still < 150 && board; frame++)
+		{
+			string seen = Global._score.Value + " " + Global._moveCount.Value;
+			Engine.Frame();
+			still = seen == Global._score.Value + " " + Global._moveCount.Value ? still + 1 : 0;
+		}
 	}
 
 	// "type <component or object> <label field> <text>": what the player typed, written by NGUI's input into the label the
