@@ -61,7 +61,7 @@ public static partial class Scenes
 				item._tempStagesEx2 = Branch(item, 6, StageItemType.eDiamond);
 				if (item._endChapter)
 					continue;
-				FindFriendEvent friend = new GameObject("findFriend").AddComponent<FindFriendEvent>();
+				FindFriendEvent friend = ((GameObject)Object.Instantiate(Resources.Load("Prefab/FindFriendEvent"))).GetComponent<FindFriendEvent>();
 				friend.type = (FindFriendType)(c % 4);
 				friend.transform.parent = item.transform;
 				friend.gameObject.SetActive(false);
