@@ -201,10 +201,7 @@ public static partial class GameServer
 			return User(p);
 		case "getListUserStage":
 			return new { data = p.stages };
-		case "getListUserInfo":
-		case "getListSend":
 		case "getBattle":
-		case "getProductIds":	// PurchaseManager.ProductIdsRequest: nothing is on sale here
 			return new { data = new object[0] };
 		case "getListAni":
 		case "getListEnemy":
@@ -219,8 +216,6 @@ public static partial class GameServer
 			return new { data = new object[0], deco = new object[0] };
 		case "getVegetableData":
 			return new { version = 1, data = new object[0] };
-		case "fortuneCookie":
-			return new { p.coin, p.jewel, p.clover };
 
 		case "gameStart":	// ,clovers were full,stage,items owned,items paid,event or extra stage
 			p.clover = Math.Max(0, p.clover - 1);

@@ -1,6 +1,8 @@
-// Stand-in for the platform SDK (ZaldaTra: sign-in, billing, friends, messages, notices), not rebuilt: a local platform account on this machine.
+// Stand-in for the platform SDK (ZaldaTra: sign-in, billing, friends, messages, notices), not rebuilt: a local platform account on this machine,
+// its friends and the store's prices.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using ZaldaTra;
 
@@ -33,6 +35,24 @@ public class ZaldaTraBehavior : MonoBehaviour
 
 	public const string LocalMid = "u00000000000000000000000000000001";
 	public const string LocalName = "Player";
+
+	// The account's friends on the platform: mid, display name, and whether they play this game (the game-server stand-in
+	// holds those as its players, GameServer.Friends.cs); getMyFriends lists them all, getMyGameFriends the players.
+	public static readonly string[][] Friends =
+	{
+		new[] { "u00000000000000000000000000000002", "Anna", "plays" },
+		new[] { "u00000000000000000000000000000003", "Ben", "plays" },
+		new[] { "u00000000000000000000000000000004", "Chloe", "plays" },
+		new[] { "u00000000000000000000000000000005", "Dan", "" },
+		new[] { "u00000000000000000000000000000006", "Erin", "" },
+	};
+
+	// The store's prices (USD) of the products the game server sells (GameServer.Shop.cs).
+	static readonly Dictionary<string, string> prices = new Dictionary<string, string>
+	{
+		{ "gem_10", "0.99" }, { "gem_55", "4.99" }, { "gem_120", "9.99" }, { "gem_250", "19.99" }, { "gem_650", "49.99" },
+		{ "spot_gem_30", "2.99" }, { "weekly_pack", "2.99" }, { "item_pack", "4.99" }, { "value_pack", "9.99" }, { "item_box", "3.99" },
+	};
 
 	public Action<string> onGameStart { get; set; }
 	public Action<string> onGamePause { get; set; }
@@ -70,7 +90,12 @@ public class ZaldaTraBehavior : MonoBehaviour
 	public void callNative(Action<string> callback, ZaldaTraRequestDataModel request)
 	{
 		string id = request.serviceId;
-		Answer(() => callback, 0, request, id == "init" ? "{\"countryCode\":\"US\",\"languageCode\":\"US\"}" : "{}");
+		Newtonsoft.Json.Linq.JObject asked = string.IsNullOrEmpty(request.request) ? new Newtonsoft.Json.Linq.JObject() : Newtonsoft.Json.Linq.JObject.Parse(request.request);
+		if (id == "getProductsInfo")
+			Answer(() => callback, 0, request, "{\"products\":" + Newtonsoft.Json.JsonConvert.SerializeObject(asked["productIds"].Select(p => (string)p)
+				.Where(prices.ContainsKey).Select(p => new { productId = p, currency = "USD", price = prices[p], displayPrice = "$" + prices[p] })) + "}");
+		else
+			Answer(() => callback, 0, request, id == "init" ? "{\"countryCode\":\"US\",\"languageCode\":\"US\"}" : "{}");
 
 		if (id == "login" || id == "leadLineLogin")
 		{
@@ -87,11 +112,15 @@ public class ZaldaTraBehavior : MonoBehaviour
 		}
 		else if (id == "getMyFriends" || id == "getMyGameFriends")
 		{
-			Answer(() => reverseCallbackFromCore, 0, request, "{\"count\":0,\"total\":0,\"userList\":[],\"contacts\":[]}");
+			// A page of `display` friends from the 1-based `start`.
+			var all = Friends.Where(f => id == "getMyFriends" || f[2] == "plays").Select(f => new { mid = f[0], displayName = f[1], pictureUrl = string.Empty }).ToList();
+			var page = all.Skip((int)asked["start"] - 1).Take((int)asked["display"]).ToList();
+			string list = Newtonsoft.Json.JsonConvert.SerializeObject(page);
+			Answer(() => reverseCallbackFromCore, 0, request, "{\"count\":" + page.Count + ",\"total\":" + all.Count + ",\"userList\":" + list + ",\"contacts\":" + list + "}");
 		}
 		else if (id == "purchase")
 		{
-			string productId = string.IsNullOrEmpty(request.request) ? null : UnityJson.JSON.Parse(request.request)["productId"];
+			string productId = (string)asked["productId"];
 			string product = Newtonsoft.Json.JsonConvert.ToString(productId ?? string.Empty);
 			if (testBillingPaid)
 				Answer(() => onInAppBillingResult, 0, request, "{\"productId\":" + product + ",\"orderId\":\"local-" + request.transactionId + "\"}");
