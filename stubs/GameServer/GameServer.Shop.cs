@@ -12,12 +12,6 @@ public static partial class GameServer
 		public int[] items = new int[6];	// the ready items owned, f1-f6 (TypeItem order)
 		public bool wingUpgraded, itemBoxBought, valuePackBought, itemPackBought, weeklyPackBought;
 		public List<string> coupons = new List<string>();
-
-		// A new player's starting gems (a saved player is read over them).
-		public Player()
-		{
-			jewel = 30;
-		}
 	}
 
 	// What is on sale: product id, PurchaseManager.PurchasePlaceType (1 spot gems, 2 weekly pack, 3 item pack, 4 gem shop,

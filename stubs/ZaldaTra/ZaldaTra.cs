@@ -122,6 +122,7 @@ public class ZaldaTraBehavior : MonoBehaviour
 		{
 			string productId = (string)asked["productId"];
 			string product = Newtonsoft.Json.JsonConvert.ToString(productId ?? string.Empty);
+			Console.WriteLine("[billing] " + productId + (testBillingPaid ? " paid" : " unpaid: cancelled"));
 			if (testBillingPaid)
 				Answer(() => onInAppBillingResult, 0, request, "{\"productId\":" + product + ",\"orderId\":\"local-" + request.transactionId + "\"}");
 			else
