@@ -2179,7 +2179,6 @@ public class ManagerData : MonoSingleton<ManagerData>
 
     IEnumerator CoReloadRanking(bool in_nowWeek)
     {
-        int count = 0;
         _scoreDataEndLoop = false;
         _reloadMyScore = false;
 
@@ -2187,6 +2186,7 @@ public class ManagerData : MonoSingleton<ManagerData>
         {
             _scoreDataSuccess = false;
             bool first = true;
+            int count = 0;
 
             string data = string.Empty;
             if (in_nowWeek)

@@ -39,7 +39,7 @@ namespace Game.Tests
 
 		// One run of the program: Engine.Reset ends the last one. The local-mode notice is tapped away. True when it
 		// was shown.
-		static bool Boot()
+		internal static bool Boot()
 		{
 			Engine.Reset();
 			Scenes.Register();

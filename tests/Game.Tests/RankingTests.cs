@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using JsonFx.Json;
@@ -7,8 +9,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Friends' ranking: the friend-info reply sorts them with GameStarComparer (ManagerData), WindowRank grades them,
-	// and WindowRacing sorts them with GameRaceComparer before it grades the week's race.
+	// Friends' ranking: the boot takes the platform's friends who play, with their state from the game server, and offers
+	// the others for invites; the friend-info reply sorts them with GameStarComparer (ManagerData), WindowRank grades them,
+	// the week's race scores are asked a hundred friends at a time, and WindowRacing sorts them with GameRaceComparer
+	// before it grades the week's race.
 	[Collection("engine")]
 	public class RankingTests
 	{
@@ -24,6 +28,32 @@ namespace Game.Tests
 		static string Order(List<UserProfile> list)
 		{
 			return string.Join(",", list.Select(p => p._mid));
+		}
+
+		[Fact]
+		public void Boot_TakesThePlatformFriendsWhoPlay_WithTheirServerState_AndOffersTheOthersForInvites()
+		{
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-ranking-" + Guid.NewGuid().ToString("N")));
+			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "18459");
+			PlayerPrefs.SetInt("_language_", (int)CurrLang.eEng);
+			Global._online = true;
+			ManagerData._dataSuccess = false;
+			GameServer.Start();
+			try
+			{
+				BootTests.Boot();
+				ManagerData data = MonoSingleton<ManagerData>.Instance;
+				string[][] friends = ZaldaTraBehavior.Friends;
+				Assert.Equal(friends.Where(f => f[2] == "plays").Select(f => f[0]).OrderBy(m => m), data._friendsProfile.Select(p => p._mid).OrderBy(m => m));
+				Assert.Equal(friends.Where(f => f[2] != "plays").Select(f => f[0]), Order(data._inviteFriendsProfile).Split(','));
+				Assert.All(data._friendsProfile, p => Assert.True(p._stagePos > 0 && p._lts > 0));
+				Assert.Equal(data._friendsProfile.OrderByDescending(p => p._flower).Select(p => p._flower), data._friendsProfile.Select(p => p._flower));
+			}
+			finally
+			{
+				GameServer.Stop();
+				Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+			}
 		}
 
 		[Fact]
@@ -48,6 +78,59 @@ namespace Game.Tests
 			WindowRank.RefleshTempStarGrade();
 			Assert.Equal(new[] { 1, 1, 3, 3, 4 }, data._friendsProfile.Select(p => p._tempStarGrade));
 			Assert.Equal(2, data._myProfile._tempStarGrade);
+		}
+
+		// 150 friends: the first request names a hundred and the player (last), the second the other fifty; each reply's
+		// scores are read back by position.
+		[Fact]
+		public void WeekScores_AreAskedAHundredFriendsAtATime_WithThePlayerOnce_AndReadBackInOrder()
+		{
+			ConversationRig.Boot();
+			ManagerData data = MonoSingleton<ManagerData>.Instance;
+			for (int i = 1; i <= 150; i++)
+				data._friendsProfile.Add(new UserProfile { _mid = "f" + i });
+			data._myProfile._mid = "f999";
+			data._myProfile._weeknow = 7;
+			// Each mid's score is its number, so a score read into the wrong profile shows.
+			using (TinyServer server = new TinyServer(18460, q => "{\"ret\":1,\"ats\":" + q[0] + ",\"data\":["
+				+ string.Join(",", q[8].Split('|').Select(mid => "{\"score\":" + mid.Substring(1) + "}")) + "]}"))
+			{
+				data.ReloadRankingData(true);
+				ConversationRig.RunUntil(() => ManagerData._scoreDataEndLoop);
+				string[][] sent = server.Received.Select(r => r.Split(',')).ToArray();
+				Assert.Equal(2, sent.Length);
+				Assert.All(sent, q => Assert.Equal("7", q[7]));
+				Assert.Equal(101, sent[0][8].Split('|').Length);
+				Assert.EndsWith("|f999", sent[0][8]);
+				Assert.Equal(50, sent[1][8].Split('|').Length);
+			}
+			Assert.All(data._friendsProfile, p => Assert.Equal(p._mid.Substring(1), p._raceScore.ToString()));
+			Assert.Equal(999, data._myProfile._raceScore);
+		}
+
+		// A mailbox row taken (ItemMessageBox): the server's totals replace the purse, except that a clover leaves the gems
+		// and an answered friend's request leaves everything; the row leaves the mailbox.
+		[Theory]
+		[InlineData(0, 7, 300, 30)]
+		[InlineData(3, 7, 300, 40)]
+		[InlineData(100, 2, 100, 30)]
+		public void MailboxRowTaken_SetsThePurseFromTheReply_ByItsType(int type, int clover, int cherry, int jewel)
+		{
+			GameScene.Boot();
+			Global._clover = 2;
+			Global._cherry = 100;
+			Global._jewel = 30;
+			ManagerMenu.instance.OpenWindow("WindowMessageBox");
+			Protocol_GetMsg_ gift = new Protocol_GetMsg_ { id = 1, fsno = "f1", type = type };
+			WindowMessageBox.instance.oListMsg.Add(gift);
+			ItemMessageBox row = new GameObject("ItemMessageBox").AddComponent<ItemMessageBox>();
+			row._data = gift;
+			typeof(ItemMessageBox).GetMethod("CommandDelegate_GetMsg", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(row, BindingFlags.DoNotWrapExceptions,
+				null, new object[] { 1, "{\"ret\":1,\"clover\":7,\"coin\":300,\"jewel\":40}", 0 }, null);
+
+			Assert.Equal(new[] { clover, cherry, jewel }, new[] { Global._clover, Global._cherry, Global._jewel });
+			Assert.Empty(WindowMessageBox.instance.oListMsg);
+			Assert.NotNull(WindowMessage.instance);
 		}
 
 		[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -85,6 +86,25 @@ namespace Game.Tests
 			Assert.False(ManagerCommand.instanse.CanCommand());	// getJewel.php
 			RunUntil(() => GameServer.Requests > sent);
 			Assert.Equal("0.99", MonoSingleton<ManagerData>.Instance.buyJewelPrice);
+		}
+
+		// A coupon refused (WindowCoupon): the game's own text for the reply's type, else the server's message; no gift is
+		// counted.
+		[Theory]
+		[InlineData(-3, EString.eCouponMessage_None)]
+		[InlineData(-1, EString.eCouponMessage_AlreadyUse)]
+		[InlineData(-7, null)]
+		public void CouponRefused_ShowsTheGamesOwnTextForItsType(int type, EString? text)
+		{
+			GameScene.Boot();
+			Engine.Frame();	// the string table
+			ManagerMenu.instance.OpenWindow("WindowCoupon");
+			typeof(WindowCoupon).GetMethod("CommandDelegate_Coupon", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(WindowCoupon._instance,
+				BindingFlags.DoNotWrapExceptions, null, new object[] { 1, "{\"ret\":1,\"type\":" + type + ",\"msg\":\"refused\"}", 0 }, null);
+			Engine.Frame();
+
+			Assert.Equal(text == null ? "refused" : Global._instanse.GetString(text.Value), WindowMessage.instance._message);
+			Assert.Equal(0, MonoSingleton<ManagerData>.Instance._protoUser.msgcnt);
 		}
 
 		// The ready window's cells (ManagerGameReadyItem.CreateReadyItem) for the move item (0, two steps), the score bonus
