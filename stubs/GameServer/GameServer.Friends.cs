@@ -8,7 +8,7 @@ public static partial class GameServer
 {
 	partial class Player
 	{
-		public int fp, cts, lts, banimal, race, raceWeek, invcnt, abucnt, nextGift, idxSelectToy, classChkBtn, isProfilePopupView;
+		public int cts, lts, banimal, race, raceWeek, invcnt, abucnt, nextGift, idxSelectToy, classChkBtn, isProfilePopupView;
 		public string message = string.Empty;
 		public List<Protocol_GetMsg_> mailbox = new List<Protocol_GetMsg_>();	// gifts and requests to this player
 		public Dictionary<int, List<Protocol_SendList_>> sent = new Dictionary<int, List<Protocol_SendList_>>();	// by type: 0 clovers, 100/103 requests, 79 invites
@@ -41,9 +41,9 @@ public static partial class GameServer
 			if (friend == null)
 			{
 				int[] seed = friendSeeds[i];
-				players[f[0]] = friend = new Player { name = f[1], lts = Now - seed[1] * 86400, race = seed[2], raceWeek = Week(Now), message = "Hi from " + f[1] };
+				players[f[0]] = friend = new Player { name = f[1], lts = Now() - seed[1] * 86400, race = seed[2], raceWeek = Week(Now()), message = "Hi from " + f[1] };
 				for (int s = 1; s <= seed[0]; s++)
-					Clear(friend, s, 1 + s % 3, 1000 * s + 500 * (s % 3));
+					Clear(friend, s, 0, 1 + s % 3, 1000 * s + 500 * (s % 3), 0, 0, 0);
 				for (int m = 3; m < seed.Length; m++)
 					Send(friend, p, seed[m]);
 			}
@@ -65,13 +65,13 @@ public static partial class GameServer
 		if (!from.sent.TryGetValue(type, out list))
 			from.sent[type] = list = new List<Protocol_SendList_>();
 		list.RemoveAll(x => x.fsno == Mid(to));
-		list.Add(new Protocol_SendList_ { fsno = Mid(to), ts = Now });
+		list.Add(new Protocol_SendList_ { fsno = Mid(to), ts = Now() });
 	}
 
 	// A mailbox entry: from a player (fsno their mid) or the game (rewards, types 1000 on).
 	static void Give(Player to, string from, int type, int value, string msg)
 	{
-		to.mailbox.Add(new Protocol_GetMsg_ { id = ++to.nextGift, fsno = from, ts = Now, type = type, value = value, msg = msg });
+		to.mailbox.Add(new Protocol_GetMsg_ { id = ++to.nextGift, fsno = from, ts = Now(), type = type, value = value, msg = msg });
 	}
 
 	// What a gift or reward of a type (ItemMessageBox, WindowAttendanceCheck) adds to the player.
@@ -86,9 +86,9 @@ public static partial class GameServer
 		else if (type == 4 || type == 1003)
 			p.fp += value;
 		else if (type >= 1010 && type <= 1015)
-			p.items[new[] { 0, 3, 4, 5, 1, 2 }[type - 1010]] += value;	// turns, line bomb, bomb, rainbow, score, random
+			p.f[new[] { 0, 3, 4, 5, 1, 2 }[type - 1010]] += value;	// turns, line bomb, bomb, rainbow, score, random
 		else if (type == 2000)
-			p.cts = Now + value * 60;	// minutes of free play
+			p.cts = Now() + value * 60;	// minutes of free play
 		else if (type == 2001)
 			p.wing = Math.Min(p.wingm, p.wing + value);
 	}
@@ -108,7 +108,7 @@ public static partial class GameServer
 		return new
 		{
 			p.clover, p.coin, p.jewel, p.fp, p.wing, p.cts, reChap = 0,
-			f1 = p.items[0], f2 = p.items[1], f3 = p.items[2], f4 = p.items[3], f5 = p.items[4], f6 = p.items[5],
+			f1 = p.f[0], f2 = p.f[1], f3 = p.f[2], f4 = p.f[3], f5 = p.f[4], f6 = p.f[5],
 		};
 	}
 
@@ -116,12 +116,12 @@ public static partial class GameServer
 	static void LoginFriends(Player p, JObject user, JObject cdn)
 	{
 		FriendsOf(p);
-		p.lts = Now;
+		p.lts = Now();
 		user.Merge(JObject.FromObject(new
 		{
 			p.fp, p.cts, p.banimal, p.message, p.invcnt, p.abucnt, p.idxSelectToy, p.classChkBtn, p.isProfilePopupView,
 			msgcnt = p.mailbox.Count,
-			weeknow = Week(Now), weeklast = Week(Now) - 1, weekNext = (Week(Now) + 1) * 7 * 86400 - 9 * 3600,
+			weeknow = Week(Now()), weeklast = Week(Now()) - 1, weekNext = (Week(Now()) + 1) * 7 * 86400 - 9 * 3600,
 		}));
 		cdn["cfv"] = OldFriendGifts;
 		Save();
@@ -221,11 +221,11 @@ public static partial class GameServer
 			if (p.invcnt == 5)	// WindowFriendInvite's first and second goals
 				p.clover += 15;
 			else if (p.invcnt == 12)
-				p.cts = Now + 30 * 60;
+				p.cts = Now() + 30 * 60;
 			List<Protocol_SendList_> invites;
 			if (!p.sent.TryGetValue(79, out invites))
 				p.sent[79] = invites = new List<Protocol_SendList_>();
-			invites.Add(new Protocol_SendList_ { fsno = q[7], ts = Now });
+			invites.Add(new Protocol_SendList_ { fsno = q[7], ts = Now() });
 			Save();
 			return new { p.clover, p.coin, p.cts, count = p.invcnt };
 		case "sendGiftOldFriend":	// ,mid,1 a clover to a friend long away, which brings the player one too; ,mid,0 declined

@@ -9,7 +9,6 @@ public static partial class GameServer
 	partial class Player
 	{
 		public int wing = 100, wingm = 300, wingts, paidJewel, cpJewel, fortunets, fortunecnt, reviewchk, msgon = 1;
-		public int[] items = new int[6];	// the ready items owned, f1-f6 (TypeItem order)
 		public bool wingUpgraded, itemBoxBought, valuePackBought, itemPackBought, weeklyPackBought;
 		public List<string> coupons = new List<string>();
 	}
@@ -39,8 +38,6 @@ public static partial class GameServer
 	const int ReviewGems = 5, WingUpgradeGems = 30;
 	static readonly int[] specialItemGems = { 0, 3, 4, 5 };	// the CDN's sia, sid, sir by WindowSpecialItem.SpecialItemType
 
-	static int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
-
 	// The game's calendar (Global.GetDateTime): nine hours ahead of UTC.
 	static DateTime GameDate(int ts)
 	{
@@ -50,7 +47,7 @@ public static partial class GameServer
 	// The attendance event runs through the current month of the game's calendar.
 	static int MonthStart(int months)
 	{
-		DateTime d = GameDate(Now);
+		DateTime d = GameDate(Now());
 		return (int)new DateTimeOffset(d.Year, d.Month, 1, 0, 0, 0, TimeSpan.FromHours(9)).AddMonths(months).ToUnixTimeSeconds();
 	}
 
@@ -62,7 +59,6 @@ public static partial class GameServer
 		JObject shop = JObject.FromObject(new
 		{
 			p.wing, p.wingm, p.wingts, p.msgon, p.reviewchk, p.fortunets, p.fortunecnt,
-			f1 = p.items[0], f2 = p.items[1], f3 = p.items[2], f4 = p.items[3], f5 = p.items[4], f6 = p.items[5],
 			wingSales = new { wing_event_switch = p.wingUpgraded ? 0 : 1, wing_max_value = 500, wing_cost_value = WingUpgradeGems, isSaleWing = 0 },
 			isItemBoxEvent = p.itemBoxBought ? 0 : 1,
 			isValuePack = p.valuePackBought ? 0 : 1,
@@ -99,7 +95,7 @@ public static partial class GameServer
 			p.coin += (int)product[4];
 			p.clover += (int)product[5];
 			for (int i = 3; i < 6; i++)
-				p.items[i] += (int)product[6];
+				p.f[i] += (int)product[6];
 			p.itemBoxBought |= command == "buyItemBox";
 			p.itemPackBought |= command == "buyItemPack";
 			p.weeklyPackBought |= command == "buyLimitTimeItemPack";
@@ -107,7 +103,7 @@ public static partial class GameServer
 			return new
 			{
 				totalJewel = p.jewel, paidJewel = p.paidJewel, freeJewel = p.jewel - p.paidJewel, paidCoin = 0, freeCoin = p.coin,
-				p.jewel, p.coin, p.clover, f4 = p.items[3], f5 = p.items[4], f6 = p.items[5],
+				p.jewel, p.coin, p.clover, f4 = p.f[3], f5 = p.f[4], f6 = p.f[5],
 				packtype = 0, packets = 0, tsWeeklyPack = 0, cntWeeklyDays = 0,
 			};
 		case "getValuePack":	// sent by WindowValuePack once the store answers paid
@@ -169,20 +165,20 @@ public static partial class GameServer
 			Protocol_Stage_ box = p.stages.Find(s => s.stageno == int.Parse(q[7]) && s.stageex == int.Parse(q[8]));
 			if (box == null)
 				p.stages.Add(box = new Protocol_Stage_ { stageno = int.Parse(q[7]), stageex = int.Parse(q[8]) });
-			if (box.mts <= Now)
+			if (box.mts <= Now())
 			{
-				box.mts = Now + 2 * 86400;
+				box.mts = Now() + 2 * 86400;
 				p.jewel += 1;
 				Save();
 			}
 			return new { p.jewel };
 
 		case "fortuneCookie":	// ,language: today's cookie of the attendance, once a day of the game's calendar
-			if (GameDate(p.fortunets).Date < GameDate(Now).Date && p.fortunecnt < 15)
+			if (GameDate(p.fortunets).Date < GameDate(Now()).Date && p.fortunecnt < 15)
 			{
 				int[] reward = dailyRewards[p.fortunecnt % dailyRewards.Length];
 				p.fortunecnt++;
-				p.fortunets = Now;
+				p.fortunets = Now();
 				Grant(p, reward[0], reward[1]);
 				int bonus = Array.IndexOf(new[] { 4, 7, 10, 13, 15 }, p.fortunecnt);
 				if (bonus >= 0)
@@ -192,9 +188,9 @@ public static partial class GameServer
 			int[] today = dailyRewards[(p.fortunecnt + dailyRewards.Length - 1) % dailyRewards.Length];
 			return new
 			{
-				fmessage = fortunes[GameDate(Now).DayOfYear % fortunes.Length], rType1 = today[0], rValue1 = today[1],
+				fmessage = fortunes[GameDate(Now()).DayOfYear % fortunes.Length], rType1 = today[0], rValue1 = today[1],
 				fcount = p.fortunecnt, fts = p.fortunets, p.clover, p.coin, p.jewel, p.fp,
-				f1 = p.items[0], f2 = p.items[1], f4 = p.items[3], f5 = p.items[4], f6 = p.items[5],
+				f1 = p.f[0], f2 = p.f[1], f4 = p.f[3], f5 = p.f[4], f6 = p.f[5],
 			};
 		case "setMsgOn":	// ,0|1: friends' clover messages
 			p.msgon = int.Parse(q[7]);
