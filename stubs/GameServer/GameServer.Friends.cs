@@ -45,7 +45,7 @@ public static partial class GameServer
 				for (int s = 1; s <= seed[0]; s++)
 					Clear(friend, s, 0, 1 + s % 3, 1000 * s + 500 * (s % 3), 0, 0, 0);
 				for (int m = 3; m < seed.Length; m++)
-					Send(friend, p, seed[m]);
+					Send(friend, p, seed[m], Now() - 600 * (3 * i + m));	// sent minutes ago, the first friend's the latest
 			}
 			list.Add(friend);
 		}
@@ -58,14 +58,15 @@ public static partial class GameServer
 	}
 
 	// One player sends another a clover or a request (a mailbox entry), kept in the sender's sent list.
-	static void Send(Player from, Player to, int type)
+	static void Send(Player from, Player to, int type, int ts)
 	{
 		Give(to, Mid(from), type, 1, null);
+		to.mailbox[to.mailbox.Count - 1].ts = ts;
 		List<Protocol_SendList_> list;
 		if (!from.sent.TryGetValue(type, out list))
 			from.sent[type] = list = new List<Protocol_SendList_>();
 		list.RemoveAll(x => x.fsno == Mid(to));
-		list.Add(new Protocol_SendList_ { fsno = Mid(to), ts = Now() });
+		list.Add(new Protocol_SendList_ { fsno = Mid(to), ts = ts });
 	}
 
 	// A mailbox entry: from a player (fsno their mid) or the game (rewards, types 1000 on).
@@ -177,7 +178,7 @@ public static partial class GameServer
 				ret = -5;
 				return new object();
 			}
-			Send(p, friend, 0);
+			Send(p, friend, 0, Now());
 			p.fp++;
 			Save();
 			return command == "sendClover" ? new { p.fp } : Wallet(p);
@@ -200,7 +201,7 @@ public static partial class GameServer
 			return Wallet(p);
 		case "requestItem":	// ,mid,1 a clover or ,mid,4,chapter a friend point asked of a friend
 			if (friend != null)
-				Send(p, friend, q[8] == "1" ? 100 : 103);
+				Send(p, friend, q[8] == "1" ? 100 : 103, Now());
 			Save();
 			return new object();
 		case "requestItemBack":	// ,mid,gift,1<value>: what a friend asked for is sent to them (a clover or a friend point)

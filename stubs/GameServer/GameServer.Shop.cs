@@ -54,6 +54,9 @@ public static partial class GameServer
 	// What the login reply (Protocol_user and its cdn, CdnLogin) holds for these jobs.
 	static void LoginShop(Player p, JObject user, JObject cdn)
 	{
+		// The attendance counts from the day after joining: the join's day is the first day seen.
+		if (p.fortunets == 0)
+			p.fortunets = Now();
 		if (p.fortunets < MonthStart(0))
 			p.fortunecnt = 0;
 		JObject shop = JObject.FromObject(new
