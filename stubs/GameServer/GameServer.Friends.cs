@@ -17,7 +17,7 @@ public static partial class GameServer
 	// The platform friends who play (ZaldaTraBehavior.Friends, in order) as the players they are here: stage reached, days since
 	// their last start, this week's race score, and what they send the player who signs in first (mailbox types: 0 a clover,
 	// 100 asks for a clover). The third has been away long enough for WindowSendGift (the CDN's cft, 30 days).
-	static readonly int[][] friendSeeds = { new[] { 14, 1, 3200, 0 }, new[] { 6, 0, 1500, 0, 100 }, new[] { 3, 45, 0 } };
+	static readonly int[][] friendSeeds = { new[] { 14, 1, 3200, 0 }, new[] { 8, 0, 1500, 0, 100 }, new[] { 5, 45, 0 } };
 	const int OldFriendGifts = 3;	// the CDN's cfv: how many gifts to old friends are offered
 
 	// The chapters' stage counts (the map, ManagerData.FillStageName).

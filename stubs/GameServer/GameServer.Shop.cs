@@ -209,6 +209,8 @@ public static partial class GameServer
 			Give(p, "coupon", 1002, 10, "A welcome gift of [0] gems.");
 			Save();
 			return new { type = 1002, qty = 10, msg = "The coupon's gift is in your mailbox.", p.coin, p.jewel };
+		case "verifyToken":	// the sign-in's token checked again on coming back to the game (the review's visit to the store)
+			return new { retToken = 0 };
 		case "getReview":	// the gems for reviewing the game (the CDN's review), once
 			if (p.reviewchk == 0)
 			{
