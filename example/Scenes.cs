@@ -49,7 +49,9 @@ public static partial class Scenes
 			// The marker wakes before ManagerWorld: after a clear, User.Awake reads the map's chapter and stage lists through
 			// ManagerWorld.instanse, still the map of the last visit until the new ManagerWorld wakes (ChapterItem.Start,
 			// which fills the new lists, reads what User.Awake decides).
-			Root<User>().gameObject.AddComponent<TweenPosition>();	// User._tPos: the marker's walk
+			User user = Root<User>();
+			user.gameObject.AddComponent<TweenPosition>();	// User._tPos: the marker's walk
+			user.gameObject.AddComponent<TweenScale>();	// its hop on arrival (User.cs:575)
 			Root<ManagerWorld>().gameObject.AddComponent<AudioSource>();
 			// No ManagerMountain: nothing calls its slides and its _path (NonSerialized) is never set, so the Mountains
 			// it makes would throw in every Update (Mountain.cs:87).

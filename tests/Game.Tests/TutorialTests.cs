@@ -1,33 +1,39 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Xml.Serialization;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-	// A new player's first stage: the tutorial on stage 1's designed board (the stand-in's nlt1.xml) as ManagerGame
-	// starts it from the Tutorial prefab.
+	// A new player's first run: stage 1's tutorial on its designed board (the stand-in's nlt1.xml), and the map the
+	// clear leads back to.
 	[Collection("engine")]
 	public class TutorialTests
 	{
 		static Block At(int x, int y) { return ManagerBlock._blockBack[y, x]._objBlock; }
 
-		// A drag on the block at (x, y) as Pick sends it; then three seconds.
+		// A finger on the block at (x, y) moved one cell by d and lifted, as NGUI hands it to the board; then three seconds.
 		static BlockState Drag(int x, int y, Vector2 d)
 		{
 			Block block = At(x, y);
-			Global._touchCount = 1;
-			ManagerBlock.instanse._selectBlock = block;
-			UnityEngine.Object.FindObjectOfType<Pick>().gameObject.SendMessage("OnDrag", d, SendMessageOptions.DontRequireReceiver);
-			ManagerBlock.instanse._selectBlock = null;
+			GameObject board = UnityEngine.Object.FindObjectOfType<Pick>().gameObject;
+			Vector2 at = Pick._startPos + new Vector3(x, -y) * Pick._startSize;
+			UICamera.Touch(board, at, TouchPhase.Began);
+			Engine.Frame();
+			UICamera.Touch(board, at + d, TouchPhase.Moved);
+			Engine.Frame();
+			UICamera.Touch(board, at + d, TouchPhase.Ended);
 			BlockState state = block.State;
 			Engine.Run(90);
 			return state;
 		}
 
+		static readonly Vector2 Right = new Vector2(10, 0), Down = new Vector2(0, -10);
+
 		[Fact]
-		public void Stage1sTutorial_TakesItsTwoSwapsOnTheDesignedBoard_ThenUnlocksTheBoardAndIsSeenOnce()
+		public void Stage1sTutorial_TakesItsTwoSwapsOnTheDesignedBoard_ThenTheBoardIsThePlayers()
 		{
 			GameScene.Boot();
 			ManagerWorld._selectStage = 1;
@@ -41,27 +47,91 @@ namespace Game.Tests
 			Engine.Run(300);
 			Assert.NotNull(StageTutorial.instanse);
 
-			// Only the shown swap moves: (6,5) right. It matches, as the lesson says.
-			Assert.NotEqual(BlockState.SWITCH, Drag(1, 8, new Vector2(10, 0)));
-			Block first = At(6, 5);
-			Assert.Equal(BlockState.SWITCH, Drag(6, 5, new Vector2(10, 0)));
+			// Only the swaps the tutorial shows move, and each matches: (6,5) right, then (4,5) down.
+			Assert.NotEqual(BlockState.SWITCH, Drag(1, 8, Right));
+			Block first = At(6, 5), second = At(4, 5);
+			Assert.Equal(BlockState.SWITCH, Drag(6, 5, Right));
 			Assert.True(first == null);
 			Engine.Run(150);
-			// Then (4,5) down.
-			Block second = At(4, 5);
-			Assert.Equal(BlockState.SWITCH, Drag(4, 5, new Vector2(0, -10)));
+			Assert.Equal(BlockState.SWITCH, Drag(4, 5, Down));
 			Assert.True(second == null);
 			Engine.Run(300);
-
 			StageTutorial.instanse.gameObject.SendMessage("BtnOk", null, SendMessageOptions.DontRequireReceiver);
 			Engine.Run(300);
+
 			Assert.True(StageTutorial.instanse == null);
 			Assert.Equal(1, PlayerPrefs.GetInt("TutorialShow1", 0));
-			// The board is the player's: the hint the tutorial leaves, (7,8) down, makes the next match and clears
-			// the stage's goal.
-			Assert.Equal(BlockState.SWITCH, Drag(7, 8, new Vector2(0, -10)));
-			Assert.True(Global._score.Value >= 80, "score " + Global._score.Value);
+			Assert.Equal(0, Global._score.Value);	// a tutorial's matches score nothing
+			// The match the tutorial points at last, (7,8) down, is the player's and reaches the stage's goal.
+			Assert.Equal(BlockState.SWITCH, Drag(7, 8, Down));
 			Assert.True(ManagerGame.instanse.isStageClear);
+		}
+
+		static void Tap<T>(string handler) where T : Component
+		{
+			UnityEngine.Object.FindObjectOfType<T>().SendMessage(handler, SendMessageOptions.DontRequireReceiver);
+		}
+
+		static void RunUntil(Func<bool> done)
+		{
+			for (int frame = 0; frame < 20000 && !done(); frame++)
+			{
+				Engine.Frame();
+				if (Engine.PendingWWW > 0)
+					Thread.Sleep(1);
+			}
+			Assert.True(done());
+		}
+
+		// The program's first run with the server stand-in, from the map's first ready window to the clear of stage 1 and
+		// back: the marker walks on to stage 2 and its ready window opens.
+		[Fact]
+		public void AfterStage1sClear_TheMapWalksTheMarkerToStage2_AndOpensItsReadyWindow()
+		{
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tutorial-" + Guid.NewGuid().ToString("N")));
+			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "18714");
+			PlayerPrefs.SetInt("_language_", (int)CurrLang.eEng);
+			Global._online = true;
+			ManagerData._dataSuccess = false;
+			Engine.Reset();
+			GameServer.Start();
+			try
+			{
+				Scenes.Register();
+				Engine.LoadFirstScene("Logo");
+				RunUntil(() => WindowChapter.instance != null);
+				Tap<WindowChapter>("BtnOk");
+				RunUntil(() => MenuTutorial.instanse != null);
+				for (int i = 0; i < 4; i++)
+				{
+					Tap<MenuTutorial>("BtnOk");
+					Engine.Run(150);
+				}
+				Assert.True(MenuTutorial.instanse == null);
+				Tap<WindowReady>("BtnStart");
+				RunUntil(() => StageTutorial.instanse != null);
+				Engine.Run(300);
+				Drag(6, 5, Right);
+				Engine.Run(150);
+				Drag(4, 5, Down);
+				Engine.Run(300);
+				Tap<StageTutorial>("BtnOk");
+				Engine.Run(300);
+				Drag(7, 8, Down);
+				RunUntil(() => WindowClear.instance != null);
+				Tap<WindowClear>("BtnNext");
+				RunUntil(() => WindowReady.instance != null);
+
+				Assert.Equal("Menu", Application.loadedLevelName);
+				Assert.Equal(2, ManagerWorld._selectStage);
+				Assert.Equal(1, ManagerData.Instance._myProfile._stagePos);
+				Assert.Equal(ManagerWorld.instanse._listStage[1].transform.position, User.instance.transform.position);
+			}
+			finally
+			{
+				GameServer.Stop();
+				Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+			}
 		}
 	}
 }
