@@ -25,10 +25,13 @@ public static partial class Scenes
 			Engine.Wire<WindowFlowerEvent>("_imgEventBtn", 3);
 			Engine.Wire<WindowFlowerEvent>("_objEventBtn", 3);
 			Engine.Wire<WindowFlowerEvent>("_listMissionCompleteSign", 3);
+			Engine.Wire<WindowFlowerEvent>("_listTextObjectCount", 3);
+			Engine.Wire<WindowFlowerEvent>("_listSlider", 3);
 			// The floating pickup label an animal makes (AnimalState.cs:547) is a prefab, not a child that runs.
 			Engine.Wire<AnimalState>("_objItem", Engine.Prefab);
-			// Prefabs whose file is not named after their script.
-			Engine.PrefabScript("Prefab/TutorialMenu", typeof(MenuTutorial));
+			// Prefabs whose file is not named after their script; the menu tutorial's sits two levels down (at its end it
+			// destroys its parent's parent, MenuTutorial.cs:1146).
+			Engine.PrefabScript("Prefab/TutorialMenu", typeof(MenuTutorial), 2);
 			Engine.PrefabScript("Prefab/Tutorial Root", typeof(TutorialRoot));
 		}
 		else if (part == "Persistent")
@@ -51,14 +54,16 @@ public static partial class Scenes
 		{
 			Root<ManagerGameReadyItem>();	// the ready window's items (WindowReady.cs:624, FlyClover.cs:391)
 			Root<ManagerBattleRank>();	// the battle window's ranking (WindowBattleStage.cs:212)
-			// Each chapter's two extra branches (ChapterItem.Start, StageItem.cs:561-593): from its third stage point a
-			// bonus stage, from its sixth a diamond stage; and a friend hidden on its map for the find-friend event, one
-			// of each kind across the four chapters.
+			// The chapters' extra branches (ChapterItem._tempStagesEx1 with StagePosHelp): the sub-stages that
+			// ManagerData.FillStageName names leave their stage's point, extra stages first and the bonus stage last (the
+			// clears that open them, ManagerGame.cs:2150-2170): nlt12-1 in chapter 2, nlt32-1..4 in chapter 3, nlt49-1..5
+			// in chapter 4. And a friend hidden on each chapter's map for the find-friend event, one of each kind.
+			int[][] branches = { null, new[] { 12, 1 }, new[] { 32, 4 }, new[] { 49, 5 } };
 			for (int c = 0; c < chapterStages.Length; c++)
 			{
 				ChapterItem item = Engine.Find("Chapter" + (c + 1)).GetComponent<ChapterItem>();
-				item._tempStagesEx1 = Branch(item, 3, StageItemType.eBonus);
-				item._tempStagesEx2 = Branch(item, 6, StageItemType.eDiamond);
+				item._tempStagesEx1 = c < branches.Length && branches[c] != null ? Branch(item, branches[c][0], branches[c][1]) : new GameObject[0];
+				item._tempStagesEx2 = new GameObject[0];
 				if (item._endChapter)
 					continue;
 				FindFriendEvent friend = new GameObject("findFriend").AddComponent<FindFriendEvent>();
@@ -70,15 +75,19 @@ public static partial class Scenes
 		}
 	}
 
-	// A branch leaving the chapter's path at its stage point `at`: that point, then one stage point of the given type.
-	static GameObject[] Branch(ChapterItem chapter, int at, StageItemType type)
+	// A branch leaving the chapter's path at stage `stage`'s point: that point, then `count` points to its right.
+	static GameObject[] Branch(ChapterItem chapter, int stage, int count)
 	{
-		if (chapter._tempStages.Length < at + 2)
-			return new GameObject[0];
-		StagePosHelp point = new GameObject("posEx" + type).AddComponent<StagePosHelp>();
-		point._type = type;
-		point.transform.parent = chapter.transform;
-		point.transform.localPosition = chapter._tempStages[at].transform.localPosition + Vector3.right * 30f;
-		return new[] { chapter._tempStages[at], point.gameObject };
+		GameObject[] branch = new GameObject[count + 1];
+		branch[0] = chapter._tempStages[stage - chapter._chapterBeforeStageIndex];
+		for (int n = 1; n <= count; n++)
+		{
+			StagePosHelp point = new GameObject("posEx" + n).AddComponent<StagePosHelp>();
+			point._type = n < count ? StageItemType.eExStage : StageItemType.eBonus;
+			point.transform.parent = chapter.transform;
+			point.transform.localPosition = branch[0].transform.localPosition + new Vector3(30f * n, 10f * n);
+			branch[n] = point.gameObject;
+		}
+		return branch;
 	}
 }

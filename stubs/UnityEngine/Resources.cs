@@ -12,7 +12,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-		internal static readonly Dictionary<string, Type> scripts = new Dictionary<string, Type>();	// Engine.PrefabScript
+		internal static readonly Dictionary<string, KeyValuePair<Type, int>> scripts = new Dictionary<string, KeyValuePair<Type, int>>();	// Engine.PrefabScript
 		static readonly string[] textExtensions = { ".txt", ".xml", ".json", ".bytes" };
 
 		public static Object Load(string path) { return Load(path, null); }
@@ -44,9 +44,11 @@ namespace UnityEngine
 			Engine.makingAsset = true;
 			GameObject g = new GameObject(name) { blank = 1 };
 			Engine.makingAsset = false;
-			Type t;
-			if (!scripts.TryGetValue(path, out t)) t = typeof(Object).Assembly.GetType(name, false, true);	// Resources paths ignore case
-			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters) Engine.Add(g, t);
+			KeyValuePair<Type, int> script;
+			Type t = scripts.TryGetValue(path, out script) ? script.Key : typeof(Object).Assembly.GetType(name, false, true);	// Resources paths ignore case
+			GameObject holder = g;
+			for (int i = 0; i < script.Value; i++) holder = Engine.Blank(name, holder.transform, 1);
+			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters) Engine.Add(holder, t);
 			if (type == null || !typeof(Component).IsAssignableFrom(type)) return g;
 			foreach (Component c in g.comps) if (type.IsInstanceOfType(c)) return c;
 			return type.IsAbstract ? null : Engine.Add(g, type);
