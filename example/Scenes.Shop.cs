@@ -7,17 +7,10 @@ public static partial class Scenes
 	{
 		if (part == "Prefabs")
 		{
-			Engine.Wire<WindowAttendanceCheck>("_listEffectStar", 4);	// the stars around the fortune stone (WindowAttendanceCheck.cs:152)
 			// The rank row a friend's profile is opened from: set by that row (ItemRank.cs:564), not a row of its own.
 			Engine.Wire<WindowFriendInfo>("_itemRank", Engine.Prefab);
 		}
 		else if (part == "Menu")
-		{
 			ManagerMenu.instance._objCookieBox = (GameObject)Resources.Load("CookieBox");	// the fortune's bubble (WindowAttendanceCheck.cs:286)
-			// The marker's bounce on arriving at the next stage (User.cs:575), before a friend it passed is boasted to.
-			GameObject user = Object.FindObjectOfType<User>().gameObject;
-			if (!user.GetComponent<TweenScale>())
-				user.AddComponent<TweenScale>();
-		}
 	}
 }
