@@ -5,8 +5,9 @@ using System.Linq;
 using System.Text;
 using Newtonsoft.Json.Linq;
 
-// Every event is open, from now to a week ahead. Its state is the player's (saved with it); the rewards go straight to
-// the player's coins, jewels and clovers.
+// Every event is open, from now to a week ahead. Its state is the player's (saved with it). The rewards of the flower,
+// flower-up, flag and pocket events are gifts in the player's mailbox; the others' are counted at once, as their replies
+// tell.
 public static partial class GameServer
 {
 	partial class Player
@@ -24,7 +25,7 @@ public static partial class GameServer
 		public List<Protocol_ToyList_> toys = new List<Protocol_ToyList_>();
 	}
 
-	const int Week = 7 * 86400, Day = 86400;
+	const int EventDays = 7, Day = 86400;
 	// The events' settings: the flag event's step and final rewards (FlagEventRewardType), the flower-up reward
 	// (Protocol_FlowerUpEvent.rType), the bonus stage on chapter 2's first branch (ManagerGame.cs: stage 12, ex 1), the
 	// race on the map's last stage.
@@ -36,7 +37,7 @@ public static partial class GameServer
 	{
 		EventFiles();
 		string web = listener.Prefixes.First() + "web";
-		int end = Now() + Week;
+		int end = Now() + EventDays * Day;
 		user["ex1"] = p.ex1;
 		cdn["fle"] = 1;
 		user["flowerUpEventOn"] = 1;
@@ -82,7 +83,7 @@ public static partial class GameServer
 			if ((p.ex1 & 1 << mission) == 0)
 			{
 				p.ex1 |= 1 << mission;
-				Grant(p, mission, new[] { 0, 3, 1000, 10 }[mission]);
+				Reward(p, mission, new[] { 0, 3, 1000, 10 }[mission], "The flower event's reward: [0].");
 			}
 			Save();
 			return new { p.ex1, p.clover, p.coin, p.jewel };
@@ -96,7 +97,7 @@ public static partial class GameServer
 			if (bloomed && !p.flowerUpTaken)
 			{
 				p.flowerUpTaken = true;
-				Grant(p, FlowerUpType, FlowerUpCount);
+				Reward(p, FlowerUpType, FlowerUpCount, "The flower-up event's reward: [0].");
 			}
 			Save();
 			return new { stageNo = p.flowerUp, rType = FlowerUpType, rCount = FlowerUpCount, isClear = bloomed ? 1 : 0 };
@@ -116,12 +117,12 @@ public static partial class GameServer
 			if (q[7] == "0" && p.flagStep == 0 && flags >= FlagSteps)
 			{
 				p.flagStep = 1;
-				Grant(p, FlagStepType, FlagStepCount);
+				Reward(p, FlagStepType, FlagStepCount, "The flag event's step reward: [0].");
 			}
 			else if (q[7] == "1" && p.flagMax == 0 && flags >= Flags)
 			{
 				p.flagMax = 1;
-				Grant(p, FlagMaxType, FlagMaxCount);
+				Reward(p, FlagMaxType, FlagMaxCount, "The flag event's final reward: [0].");
 			}
 			Save();
 			return new { isGetStepReward = p.flagStep, isGetMaxStepReward = p.flagMax };
@@ -140,7 +141,7 @@ public static partial class GameServer
 			{
 				claimed.isGetReward = 1;
 				foreach (PocketEventRewardData reward in PocketRewards(claimed.stageNumber))
-					Grant(p, new[] { 0, 2, 3, 1 }[reward.rewardType], reward.rewardValue);
+					Reward(p, new[] { 0, 2, 3, 1 }[reward.rewardType], reward.rewardValue, "A pocket's reward: [0].");
 			}
 			Save();
 			return new object();
@@ -214,15 +215,11 @@ public static partial class GameServer
 		return p.stages.Find(s => s.stageno == BonusStage && s.stageex == BonusEx);
 	}
 
-	// 1 clovers, 2 cherries (coins), 3 jewels: the order of FlagEventRewardType.
-	static void Grant(Player p, int type, int count)
+	// An event's reward, a gift in the player's mailbox (GameServer.Friends.cs): 1 clovers, 2 cherries (coins), 3 jewels, the
+	// order of FlagEventRewardType (the game's reward gifts 1000-1002).
+	static void Reward(Player p, int type, int count, string msg)
 	{
-		if (type == 1)
-			p.clover += count;
-		else if (type == 2)
-			p.coin += count;
-		else if (type == 3)
-			p.jewel += count;
+		Give(p, "event", 999 + type, count, msg);
 	}
 
 	// A pocket's rewards (PocketEventManager.RewardType 1 cherries, 2 gems, 3 clovers), by its stage.
