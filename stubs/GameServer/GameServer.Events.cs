@@ -248,7 +248,7 @@ public static partial class GameServer
 			cdn["stage/" + Global.GetHashfromText(stage._name) + ".xml"] = StageFile(stage._name, stage);
 	}
 
-	// The web event's plain pages (ManagerWebEvent.GetURL: <web_url>/<web_file>.php?mid=…&cv=…&lang=…): its links to
+	// The web event's plain page (ManagerWebEvent.GetURL: <web_url>/<web_file>.php?mid=…&cv=…&lang=…): its links to
 	// uniwebview:// are the messages the web view raises.
 	static byte[] WebPage(string name)
 	{
