@@ -21,4 +21,10 @@ public class EncValue
 		get { return _encoded ^ _mask; }
 		set { _encoded = value ^ _mask; }
 	}
+
+	// The value as text, as the requests that put an EncValue itself into their text read it (bingoGameClear's cherries).
+	public override string ToString()
+	{
+		return Value.ToString();
+	}
 }

@@ -271,6 +271,7 @@ public class WindowBingo : WindowBase
 					
 				}
 			}
+			MonoSingleton<ManagerBingo>.Instance.OnRequestBingoClearData(ManagerWorld._selectBingoChapter, ManagerWorld._selectBingoStage);
 			MonoSingleton<ManagerBingo>.Instance.NewMatchLine.Clear();
 		}
 

@@ -51,6 +51,7 @@ public static partial class GameServer
 		stageList.Clear();
 		foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "data", "stage"), "nlt*.xml").OrderBy(f => f.Length).ThenBy(f => f))
 			AddStage(file);
+		AddBingoStages();
 
 		string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
 		HttpListener l = listener = new HttpListener();
@@ -234,6 +235,8 @@ public static partial class GameServer
 			Save();
 			return new { p.clover };
 		case "gameClaer":	// ,stage,moves left,stars,score,cherries,chapter opened,mission 1,mission 2,event or extra stage,…
+			if (int.Parse(q[7]) > 5000)
+				return EventClear(p, q);
 			Clear(p, int.Parse(q[7]), int.Parse(q[9]), int.Parse(q[10]));
 			p.coin += int.Parse(q[11]);
 			Save();
