@@ -1,9 +1,7 @@
 // Stand-in for the game's PHP game server, not rebuilt: bingo, mission stamps and event stages.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 using Newtonsoft.Json.Linq;
 
 public static partial class GameServer
@@ -31,12 +29,10 @@ public static partial class GameServer
 	const int BingoChapters = 3, EventStages = 3, MissionTarget = 3, EventMissionTarget = 1;
 	static readonly object[] stepRewards = { new { type = (int)BingoRewardType.CHERRY, value = 300 }, new { type = (int)BingoRewardType.DIAMOND, value = 10 } };
 
-	static int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
-
 	// What the login reply (Protocol_user and its cdn, CdnLogin) holds for these jobs: each event open for a week from now.
 	static void LoginBingo(Player p, JObject user, JObject cdn)
 	{
-		int end = Now + 7 * 24 * 3600;
+		int end = Now() + 7 * 24 * 3600;
 		user["isBingoEvent"] = 1;
 		cdn["bingoEventEndTime"] = end;
 		cdn["bingoType"] = 1;	// the normal bingo (above 1 a collaboration, Japanese only)
@@ -66,18 +62,14 @@ public static partial class GameServer
 	}
 
 	// The bingo cells' files (bingoStage/bingo<chapter*100+cell:D5>-<version>.xml) and the event stages'
-	// (eventstage/<event:D3><stage:D2>-<version>.xml), named as is rather than hashed: each the plain stage form of
-	// data/stage/nlt1.xml under its own name.
+	// (eventstage/<event:D3><stage:D2>-<version>.xml), named as is rather than hashed: plain stages, each made when first asked for.
 	static void AddBingoStages()
 	{
-		string plain = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "data", "stage", "nlt1.xml"));
-		IEnumerable<string> bingo = Enumerable.Range(1, BingoChapters).SelectMany(c => Enumerable.Range(1, 25).Select(i => "bingoStage/bingo" + (c * 100 + i).ToString("D5") + "-1.xml"));
-		foreach (string file in bingo.Concat(Enumerable.Range(1, EventStages).Select(i => "eventstage/001" + i.ToString("D2") + "-1.xml")))
-		{
-			XMLStage stage = (XMLStage)new XmlSerializer(typeof(XMLStage)).Deserialize(new StringReader(plain));
-			stage._name = file.Substring(file.IndexOf('/') + 1);
-			cdn[file] = StageFile(stage._name, stage);
-		}
+		for (int c = 1; c <= BingoChapters; c++)
+			for (int i = 1; i <= 25; i++)
+				stageNames["bingoStage/bingo" + (c * 100 + i).ToString("D5") + "-1.xml"] = "bingo" + (c * 100 + i).ToString("D5") + "-1.xml";
+		for (int i = 1; i <= EventStages; i++)
+			stageNames["eventstage/001" + i.ToString("D2") + "-1.xml"] = "001" + i.ToString("D2") + "-1.xml";
 	}
 
 	// The replies; null for a request of another job.
@@ -107,7 +99,7 @@ public static partial class GameServer
 			int before = p.clover;
 			p.clover = Math.Max(0, p.clover - 1);
 			if (q[7] == "1")
-				p.cloverts = Now + ManagerData.cloverReloadDelta;
+				p.cloverts = Now() + ManagerData.cloverReloadDelta;
 			Save();
 			return new { aClover = p.clover, bClover = before, cts = p.cloverts };
 		case "bingoGameClear":	// ,chapter,cell: the start cell; with ,lines: a lucky cell; with ,lines,moves left,score,cherries: a played cell
@@ -192,19 +184,12 @@ public static partial class GameServer
 	static object EventClear(Player p, string[] q)
 	{
 		int stage = int.Parse(q[7]), index = int.Parse(q[15]), bc = p.coin, bj = p.jewel;
-		Protocol_Stage_ best = p.stages.Find(s => s.stageno == stage && s.stageex == index);
-		if (best == null)
+		if (index == EventStages && !p.stages.Any(s => s.stageno == stage && s.stageex == index))
 		{
-			p.stages.Add(best = new Protocol_Stage_ { stageno = stage, stageex = index });
-			if (index == EventStages)
-			{
-				p.flow += 1;
-				p.jewel += 5;
-			}
+			p.flow += 1;
+			p.jewel += 5;
 		}
-		best.star = Math.Max(best.star, int.Parse(q[9]));
-		best.score = Math.Max(best.score, int.Parse(q[10]));
-		best.ccnt++;
+		Clear(p, stage, index, int.Parse(q[9]), int.Parse(q[10]), int.Parse(q[13]), int.Parse(q[14]), 0);
 		p.coin += int.Parse(q[11]);
 		if (q.Length > 17 && q[17] != "0")
 			p.treasures = p.treasures.Union(q[17].Split('|').Select(int.Parse)).ToList();
