@@ -36,8 +36,9 @@ namespace Game.Tests
 			return dir;
 		}
 
-		// A stage file as the CDN serves it: the plain XMLStage encrypted into an XMLStageSave, under the hash of its name.
-		public static void WriteStage(string fileName, XMLStage stage)
+		// A stage file as the CDN serves it: the plain XMLStage encrypted into an XMLStageSave, under the hash of its name (or
+		// under `file`, as bingo and event stages are kept).
+		public static void WriteStage(string fileName, XMLStage stage, string file = null)
 		{
 			StringWriter plain = new StringWriter();
 			new XmlSerializer(typeof(XMLStage)).Serialize(plain, stage);
@@ -54,7 +55,7 @@ namespace Game.Tests
 			}
 			string dir = Path.Combine(Application.persistentDataPath, "asset");
 			Directory.CreateDirectory(dir);
-			using (StreamWriter w = new StreamWriter(Path.Combine(dir, Global.GetHashfromText(fileName) + ".xml")))
+			using (StreamWriter w = new StreamWriter(Path.Combine(dir, (file ?? Global.GetHashfromText(fileName)) + ".xml")))
 				new XmlSerializer(typeof(XMLStageSave)).Serialize(w, save);
 		}
 

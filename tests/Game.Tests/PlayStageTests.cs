@@ -11,7 +11,7 @@ namespace Game.Tests
 	{
 		// A board with no move but one: colours 1-5 in a lattice, and a run of `length` wild pigs (6) in row 5 from
 		// column 3 whose middle cell (5,5) is missing; its pig waits below at (5,6), so dragging that pig up makes the run.
-		static string[] Board(int length)
+		internal static string[] Board(int length)
 		{
 			string[] rows = new string[7];
 			for (int y = 0; y < rows.Length; y++)
@@ -52,7 +52,7 @@ namespace Game.Tests
 		// One finger on the block at (x, y), where ManagerBlock lays the cell out for Pick, moved by d a frame later and lifted
 		// a frame after that, as NGUI hands a touch to the board. Gives the block's state the move left (a swap, or a swap
 		// that goes back), then runs two seconds.
-		static BlockState Drag(int x, int y, Vector2 d)
+		internal static BlockState Drag(int x, int y, Vector2 d)
 		{
 			Block block = At(x, y);
 			GameObject board = UnityEngine.Object.FindObjectOfType<Pick>().gameObject;
@@ -67,10 +67,10 @@ namespace Game.Tests
 			return state;
 		}
 
-		static readonly Vector2 Up = new Vector2(0, 10), Right = new Vector2(10, 0);
+		internal static readonly Vector2 Up = new Vector2(0, 10), Right = new Vector2(10, 0);
 
 		// What ManagerCommand holds to send (its Start is off in GameScene's boot, so nothing leaves).
-		static string Sent(string request)
+		internal static string Sent(string request)
 		{
 			IList list = (IList)typeof(ManagerCommand).GetField("commandList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ManagerCommand.instanse);
 			foreach (Command c in list)
