@@ -148,5 +148,34 @@ namespace Game.Tests
 			Assert.False(pocket.IsPocketEventStage(14));
 			Assert.True(pocket.IsPocketEventStage(12));
 		}
+
+		// Event 1's first stage (5001, event stage 1) cleared in the Game scene: gameClaer carries the stage and its event
+		// stage, and in a treasure-box event the server's answer makes the game ask for the event's collection.
+		[Fact]
+		public void AnEventStagesClear_NamesItsEventStage_AndATreasureEventAsksForItsCollection()
+		{
+			GameScene.Boot();
+			ManagerWorld._selectStage = 5001;
+			ManagerWorld._selectStageEventStage = ManagerWorld._selectStageEventStageVer = 1;
+			ManagerWorld._selectStageEx = ManagerWorld._selectStageExLocal = ManagerWorld._selectBingoChapter = -1;
+			WindowBattleStage._selectStageIndex = 0;
+			ManagerGameReadyItem.useItem = new bool[8];
+			ManagerCdn.instanse._cdnData.lcRt = 10;
+			WindowStamp._stampIndex = 0;
+			ManagerData.Instance._eventStageData.Add(new EventStage { ind = 1, _stageCount = 3, _stampType = StampEventType.TREASUREBOX });
+			GameScene.WriteStage("00101-1.xml", GameScene.Stage("00101-1.xml", 20, 50, PlayStageTests.Board(3)), "00101-1");
+			Application.LoadLevel("Game");
+			Engine.Run(150);
+
+			PlayStageTests.Drag(5, 6, PlayStageTests.Up);
+			for (int i = 0; i < 100 && PlayStageTests.Sent("gameClaer.php") == null; i++)
+				Engine.Run(30);
+
+			string[] sent = PlayStageTests.Sent("gameClaer.php").Split(',');	// ,stage,…,event stage (9),…,treasures found (11)
+			Assert.Equal(new[] { "5001", "1", "0" }, new[] { sent[1], sent[9], sent[11] });
+			Reply(ManagerGame.instanse, "CommandDelegate_GameClear", new Protocol_GameClear { flow = 1, coin = 10 });
+			Engine.Run(30);
+			Assert.Equal(",1", PlayStageTests.Sent("getEventStageCollection.php"));
+		}
 	}
 }
