@@ -168,7 +168,9 @@ namespace UnityEngine
 		}
 	}
 
-	// A curve through its keys with Hermite segments (the keys' tangents), held flat outside them.
+	// A curve through its keys with Hermite segments (the keys' tangents), held flat outside them. Serialized, as Unity's:
+	// Instantiate copies it.
+	[Serializable]
 	public class AnimationCurve
 	{
 		Keyframe[] k = new Keyframe[0];
@@ -189,6 +191,7 @@ namespace UnityEngine
 		}
 	}
 
+	[Serializable]
 	public class Gradient
 	{
 		public Color Evaluate(float time) { return Color.white; }
