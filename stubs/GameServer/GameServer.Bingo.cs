@@ -95,13 +95,14 @@ public static partial class GameServer
 					ClearStage = b.Value.clear.Select(i => new { index = i }),
 				}),
 			};
-		case "bingoGameStart":	// ,clovers were full,chapter,cell,items owned,items paid
+		case "bingoGameStart":	// ,clovers were full,chapter,cell,ready items from stock,ready items used: as a stage's start
+		{
 			int before = p.clover;
-			p.clover = Math.Max(0, p.clover - 1);
-			if (q[7] == "1")
-				p.cloverts = Now() + ManagerData.cloverReloadDelta;
+			int[] stock = Numbers(q[10]);
+			StartStage(p, Now(), stock, Numbers(q[11]).Except(stock));
 			Save();
 			return new { aClover = p.clover, bClover = before, cts = p.cloverts };
+		}
 		case "bingoGameClear":	// ,chapter,cell: the start cell; with ,lines: a lucky cell; with ,lines,moves left,score,cherries: a played cell
 			return BingoClear(p, int.Parse(q[7]), int.Parse(q[8]), q.Length > 12 ? int.Parse(q[12]) : 0, ref ret);
 		case "bingoGameFail":	// ,chapter,cell,score
@@ -156,7 +157,7 @@ public static partial class GameServer
 				return new object();
 			}
 			p.collectionTaken = 1;
-			Grant(p, (int)BingoRewardType.DIAMOND, 5);
+			p.jewel += 5;
 			Save();
 			return new { err = p.collectionTaken, rewardType = (int)ChapterMissionReward.eJewel, rewardValue = 5 };
 
@@ -168,7 +169,8 @@ public static partial class GameServer
 		case "getMissionStampSticker":	// ,access token,0 or 1: 200 when the mission is complete, else 412 (no right)
 		{
 			int which = int.Parse(q[8]);
-			bool complete = Stamp(p, which)[1] >= Stamp(p, which)[0] && !p.stickers.Contains(which);
+			int[] stamp = Stamp(p, which);
+			bool complete = stamp[1] >= stamp[0] && !p.stickers.Contains(which);
 			if (complete)
 				p.stickers.Add(which);
 			Save();
@@ -251,7 +253,5 @@ public static partial class GameServer
 			p.coin += value;
 		else if (type == (int)BingoRewardType.DIAMOND)
 			p.jewel += value;
-		else if (type == (int)BingoRewardType.CLOVER)
-			p.clover += value;
 	}
 }
