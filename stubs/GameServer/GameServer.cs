@@ -304,10 +304,7 @@ public static partial class GameServer
 			return joined;
 		case "getListUserStage":
 			return new { data = p.stages };
-		case "getListUserInfo":
-		case "getListSend":
 		case "getBattle":
-		case "getProductIds":	// PurchaseManager.ProductIdsRequest: nothing is on sale here
 			return new { data = new object[0] };
 		case "getListAni":
 		case "getListEnemy":
@@ -322,8 +319,6 @@ public static partial class GameServer
 			return new { data = new object[0], deco = new object[0] };
 		case "getVegetableData":
 			return new { version = 1, data = new object[0] };
-		case "fortuneCookie":
-			return new { p.coin, p.jewel, p.clover };
 
 		case "gameStart":	// ,clovers were full,stage,ready items from stock,ready items used (numbers from 1, "|" between),event or extra stage
 			int[] stock = Numbers(q[9]);
