@@ -101,7 +101,7 @@ public static partial class GameServer
 			int[] stock = Numbers(q[10]);
 			StartStage(p, Now(), stock, Numbers(q[11]).Except(stock));
 			Save();
-			return new { aClover = p.clover, bClover = before, cts = p.cloverts };
+			return new { aClover = p.clover, bClover = before, cts = p.cloverts, p.wingts };
 		}
 		case "bingoGameClear":	// ,chapter,cell: the start cell; with ,lines: a lucky cell; with ,lines,moves left,score,cherries: a played cell
 			return BingoClear(p, int.Parse(q[7]), int.Parse(q[8]), q.Length > 12 ? int.Parse(q[12]) : 0, ref ret);
@@ -245,13 +245,5 @@ public static partial class GameServer
 		lines.Add(Enumerable.Range(0, 5).Select(j => j * 6 + 1).ToArray());
 		lines.Add(Enumerable.Range(1, 5).Select(j => j * 4 + 1).ToArray());
 		return lines.Where(l => l.All(clear.Contains)).ToList();
-	}
-
-	static void Grant(Player p, int type, int value)
-	{
-		if (type == (int)BingoRewardType.CHERRY)
-			p.coin += value;
-		else if (type == (int)BingoRewardType.DIAMOND)
-			p.jewel += value;
 	}
 }
