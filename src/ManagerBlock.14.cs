@@ -223,7 +223,7 @@ public partial class ManagerBlock : MonoBehaviour {
                     if (blockBack._objBlock != null)
                         if (blockBack._netPlants == null)
                             if (blockBack._slime == null)
-                                if (CheckNormalBlock(GetBlockType(blockBack._indexX, blockBack._indexY , opt)))
+                                if (CheckNormalBlock(GetBlockType(blockBack._indexX, blockBack._indexY , opt)) || GetBlockType(blockBack._indexX, blockBack._indexY , opt) == BlockType.eNone)
                                     if (CheckSpecialBlockType(GetBlockType(blockBack._indexX, blockBack._indexY , opt), blockBack._objBlock.Item, BlockCheckType.All) == false)
                                         if (blockBack._objBlock.Item == BlockItem.eNone)
                                         {

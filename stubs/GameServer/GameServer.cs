@@ -25,8 +25,9 @@ public static partial class GameServer
 	partial class Player
 	{
 		public string name;
-		// A new player's purse: coins (cherries) for the ready items; jewels come from the chapter missions.
-		public int stage, flow, coin = 1000, jewel, clover = 5, cloverts, fp;
+		// A new player's purse, as a live server's new account holds one: coins (cherries) for the ready items, jewels for one
+		// continue, five clovers.
+		public int stage, flow, coin = 1000, jewel = continuePrice[0], clover = 5, cloverts, fp;
 		public int[] f = new int[11];	// items in stock (Protocol_user f1-f11): ready items f1-f6, in-game items f7-f11
 		public List<Protocol_Stage_> stages = new List<Protocol_Stage_>();
 		public List<Protocol_ChapterList_> chapter;	// chapters 1..cho (null: made from stage at the next login)
@@ -40,8 +41,8 @@ public static partial class GameServer
 	static readonly int[] itemPrice = { 0, 5, 8, 20, 15, 5, 0, 7 };
 	static readonly int[] continuePrice = { 10, 12, 16, 20, 24 };
 	const int doorPrice = 10;
-	// The chapter table (getChapterList): every chapter's door takes one friend point, its mission gives 10 jewels.
-	const int doorFp = 1, missionReward = (int)ChapterMissionReward.eJewel, missionRewardCount = 10;
+	// The chapter table (getChapterList): every chapter's door takes one friend point, its mission gives five clovers.
+	const int doorFp = 1, missionReward = (int)ChapterMissionReward.eClover, missionRewardCount = 5;
 	static readonly int chapters = new CdnLogin().cho;
 	// The lucky continue's chance in percent (lcRt; 0 would also turn off gameFail.php, ManagerGame.cs:2454).
 	const int luckyContinueRate = 10;
@@ -117,10 +118,14 @@ public static partial class GameServer
 
 	// A plain stage named `name` (its nm, e.g. "nlt12.xml", "nlt12-1.xml", "blt1001.xml"): 9 x 10 cells of ground (columns
 	// 1-9, rows 2-11 of the 11 x 15 grid, as nlt1's; blocks drop in at row 2), every block's colour fixed in a lattice that holds no
-	// match and two moves, and one move to play. `drag 5 6 up` (the wild pig at (5,6) up) makes a row of four pigs at
-	// (3,5)-(6,5): a four-match's score reaches the goal (and the three stars) and clears the stage; `drag 3 7 down` makes a
-	// row of three at (1,8)-(3,8): a three-match's score falls short and the stage is failed. Other kinds of stage start from
-	// it and set their own fields; StageFile(name, stage) makes the CDN's file of it.
+	// match, with the cells of designed moves set (plainCells), and one move to play. `drag 5 6 up` (the wild pig at (5,6) up)
+	// makes a row of four pigs at (3,5)-(6,5): a four-match's score reaches the goal (and the three stars) and clears the stage;
+	// `drag 3 7 down` makes a row of three at (1,8)-(3,8): a three-match's score falls short and the stage is failed. Five more
+	// rows of three lie below it, for the continue's five moves, each untouched by the ones before and by the blocks that drop
+	// in: `drag 3 9 right`, `8 9 right`, `3 10 right`, `8 10 right`, `3 11 right`. Other kinds of stage start from it and set
+	// their own fields; StageFile(name, stage) makes the CDN's file of it.
+	const string plainCells = "3 5 6, 4 5 6, 6 5 6, 5 6 6, 2 8 3, 2 9 5, 4 9 5, 6 9 1, 9 9 1, 1 10 3, 4 10 3, 6 10 3, 9 10 3, 2 11 4, 4 11 4";
+
 	static XMLStage PlainStage(string name)
 	{
 		XMLStage stage = new XMLStage { _name = name, version = 1, item = new List<XMLBlockItem>() };
@@ -135,18 +140,36 @@ public static partial class GameServer
 				cell.ground = ground ? 1 : 0;
 				cell.start = ground && y == 2 ? 1 : 0;
 				if (ground)	// 1-5 the colours (BlockType.blockRabbit..), 6 the wild pig
-					cell.blockType = y == 5 && (x == 3 || x == 4 || x == 6) || y == 6 && x == 5 ? 6 : x == 2 && y == 8 ? 3 : 1 + (x - 1 + 2 * (y - 2)) % 5;
+					cell.blockType = 1 + (x - 1 + 2 * (y - 2)) % 5;
 				stage.item.Add(cell);
 			}
+		SetCells(stage, plainCells);
 		return stage;
+	}
+
+	// Cells of a stage set, "x y colour" or "x y crack", ", " between them.
+	static void SetCells(XMLStage stage, string cells)
+	{
+		foreach (string cell in cells.Split(", ", StringSplitOptions.RemoveEmptyEntries))
+		{
+			string[] c = cell.Split(' ');
+			XMLBlockItem item = stage.item[int.Parse(c[1]) * ManagerBlock._maxWidth + int.Parse(c[0])];
+			if (c[2] == "crack")
+				item.crack[0] = 1;
+			else
+				item.blockType = int.Parse(c[2]);
+		}
 	}
 
 	// The map's stages with a first-play tutorial (StageTutorial.TutorialNN, shown while the stage is ahead of the player)
 	// script swaps on given cells, then set the board back (ManagerBlock.Reflesh) for the player's own move. Their boards
 	// are the plain one with those cells set, "x y colour" or "x y crack" (so that each scripted swap is a match), and a
-	// move more for each scripted swap.
+	// move more for each scripted swap. Stage 2's (Tutorial02) first waits for three matches of the player's, which score
+	// nothing (`drag 5 6 up`, `3 7 down`, `3 9 right`), then deals a new board around its apples (ResetAllNormalCandy) for
+	// its swap: its goal is one match of that board.
 	static readonly Dictionary<string, KeyValuePair<int, string>> tutorialCells = new Dictionary<string, KeyValuePair<int, string>>
 	{
+		{ "nlt2.xml", new KeyValuePair<int, string>(4, "") },
 		{ "nlt4.xml", new KeyValuePair<int, string>(1, "4 7 6, 6 7 6, 4 7 crack, 5 7 crack, 6 7 crack, 5 6 crack") },
 		{ "nlt5.xml", new KeyValuePair<int, string>(2, "6 4 6, 7 6 6, 5 7 1, 7 8 1") },
 		{ "nlt7.xml", new KeyValuePair<int, string>(2, "5 4 6, 5 7 6, 4 8 6, 6 8 6") },
@@ -161,15 +184,9 @@ public static partial class GameServer
 		if (!tutorialCells.TryGetValue(name, out tutorial))
 			return stage;
 		stage.move[0] += tutorial.Key;
-		foreach (string cell in tutorial.Value.Split(", "))
-		{
-			string[] c = cell.Split(' ');
-			XMLBlockItem item = stage.item[int.Parse(c[1]) * ManagerBlock._maxWidth + int.Parse(c[0])];
-			if (c[2] == "crack")
-				item.crack[0] = 1;
-			else
-				item.blockType = int.Parse(c[2]);
-		}
+		if (name == "nlt2.xml")
+			stage.collectScoreCount = stage.scoreStar1 = stage.scoreStar2 = stage.scoreStar3 = stage.threeMatch;
+		SetCells(stage, tutorial.Value);
 		return stage;
 	}
 
@@ -358,7 +375,7 @@ public static partial class GameServer
 		case "chapterMClear":	// ,chapter: its mission's reward, once (User.Start, when the chapter's mission is done)
 			Protocol_ChapterList_ done = p.chapter[int.Parse(q[7]) - 1];
 			if (done.mstate == (int)ChapterMissionState.eIncomplete)
-				p.jewel += missionRewardCount;
+				p.clover += missionRewardCount;
 			done.mstate = (int)ChapterMissionState.eComplete;
 			Save();
 			return new { p.coin, p.jewel, p.fp, p.clover };
