@@ -67,6 +67,38 @@ namespace Game.Tests
 			Assert.True(ManagerGame.instanse.isStageClear);
 		}
 
+		// Stage 2's tutorial (StageTutorial.Tutorial02): after the apple song it leaves the player three matches, then blanks
+		// every block and deals a new board around its apples (ResetAllNormalCandy) for its scripted swap: no block stays
+		// without a colour.
+		[Fact]
+		public void Stage2sTutorial_AfterThreeMatches_DealsEveryBlankedBlockAColour()
+		{
+			GameScene.Boot();
+			ManagerWorld._selectStage = 2;
+			ManagerWorld._selectStageEx = ManagerWorld._selectStageExLocal = ManagerWorld._selectStageEventStage = ManagerWorld._selectBingoChapter = -1;
+			WindowBattleStage._selectStageIndex = 0;
+			ManagerGameReadyItem.useItem = new bool[8];
+			GameScene.WriteStage("nlt2.xml", GameScene.Stage("nlt2.xml", 5, 100000, new[]
+			{
+				"123451234", "345123451", "552545123", "234512345", "441434512", "123451234", "335323451",
+			}));
+			Application.LoadLevel("Game");
+			Engine.Run(600);
+			StageTutorial.instanse.gameObject.SendMessage("BtnOk", null, SendMessageOptions.DontRequireReceiver);
+			Engine.Run(300);
+			foreach (int y in new[] { 4, 6, 8 })	// a row of three made at (1..3, y), top one first
+				Assert.Equal(BlockState.SWITCH, Drag(3, y, Right));
+			Engine.Run(300);
+			StageTutorial.instanse.gameObject.SendMessage("BtnOk", null, SendMessageOptions.DontRequireReceiver);
+			Engine.Run(600);
+
+			Assert.Equal(0, Global._score.Value);
+			Assert.Equal(BlockType.blockApple, At(3, 4).Type);
+			for (int y = 2; y <= 8; y++)
+				for (int x = 1; x <= 9; x++)
+					Assert.NotEqual(BlockType.eNone, At(x, y).Type);
+		}
+
 		static void Tap<T>(string handler) where T : Component
 		{
 			UnityEngine.Object.FindObjectOfType<T>().SendMessage(handler, SendMessageOptions.DontRequireReceiver);
