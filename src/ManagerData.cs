@@ -3810,6 +3810,8 @@ public class ManagerData : MonoSingleton<ManagerData>
         if (inResult == 1)
         {
             ProtocolAnimalUpgradeTables data = JsonReader.Deserialize<ProtocolAnimalUpgradeTables>(inData);
+            if (inCaching > 1)
+                SaveManager.SetString("CommandDelegateGetAnimalVegetTable", inData);
 
             animalUpgradeTables = data;
             _getAnimalVegetTable = true;
@@ -3977,6 +3979,8 @@ public class ManagerData : MonoSingleton<ManagerData>
                 break;
             }
         }
+        data += "," + in_ano + ",0," + time;
+        ManagerCommand.instanse.AddCommend("setSlot.php", data, CommandDelegate_ChangePlantAnimal, 0.5f);
         MonoSingleton<ManagerData>.Instance._myProfile._slot = in_ano;
         MonoSingleton<ManagerData>.Instance._myProfile._growTs = time;
         AnimalState.ChangeAll();

@@ -51,6 +51,7 @@ public static partial class GameServer
 		stageList.Clear();
 		foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "data", "stage"), "nlt*.xml").OrderBy(f => f.Length).ThenBy(f => f))
 			AddStage(file);
+		AddBattleStages();
 
 		string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
 		HttpListener l = listener = new HttpListener();
@@ -183,6 +184,7 @@ public static partial class GameServer
 		ret = 1;
 		Player p;
 		players.TryGetValue(q[2], out p);
+		os = q[4];
 		if (p == null && command != "gettime" && command != "login" && command != "join")
 			command = string.Empty;
 
@@ -203,22 +205,14 @@ public static partial class GameServer
 			return new { data = p.stages };
 		case "getListUserInfo":
 		case "getListSend":
-		case "getBattle":
 		case "getProductIds":	// PurchaseManager.ProductIdsRequest: nothing is on sale here
 			return new { data = new object[0] };
-		case "getListAni":
-		case "getListEnemy":
-			return new { aniV = 1, data = new object[0] };
-		case "getListBattle":
-			return new { battleListV = 1, data = new object[0] };
 		case "getChapterList":
 			return new { chapterV = 1, chapterList = Enumerable.Range(1, new CdnLogin().cho).Select(i => new { ind = i }) };
 		case "getListStage":
 			return new { stageV = 1, stageList };
 		case "getToy":
 			return new { data = new object[0], deco = new object[0] };
-		case "getVegetableData":
-			return new { version = 1, data = new object[0] };
 		case "fortuneCookie":
 			return new { p.coin, p.jewel, p.clover };
 
