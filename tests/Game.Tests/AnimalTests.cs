@@ -72,5 +72,22 @@ namespace Game.Tests
 			Assert.Equal(1, animals[0]._dataUpgrade);
 			Assert.Equal(new[] { 4, 1 }, done);
 		}
+
+		// An animal planted from outside the animal list (the summon's event animal, WindowSummon.cs:840) is told to the
+		// server as the list's own change is: setSlot with the field's slot 0 and the time it will have grown.
+		[Fact]
+		public void ChangePlantAnimal_PlantsTheAnimal_AndSendsTheFieldSlot()
+		{
+			GameScene.Boot();
+			ManagerCdn.instanse._animals = new Protocol_AnimalCdn { data = new List<Protocol_AnimalCdn_> {
+				new Protocol_AnimalCdn_ { ano = 1, sTime = 30 }, new Protocol_AnimalCdn_ { ano = 2, sTime = 60 } } };
+
+			Data.ChangePlantAnimal(2);
+			Engine.Frame();
+
+			Assert.Equal(2, Data._myProfile._slot);
+			Assert.InRange(Global.LeftTime(Data._myProfile._growTs), 3599, 3600);
+			Assert.Equal(",2,0," + Data._myProfile._growTs, PlayStageTests.Sent("setSlot.php"));
+		}
 	}
 }

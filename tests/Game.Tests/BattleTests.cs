@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -118,6 +120,62 @@ namespace Game.Tests
 			Assert.Equal(7, animal.GetSkillCount());
 			Assert.Equal(5 + 3, animal.GetSkillValue(AnimalSkill.HEAL, 3));	// healing adds the stars
 			Assert.Equal(5, animal.GetSkillValue(AnimalSkill.BONUS_CRACK, 3));
+		}
+
+		static void RunUntil(Func<bool> done)
+		{
+			for (int f = 0; f < 5000 && !done(); f++)
+			{
+				Engine.Frame();
+				Thread.Sleep(1);
+			}
+			Assert.True(done());
+		}
+
+		// From the map with the game-server stand-in (as the start runs it): a player past the gate (stage 40) boots with
+		// battle on and its tables, the vegetable table cached under the key the next boot reads; the battle button opens
+		// the towers, the first stage its ready window, and the start spends a battle's wings and plays the stage.
+		[Fact]
+		public void FromTheMap_APlayerPastTheGate_StartsATowersFirstStage()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "game-battle-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "18459");
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, "game-server.json"), "{\"" + ZaldaTraBehavior.LocalMid + "\":{\"name\":\"Player\",\"stage\":40}}");
+			PlayerPrefs.SetInt("_language_", (int)CurrLang.eEng);
+			BootTests.FreshStatics();
+			GameServer.Start();
+			try
+			{
+				BootTests.Boot();
+				ManagerData data = MonoSingleton<ManagerData>.Instance;
+				Assert.True(Global.EnableBattle());
+				Assert.Equal(1, data._protoUser.ani[0].ano);
+				Assert.Equal(JsonFx.Json.JsonWriter.Serialize(data.animalUpgradeTables), JsonFx.Json.JsonWriter.Serialize(JsonFx.Json.JsonReader.Deserialize<ProtocolAnimalUpgradeTables>(SaveManager.GetString("CommandDelegateGetAnimalVegetTable"))));
+				RunUntil(() => WindowRank.instance != null);
+				WindowRank.instance.SendMessage("BtnClose", SendMessageOptions.DontRequireReceiver);
+				RunUntil(() => ManagerWorld._endStart && !User._playStart);
+
+				ManagerWorld.instanse.SendMessage("BtnBattle", SendMessageOptions.DontRequireReceiver);
+				RunUntil(() => WindowBattleStage._instance != null && UnityEngine.Object.FindObjectOfType<ItemBattleStage>() != null);
+				Assert.Equal(ManagerCdn.instanse._stageBattleList[0].data.Count, WindowBattleStage._instance._listBattleStage.Count);
+				UnityEngine.Object.FindObjectOfType<ItemBattleStage>().SendMessage("BtnReady", SendMessageOptions.DontRequireReceiver);
+				RunUntil(() => WindowReadyRace.instance != null);
+				Assert.Equal(1001, (WindowBattleStage._selectTower + 1) * 1000 + WindowBattleStage._selectStageIndex);
+
+				int wings = data._protoUser.wing;
+				Engine.Run(30);
+				WindowReadyRace.instance.SendMessage("BtnStart", SendMessageOptions.DontRequireReceiver);
+				RunUntil(() => Application.loadedLevelName == "Game" && ManagerBlock.instanse != null && ManagerBlock._clearType == GameClearType.BATTLE_MODE);
+				Assert.Equal(wings - Global.GetNeedWingValue(), data._protoUser.wing);
+			}
+			finally
+			{
+				GameServer.Stop();
+				Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+				BootTests.FreshStatics();
+			}
 		}
 	}
 }

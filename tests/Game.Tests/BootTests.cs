@@ -30,7 +30,7 @@ namespace Game.Tests
 
 		// The boot's statics as a new process has them. A second boot needs none of this (Global.Awake and
 		// ManagerData.Awake/Start set them again), but tests whose ManagerData never starts read Global._online.
-		static void FreshStatics()
+		internal static void FreshStatics()
 		{
 			Global._online = true;
 			Global._firstLogin = false;
@@ -39,7 +39,7 @@ namespace Game.Tests
 
 		// One run of the program: Engine.Reset ends the last one. The local-mode notice is tapped away. True when it
 		// was shown.
-		static bool Boot()
+		internal static bool Boot()
 		{
 			Engine.Reset();
 			Scenes.Register();

@@ -66,7 +66,7 @@ namespace Game.Tests
 		static readonly Vector2 Up = new Vector2(0, 10), Right = new Vector2(10, 0);
 
 		// What ManagerCommand holds to send (its Start is off in GameScene's boot, so nothing leaves).
-		static string Sent(string request)
+		internal static string Sent(string request)
 		{
 			IList list = (IList)typeof(ManagerCommand).GetField("commandList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ManagerCommand.instanse);
 			foreach (Command c in list)
