@@ -1,11 +1,9 @@
 // Stand-in for the game's PHP game server, not rebuilt: battle mode and the animals, answered from the player's state and
-// the tables below (animals, enemies, the towers' stages, the vegetables an upgrade eats); the battle stage files are
-// made from the plain stage form in data/battlestage/.
+// the tables below (animals, enemies, the towers' stages, the vegetables an upgrade eats); each battle stage file is the
+// plain stage (PlainStage) with battle on and its rounds of enemies.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 using Newtonsoft.Json.Linq;
 
 public static partial class GameServer
@@ -15,7 +13,6 @@ public static partial class GameServer
 		public int wing = WingMax, wingm = WingMax, wingts, dlv = 1, banimal;
 		public int slot, slot1 = -1, slot2 = -1, slot3 = -1, slot4 = -1, slot5 = -1, growts;	// slot: the animal planted in the field
 		public int i1, i2, i3, i4;	// vegetables
-		public int f1, f2, f3, f4, f5, f6;	// ready items (Global.GetItemReady)
 		public List<Protocol_AnimalList_> ani;	// null until the first animal is given
 		public List<Protocol_BattleStage_> battle = new List<Protocol_BattleStage_>();	// the battle stages opened, in order
 	}
@@ -51,7 +48,7 @@ public static partial class GameServer
 		new Protocol_EnemyCdn_ { inx = 1, li = 20, po = 5, at = 3 },
 		new Protocol_EnemyCdn_ { inx = 2, li = 40, po = 8, at = 2 },
 		new Protocol_EnemyCdn_ { inx = 3, li = 80, po = 12, at = 2 },
-		new Protocol_EnemyCdn_ { inx = 4, li = 400, po = 60, at = 1 },
+		new Protocol_EnemyCdn_ { inx = 4, li = 400, po = 150, at = 1 },
 		new Protocol_EnemyCdn_ { inx = 5, li = 150, po = 20, at = 2 },
 		new Protocol_EnemyCdn_ { inx = 6, li = 250, po = 30, at = 2 },
 	};
@@ -73,8 +70,8 @@ public static partial class GameServer
 	// Each battle stage's rounds, the enemies of each (the stage file's <bas in="…">); the last round is the boss.
 	static readonly Dictionary<int, int[][]> rounds = new Dictionary<int, int[][]>
 	{
-		{ 1001, new[] { new[] { 1 }, new[] { 1 } } },
-		{ 1002, new[] { new[] { 2, 2 }, new[] { 4 } } },
+		{ 1001, new[] { new[] { 1 }, new[] { 2 } } },
+		{ 1002, new[] { new[] { 4, 4, 4 } } },
 		{ 1003, new[] { new[] { 1, 2 }, new[] { 3 } } },
 		{ 1004, new[] { new[] { 2, 2 }, new[] { 3 }, new[] { 5 } } },
 		{ 2001, new[] { new[] { 2, 2 }, new[] { 3 } } },
@@ -100,24 +97,29 @@ public static partial class GameServer
 		return t;
 	}
 
-	// The battle stage files, as ManagerCdn's CDN holds them: battlestage/<hash of "bltNNNN.xml">.xml, each the plain form
-	// with its name, version and rounds.
+	// The battle board, rows 3-9 of columns 1-9 (BlockType 1-5): no match, and the two moves that the first battle's
+	// tutorial shows (StageTutorial.Battle001): (6,5) left and (2,8) right each complete three rabbits, the colour of the
+	// first slot's fighter.
+	static readonly string[] battleBoard = { "123451234", "345113451", "512341123", "234512345", "451234512", "113451234", "341123451" };
+
+	// The battle stage files, as the CDN holds them (WindowReadyRace.CoStartStage): battlestage/<hash of "bltNNNN.xml">.xml,
+	// each the plain stage on the battle board, with battle on, its version and its rounds.
 	static void AddBattleStages()
 	{
-		string form = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "data", "battlestage", "blt.xml"));
 		foreach (Protocol_BattleCdn_ t in towers)
 		{
-			XMLStage stage = (XMLStage)new XmlSerializer(typeof(XMLStage)).Deserialize(new StringReader(form));
-			stage._name = "blt" + t.stage + ".xml";
+			XMLStage stage = PlainStage("blt" + t.stage + ".xml");
+			stage.battleModeOn = true;
 			stage.version = t.v;
 			stage.battleStage = rounds[t.stage].Select(r => new XMLBattleStage { enemyIndex = r.Concat(new int[5 - r.Length]).ToArray() }).ToList();
+			for (int i = 0; i < stage.item.Count; i++)
+			{
+				int x = i % ManagerBlock._maxWidth, y = i / ManagerBlock._maxWidth;
+				bool ground = x > 0 && x < 10 && y > 2 && y < 10;
+				stage.item[i] = new XMLBlockItem { ground = ground ? 1 : 0, start = ground && y == 3 ? 1 : 0, blockType = ground ? battleBoard[y - 3][x - 1] - '0' : 0 };
+			}
 			cdn["battlestage/" + Global.GetHashfromText(stage._name) + ".xml"] = StageFile(stage._name, stage);
 		}
-	}
-
-	static int Now()
-	{
-		return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 	}
 
 	// What the login reply (Protocol_user and its cdn, CdnLogin) holds for these jobs.
@@ -139,7 +141,7 @@ public static partial class GameServer
 		cdn["bcon"] = ContinueJewels;
 		RefillWings(p);
 		user.Merge(JObject.FromObject(new { p.wing, p.wingm, p.wingts, p.dlv, p.banimal, p.slot, p.slot1, p.slot2, p.slot3, p.slot4, p.slot5,
-			p.growts, p.i1, p.i2, p.i3, p.i4, p.f1, p.f2, p.f3, p.f4, p.f5, p.f6 }));
+			p.growts, p.i1, p.i2, p.i3, p.i4 }));
 		user["ani"] = JArray.FromObject(p.ani ?? new List<Protocol_AnimalList_>());
 	}
 
@@ -396,14 +398,15 @@ public static partial class GameServer
 					ret = -21;
 					return new object();
 				}
-				if (animal.sType == (int)PlantType.eApple) p.f1 += animal.sCount;
-				else if (animal.sType == (int)PlantType.eLineBomb) p.f4 += animal.sCount;
-				else if (animal.sType == (int)PlantType.eBomb) p.f5 += animal.sCount;
-				else if (animal.sType == (int)PlantType.eRainbow) p.f6 += animal.sCount;
+				// Ready items by TypeItem: the apple's moves (eCount), line bomb, bomb, rainbow.
+				if (animal.sType == (int)PlantType.eApple) p.f[(int)TypeItem.eCount] += animal.sCount;
+				else if (animal.sType == (int)PlantType.eLineBomb) p.f[(int)TypeItem.eLineBomb] += animal.sCount;
+				else if (animal.sType == (int)PlantType.eBomb) p.f[(int)TypeItem.eBomb] += animal.sCount;
+				else if (animal.sType == (int)PlantType.eRainbow) p.f[(int)TypeItem.eRainbow] += animal.sCount;
 				else if (animal.sType == (int)PlantType.eClover) p.clover += animal.sCount;
 				p.growts = now + animal.GetSeedTime();
 				Save();
-				return new { p.coin, p.jewel, p.growts, p.clover, p.f1, p.f2, p.f3, p.f4, p.f5, p.f6 };
+				return new { p.coin, p.jewel, p.growts, p.clover, f1 = p.f[0], f2 = p.f[1], f3 = p.f[2], f4 = p.f[3], f5 = p.f[4], f6 = p.f[5] };
 			}
 		}
 		return null;
