@@ -35,10 +35,10 @@ public class UnitFlyItem : MonoBehaviour {
 			} else {
 				_transform.localPosition = _tEndPos.localPosition;
 			}
-			// Ice apples report to their target object, other types to ManagerBattle; the message
-			// receives this item's GameObject before it is destroyed.
+			// Ice apples and blocks report to their target object, other types to ManagerBattle;
+			// the message receives this item's GameObject before it is destroyed.
 			if (_functionName != null) {
-				if (_type == UnitFlyItemType.eIceApple) {
+				if (_type == UnitFlyItemType.eIceApple || _type == UnitFlyItemType.eBlock) {
 					if (_tEndPos != null) {
 						// 구슬 부숴졌는지의 확인함수로 보냄
 						_tEndPos.gameObject.SendMessage(_functionName, this.gameObject, SendMessageOptions.DontRequireReceiver);

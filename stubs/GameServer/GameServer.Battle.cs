@@ -112,6 +112,8 @@ public static partial class GameServer
 			stage.battleModeOn = true;
 			stage.version = t.v;
 			stage.battleStage = rounds[t.stage].Select(r => new XMLBattleStage { enemyIndex = r.Concat(new int[5 - r.Length]).ToArray() }).ToList();
+			stage.battleStageCrackIndex = stage.battleStage.Select(r => new XmlBattleStageCrack()).ToList();	// none of a round's special blocks
+			stage.battleEnemySkillGrow = stage.battleStage.Select(r => new XmlBattleEnemySkillGrow()).ToList();	// nor its enemies' items
 			for (int i = 0; i < stage.item.Count; i++)
 			{
 				int x = i % ManagerBlock._maxWidth, y = i / ManagerBlock._maxWidth;
