@@ -15,11 +15,11 @@ namespace Game.Tests
 		// A board without a match (block colours 1-6), so nothing moves before the test does.
 		internal static readonly string[] Board = { "123451234", "345123451", "512345123", "234512345", "451234512", "123451234", "345123451" };
 
-		static Protocol_AnimalCdn_ Animal(int ano, int hp) { return new Protocol_AnimalCdn_ { ano = ano, hp = hp, sc = 10 }; }
+		static Protocol_AnimalCdn_ Animal(int ano, int hp) { return new Protocol_AnimalCdn_ { ano = ano, hp = hp, sc = 10, cr = 3 }; }
 
 		// Tower 1, stage 5 of 6 (the player's latest), a two-stage battle file, played from the Game scene's own start
 		// (CoGameStart: the stage file, ManagerBattle.ReadyUnit and MakeEnemy) until input opens.
-		static void StartBattle()
+		static void StartBattle(string[] board = null)
 		{
 			GameScene.Boot();
 			ManagerCdn cdn = ManagerCdn.instanse;
@@ -37,7 +37,7 @@ namespace Game.Tests
 			ManagerWorld._selectBingoChapter = ManagerWorld._selectBingoStage = -1;	// ItemBattleStage
 			WindowBattleStage._selectTower = 0;
 			WindowBattleStage._selectStageIndex = 5;
-			XMLStage stage = GameScene.Stage("blt1005.xml", 20, 0, Board);
+			XMLStage stage = GameScene.Stage("blt1005.xml", 20, 0, board ?? Board);
 			stage.battleModeOn = true;
 			stage.battleStage = new List<XMLBattleStage> { new XMLBattleStage(), new XMLBattleStage() };
 			GameScene.WriteStage("blt1005.xml", stage);
@@ -92,6 +92,20 @@ namespace Game.Tests
 			Assert.True(ManagerGame.instanse.stageClear);
 			Assert.False(ManagerCommand.instanse.CanCommand());	// battleGameClear.php is queued
 			Assert.Equal(new[] { 1005, 1006 }, MonoSingleton<ManagerData>.Instance._battleStageData.ConvertAll(s => s.sta).ToArray());
+		}
+
+		// A match of the first slot's colour (rabbits) sends its blocks to that animal as stones, which it fires at the
+		// enemy when the turn's event runs: the block (6,4) dragged left completes rabbits at (5,3)-(5,5).
+		[Fact]
+		public void AMatchOfAnAnimalsColour_IsFiredAtTheEnemy()
+		{
+			StartBattle(new[] { "123451234", "345113451", "512341123", "234512345", "451234512", "113451234", "341123451" });
+			UnitEnemy enemy = ManagerBattle.instance._enemyList[0];
+
+			Assert.Equal(BlockState.SWITCH, PlayStageTests.Drag(6, 4, new Vector2(-10, 0)));
+			Engine.Run(150);
+
+			Assert.Equal(30 - 3 * ManagerBattle.instance._blockList[0].GetPower(), enemy._life);
 		}
 
 		// Life: the base hp at level 1 (level 0 counts as 1), rising along a slowing curve to twice the base after bahp

@@ -52,7 +52,7 @@ namespace Game.Tests
 		// One finger on the block at (x, y), where ManagerBlock lays the cell out for Pick, moved by d a frame later and lifted
 		// a frame after that, as NGUI hands a touch to the board. Gives the block's state the move left (a swap, or a swap
 		// that goes back), then runs two seconds.
-		static BlockState Drag(int x, int y, Vector2 d)
+		internal static BlockState Drag(int x, int y, Vector2 d)
 		{
 			Block block = At(x, y);
 			GameObject board = UnityEngine.Object.FindObjectOfType<Pick>().gameObject;
