@@ -110,6 +110,7 @@ public static partial class GameServer
 		{
 			XMLStage stage = PlainStage("blt" + t.stage + ".xml");
 			stage.battleModeOn = true;
+			stage.move[0] = 50;	// a press needs a move left (Pick.OnPress); a battle ends by the lives, not the moves
 			stage.version = t.v;
 			stage.battleStage = rounds[t.stage].Select(r => new XMLBattleStage { enemyIndex = r.Concat(new int[5 - r.Length]).ToArray() }).ToList();
 			stage.battleStageCrackIndex = stage.battleStage.Select(r => new XmlBattleStageCrack()).ToList();	// none of a round's special blocks
