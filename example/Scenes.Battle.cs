@@ -5,22 +5,21 @@ public static partial class Scenes
 {
 	static partial void WireBattle(string part)
 	{
-		if (part == "Game")
+		if (part == "Prefabs")
+			Engine.Wire<ManagerBattle>("_objEnemyDamageEffect", 6);	// a shot's hit, by its block colour 1-6 (UnitAnimalAttack.cs:63)
+		else if (part == "Game")
 		{
-			ManagerBattle mb = Object.FindObjectOfType<ManagerBattle>();
+			// The battle's world: the animals stand in the ground's parent (ManagerBattle.ReadyUnit) and shoot at the enemies
+			// in ManagerBattle's panels, their shots flying by world units (UnitAnimalAttack.Update), so both are under a UI
+			// root that makes the screen's height 2 world units, as the scene's root does. The board's blocks stay in
+			// ManagerBlock's own blanks, in the pixels that the board's camera (the stand-in's: screen = world) and the
+			// finger read.
 			UIRoot root = new GameObject("UI Root").AddComponent<UIRoot>();
 			root.manualHeight = Screen.height;
-			Transform ground = new GameObject("ground").AddComponent<Camera>().transform;
+			Transform ground = new GameObject("ground").AddComponent<Camera>().transform;	// the board's camera is on it (Pick)
 			ground.parent = root.transform;
 			Object.FindObjectOfType<ManagerBlock>()._groundMoveTransform = ground;
-			mb.transform.parent = root.transform;
-			mb._objEnemyDamageEffect = new GameObject[6];
-			for (int i = 0; i < 6; i++)
-				mb._objEnemyDamageEffect[i] = new GameObject("_objEnemyDamageEffect" + i);
+			Object.FindObjectOfType<ManagerBattle>().transform.parent = root.transform;
 		}
-		else if (part == "Menu")
-			Root<ManagerBattleRank>();	// the battle window's ranking (WindowBattleStage.cs:212)
-		else if (part == "Persistent")
-			((GameObject)Resources.Load("Prefab/WindowBattleStage")).GetComponent<WindowBattleStage>()._objBtnAnimalList.GetComponent<BtnAnimalList>();
 	}
 }
