@@ -6,7 +6,14 @@ public static partial class Scenes
 	static partial void WireBattle(string part)
 	{
 		if (part == "Prefabs")
+		{
 			Engine.Wire<ManagerBattle>("_objEnemyDamageEffect", 6);	// a shot's hit, by its block colour 1-6 (UnitAnimalAttack.cs:63)
+			// An animal's card is made for it from a prefab (SlotItem.cs:217, ItemBattleClear.cs:147); no card runs unmade.
+			Engine.Wire<SlotItem>("_slotItemInfo", Engine.Prefab);
+			Engine.Wire<ItemBattleClear>("_slotItemInfo", Engine.Prefab);
+			Engine.Wire<ItemBattleClear>("_animalInfo", Engine.Prefab);
+			Engine.Wire<WindowAnimalLevelUp>("_slotItemInfo", Engine.Prefab);
+		}
 		else if (part == "Game")
 		{
 			// The battle's world: the animals stand in the ground's parent (ManagerBattle.ReadyUnit) and shoot at the enemies

@@ -145,6 +145,7 @@ public static partial class GameServer
 		RefillWings(p);
 		user.Merge(JObject.FromObject(new { p.wing, p.wingm, p.wingts, p.dlv, p.banimal, p.slot, p.slot1, p.slot2, p.slot3, p.slot4, p.slot5,
 			p.growts, p.i1, p.i2, p.i3, p.i4 }));
+		user["isProfilePopupView"] = 1; /*TMP*/
 		user["ani"] = JArray.FromObject(p.ani ?? new List<Protocol_AnimalList_>());
 	}
 
@@ -415,9 +416,15 @@ public static partial class GameServer
 		return null;
 	}
 
+	// A battle slot's animal as the client reads it (Global.GetSlot): the first slot unset holds animal 1, unless the
+	// second or third does; those two unset are empty.
 	static int Slot(Player p, int slot)
 	{
-		return slot == 1 ? p.slot1 : slot == 2 ? p.slot2 : slot == 3 ? p.slot3 : slot == 4 ? p.slot4 : p.slot5;
+		if (slot == 1)
+			return p.slot1 != -1 ? p.slot1 : p.slot2 == 1 || p.slot3 == 1 ? 0 : 1;
+		if (slot == 2 || slot == 3)
+			return Math.Max(0, slot == 2 ? p.slot2 : p.slot3);
+		return slot == 4 ? p.slot4 : p.slot5;
 	}
 
 	static void SetSlot(Player p, int slot, int ano)
