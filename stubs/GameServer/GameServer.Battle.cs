@@ -145,7 +145,6 @@ public static partial class GameServer
 		RefillWings(p);
 		user.Merge(JObject.FromObject(new { p.wing, p.wingm, p.wingts, p.dlv, p.banimal, p.slot, p.slot1, p.slot2, p.slot3, p.slot4, p.slot5,
 			p.growts, p.i1, p.i2, p.i3, p.i4 }));
-		user["isProfilePopupView"] = 1; /*TMP*/
 		user["ani"] = JArray.FromObject(p.ani ?? new List<Protocol_AnimalList_>());
 	}
 
