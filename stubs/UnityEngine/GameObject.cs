@@ -6,7 +6,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> comps = new List<Component>();
-		internal bool self = true, asset, persistent;
+		internal bool self = true, asset, persistent, scripted;	// scripted: holds its prefab's registered script (Engine.PrefabScript)
 		internal int blank;   // >0: a blank placeholder (what a missing scene or prefab would have held), at this depth
 
 		public GameObject() : this("New Game Object") { }
@@ -45,7 +45,8 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			foreach (Component c in comps) if (c is T t && !c.dead) return t;
-			if (blank > 0 && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+			// A blank grows what is asked of it, but no second script of the game's own beside its prefab's registered one.
+			if (blank > 0 && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract && !(scripted && typeof(MonoBehaviour).IsAssignableFrom(typeof(T)) && typeof(T).Namespace == null))
 				return (T)(object)Engine.Add(this, typeof(T));
 			return default(T);
 		}

@@ -49,6 +49,7 @@ namespace UnityEngine
 			GameObject holder = g;
 			for (int i = 0; i < script.Value; i++) holder = Engine.Blank(name, holder.transform, 1);
 			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters) Engine.Add(holder, t);
+			holder.scripted = script.Key != null;
 			if (type == null || !typeof(Component).IsAssignableFrom(type)) return g;
 			foreach (Component c in g.comps) if (type.IsInstanceOfType(c)) return c;
 			return type.IsAbstract ? null : Engine.Add(g, type);

@@ -146,9 +146,10 @@ namespace Game.Tests
 			Assert.True(done());
 		}
 
-		// From the map with the game-server stand-in (as the start runs it): a player past the gate (stage 40) boots with
-		// battle on and its tables, the vegetable table cached under the key the next boot reads; the battle button opens
-		// the towers, the first stage its ready window, and the start spends a battle's wings and plays the stage.
+		// From the map with the game-server stand-in (as the start runs it): a player past the gate (stage 40, the map's
+		// profile and battle tutorials seen) boots with battle on and its tables, the vegetable table cached under the key
+		// the next boot reads; the battle button opens the towers, the first stage its ready window, and the start spends a
+		// battle's wings and plays the stage.
 		[Fact]
 		public void FromTheMap_APlayerPastTheGate_StartsATowersFirstStage()
 		{
@@ -156,8 +157,9 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
 			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "18459");
 			Directory.CreateDirectory(dir);
-			File.WriteAllText(Path.Combine(dir, "game-server.json"), "{\"" + ZaldaTraBehavior.LocalMid + "\":{\"name\":\"Player\",\"stage\":40}}");
+			File.WriteAllText(Path.Combine(dir, "game-server.json"), "{\"" + ZaldaTraBehavior.LocalMid + "\":{\"name\":\"Player\",\"stage\":40,\"isProfilePopupView\":1}}");
 			PlayerPrefs.SetInt("_language_", (int)CurrLang.eEng);
+			PlayerPrefs.SetInt("btlStartWorld", 1);	// the map's battle tutorial was seen
 			BootTests.FreshStatics();
 			GameServer.Start();
 			try
