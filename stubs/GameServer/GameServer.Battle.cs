@@ -10,14 +10,14 @@ public static partial class GameServer
 {
 	partial class Player
 	{
-		public int wing = WingMax, wingm = WingMax, wingts, dlv = 1, banimal;
+		public int dlv = 1;	// the dragon's level (wing, wingm, wingts and banimal are the shop's and the friends')
 		public int slot, slot1 = -1, slot2 = -1, slot3 = -1, slot4 = -1, slot5 = -1, growts;	// slot: the animal planted in the field
 		public int i1, i2, i3, i4;	// vegetables
 		public List<Protocol_AnimalList_> ani;	// null until the first animal is given
 		public List<Protocol_BattleStage_> battle = new List<Protocol_BattleStage_>();	// the battle stages opened, in order
 	}
 
-	const int WingMax = 500, WingRefill = 10, WingRefillSeconds = 300, BattleWing = 100;	// BattleWing: Global.GetNeedWingValue
+	const int WingRefill = 10, WingRefillSeconds = 300, BattleWing = 100;	// BattleWing: Global.GetNeedWingValue
 	const int ContinueJewels = 12;	// Global.battleContinueDiamondPrice
 	const int FirstAnimal = 1, FirstChapterStages = 9;	// chapter 1's mission plants animal 1 (User.cs:267)
 	static string os;	// the platform the request names (q[4]: AOS or IOS)
@@ -143,7 +143,7 @@ public static partial class GameServer
 		cdn["osc"] = 4;
 		cdn["bcon"] = ContinueJewels;
 		RefillWings(p);
-		user.Merge(JObject.FromObject(new { p.wing, p.wingm, p.wingts, p.dlv, p.banimal, p.slot, p.slot1, p.slot2, p.slot3, p.slot4, p.slot5,
+		user.Merge(JObject.FromObject(new { p.dlv, p.slot, p.slot1, p.slot2, p.slot3, p.slot4, p.slot5,
 			p.growts, p.i1, p.i2, p.i3, p.i4 }));
 		user["ani"] = JArray.FromObject(p.ani ?? new List<Protocol_AnimalList_>());
 	}

@@ -305,18 +305,12 @@ public static partial class GameServer
 			return joined;
 		case "getListUserStage":
 			return new { data = p.stages };
-		case "getListUserInfo":
-		case "getListSend":
-		case "getProductIds":	// PurchaseManager.ProductIdsRequest: nothing is on sale here
-			return new { data = new object[0] };
 		case "getChapterList":
 			return new { chapterV = 1, chapterList = Enumerable.Range(1, chapters).Select(i => new { ind = i, fp = doorFp, rty = missionReward, rc = missionRewardCount }) };
 		case "getListStage":
 			return new { stageV = 1, stageList };
 		case "getToy":
 			return new { data = new object[0], deco = new object[0] };
-		case "fortuneCookie":
-			return new { p.coin, p.jewel, p.clover };
 
 		case "gameStart":	// ,clovers were full,stage,ready items from stock,ready items used (numbers from 1, "|" between),event or extra stage
 			int[] stock = Numbers(q[9]);
