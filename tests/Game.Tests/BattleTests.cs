@@ -169,9 +169,14 @@ namespace Game.Tests
 				Assert.True(Global.EnableBattle());
 				Assert.Equal(1, data._protoUser.ani[0].ano);
 				Assert.Equal(JsonFx.Json.JsonWriter.Serialize(data.animalUpgradeTables), JsonFx.Json.JsonWriter.Serialize(JsonFx.Json.JsonReader.Deserialize<ProtocolAnimalUpgradeTables>(SaveManager.GetString("CommandDelegateGetAnimalVegetTable"))));
-				RunUntil(() => WindowRank.instance != null);
-				WindowRank.instance.SendMessage("BtnClose", SendMessageOptions.DontRequireReceiver);
-				RunUntil(() => ManagerWorld._endStart && !User._playStart);
+				// The login's notices and the ranking, each closed as the player closes it, until the map takes taps.
+				for (int i = 0; i < 10 && !(ManagerWorld._endStart && !User._playStart); i++)
+				{
+					RunUntil(() => WindowBase._windowList.Count > 0 || ManagerWorld._endStart && !User._playStart);
+					if (WindowBase._windowList.Count > 0)
+						WindowBase._windowList[WindowBase._windowList.Count - 1].SendMessage("BtnClose", SendMessageOptions.DontRequireReceiver);
+					Engine.Run(30);
+				}
 
 				ManagerWorld.instanse.SendMessage("BtnBattle", SendMessageOptions.DontRequireReceiver);
 				RunUntil(() => WindowBattleStage._instance != null && UnityEngine.Object.FindObjectOfType<ItemBattleStage>() != null);
