@@ -161,6 +161,7 @@ namespace Game.Tests
 			PlayerPrefs.SetInt("_language_", (int)CurrLang.eEng);
 			PlayerPrefs.SetInt("btlStartWorld", 1);	// the map's battle tutorial was seen
 			BootTests.FreshStatics();
+			StageItem.endStageLoad = true;	// the map's statics as a new process has them
 			GameServer.Start();
 			try
 			{
@@ -178,6 +179,8 @@ namespace Game.Tests
 					Engine.Run(30);
 				}
 
+				Global.InitClickTime();	// the buttons' one-second guard on this run's clock (a new process's starts at 0)
+				Engine.Run(31);
 				ManagerWorld.instanse.SendMessage("BtnBattle", SendMessageOptions.DontRequireReceiver);
 				RunUntil(() => WindowBattleStage._instance != null && UnityEngine.Object.FindObjectOfType<ItemBattleStage>() != null);
 				Assert.Equal(ManagerCdn.instanse._stageBattleList[0].data.Count, WindowBattleStage._instance._listBattleStage.Count);
