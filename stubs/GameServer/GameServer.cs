@@ -91,6 +91,7 @@ public static partial class GameServer
 		}
 		stageList.Sort((a, b) => a.ex != b.ex ? a.ex - b.ex : a.stage - b.stage);
 		AddBattleStages();
+		AddBingoStages();
 
 		string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
 		HttpListener l = listener = new HttpListener();
@@ -323,10 +324,12 @@ public static partial class GameServer
 			Save();
 			return new { p.clover };
 		case "gameClaer":	// ,stage,moves left,stars,score,cherries,chapter opened,mission 1,mission 2,event or extra stage,…
+			if (int.Parse(q[7]) > 5000)
+				return EventClear(p, q);
 			Clear(p, int.Parse(q[7]), int.Parse(q[15]), int.Parse(q[9]), int.Parse(q[10]), int.Parse(q[13]), int.Parse(q[14]), int.Parse(q[12]));
 			p.coin += int.Parse(q[11]);
 			Save();
-			return new { p.flow, p.coin, p.jewel, p.clover };
+			return Stamps(p, JObject.FromObject(new { p.flow, p.coin, p.jewel, p.clover }));
 		case "setCache":	// ,the offline queue (ManagerCaching.CoSynchronization: ProtocolCaching with its commas as "|"), replayed
 			ProtocolCaching queue = JsonConvert.DeserializeObject<ProtocolCaching>(string.Join(",", q, 7, q.Length - 7).Replace('|', ','));
 			foreach (ProtocolCaching_gameStart s in queue.gameStart.OrderBy(s => s.ts))	// item: bought, itemf: from stock

@@ -11,7 +11,7 @@ namespace Game.Tests
 	{
 		// A board with no move but one: colours 1-5 in a lattice, and a run of `length` wild pigs (6) in row 5 from
 		// column 3 whose middle cell (5,5) is missing; its pig waits below at (5,6), so dragging that pig up makes the run.
-		static string[] Board(int length)
+		internal static string[] Board(int length)
 		{
 			string[] rows = new string[7];
 			for (int y = 0; y < rows.Length; y++)
@@ -67,7 +67,7 @@ namespace Game.Tests
 			return state;
 		}
 
-		static readonly Vector2 Up = new Vector2(0, 10), Right = new Vector2(10, 0);
+		internal static readonly Vector2 Up = new Vector2(0, 10), Right = new Vector2(10, 0);
 
 		// What ManagerCommand holds to send (its Start is off in GameScene's boot, so nothing leaves).
 		internal static string Sent(string request)
