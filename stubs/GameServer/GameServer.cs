@@ -91,6 +91,8 @@ public static partial class GameServer
 			stageList.Add(new Protocol_StageCdn_ { stage = int.Parse(number[0]), ex = number.Length > 1 ? int.Parse(number[1]) : 0, v = 1 });
 		}
 		stageList.Sort((a, b) => a.ex != b.ex ? a.ex - b.ex : a.stage - b.stage);
+		AddBattleStages();
+		AddBingoStages();
 
 		string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
 		HttpListener l = listener = new HttpListener();
@@ -300,6 +302,7 @@ public static partial class GameServer
 		ret = 1;
 		Player p;
 		players.TryGetValue(q[2], out p);
+		os = q[4];
 		if (p == null && command != "gettime" && command != "login" && command != "join" && !command.StartsWith("tool_"))	// the editor sends no player id
 			command = string.Empty;
 		Chapters(p);
@@ -320,21 +323,12 @@ public static partial class GameServer
 			return joined;
 		case "getListUserStage":
 			return new { data = p.stages };
-		case "getBattle":
-			return new { data = new object[0] };
-		case "getListAni":
-		case "getListEnemy":
-			return new { aniV = 1, data = new object[0] };
-		case "getListBattle":
-			return new { battleListV = 1, data = new object[0] };
 		case "getChapterList":
 			return new { chapterV = 1, chapterList = Enumerable.Range(1, chapters).Select(i => new { ind = i, fp = doorFp, rty = missionReward, rc = missionRewardCount }) };
 		case "getListStage":
 			return new { stageV = 1, stageList };
 		case "getToy":
 			return new { data = new object[0], deco = new object[0] };
-		case "getVegetableData":
-			return new { version = 1, data = new object[0] };
 
 		case "gameStart":	// ,clovers were full,stage,ready items from stock,ready items used (numbers from 1, "|" between),event or extra stage
 			int[] stock = Numbers(q[9]);
@@ -347,10 +341,12 @@ public static partial class GameServer
 			Save();
 			return new { p.clover };
 		case "gameClaer":	// ,stage,moves left,stars,score,cherries,chapter opened,mission 1,mission 2,event or extra stage,…
+			if (int.Parse(q[7]) > 5000)
+				return EventClear(p, q);
 			Clear(p, int.Parse(q[7]), int.Parse(q[15]), int.Parse(q[9]), int.Parse(q[10]), int.Parse(q[13]), int.Parse(q[14]), int.Parse(q[12]));
 			p.coin += int.Parse(q[11]);
 			Save();
-			return new { p.flow, p.coin, p.jewel, p.clover };
+			return Stamps(p, JObject.FromObject(new { p.flow, p.coin, p.jewel, p.clover }));
 		case "setCache":	// ,the offline queue (ManagerCaching.CoSynchronization: ProtocolCaching with its commas as "|"), replayed
 			ProtocolCaching queue = JsonConvert.DeserializeObject<ProtocolCaching>(string.Join(",", q, 7, q.Length - 7).Replace('|', ','));
 			foreach (ProtocolCaching_gameStart s in queue.gameStart.OrderBy(s => s.ts))	// item: bought, itemf: from stock
