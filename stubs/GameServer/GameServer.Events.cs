@@ -20,7 +20,6 @@ public static partial class GameServer
 		public List<PocketEventStageData> pockets;
 		public int friends;	// the find-friend event's friends found
 		public int vegetableClear, vegetableNext;
-		public int i1, i2, i3, i4;	// vegetables
 		public int webEpisode;
 		public List<Protocol_ToyList_> toys = new List<Protocol_ToyList_>();
 	}
@@ -54,10 +53,6 @@ public static partial class GameServer
 		cdn["vegetable_ver"] = 1;
 		cdn["vegetable_ets"] = end;
 		user["vegetableStage"] = JObject.FromObject(new { clearTime = p.vegetableClear, nextPlayTime = p.vegetableNext });
-		user["i1"] = p.i1;
-		user["i2"] = p.i2;
-		user["i3"] = p.i3;
-		user["i4"] = p.i4;
 		user["isWebEvent"] = 1;
 		cdn["web_url"] = web;
 		cdn["web_file"] = "episode";

@@ -30,7 +30,7 @@ namespace Game.Tests
 
 		// The boot's statics as a new process has them. A second boot needs none of this (Global.Awake and
 		// ManagerData.Awake/Start set them again), but tests whose ManagerData never starts read Global._online.
-		static void FreshStatics()
+		internal static void FreshStatics()
 		{
 			Global._online = true;
 			Global._firstLogin = false;
