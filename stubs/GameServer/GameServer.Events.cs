@@ -26,10 +26,11 @@ public static partial class GameServer
 
 	const int EventDays = 7, Day = 86400;
 	// The events' settings: the flag event's step and final rewards (FlagEventRewardType), the flower-up reward
-	// (Protocol_FlowerUpEvent.rType), the bonus stage on chapter 2's first branch (ManagerGame.cs: stage 12, ex 1), the
-	// race on the map's last stage.
+	// (Protocol_FlowerUpEvent.rType), the pocket event for a player who has cleared stage 40 (as the flag event; a new
+	// player's first map can't hold pockets), the bonus stage on chapter 2's first branch (ManagerGame.cs: stage 12, ex 1),
+	// the race on the map's last stage.
 	const int FlagStepType = 2, FlagStepCount = 1000, FlagMaxType = 3, FlagMaxCount = 10, FlagSteps = 1, Flags = 3;
-	const int FlowerUpType = 1, FlowerUpCount = 3, BonusStage = 12, BonusEx = 1, RaceStage = 55;
+	const int FlowerUpType = 1, FlowerUpCount = 3, PocketsFrom = 40, BonusStage = 12, BonusEx = 1, RaceStage = 55;
 
 	// What the login reply (Protocol_user and its cdn, CdnLogin) holds for these jobs.
 	static void LoginEvents(Player p, JObject user, JObject cdn)
@@ -47,7 +48,7 @@ public static partial class GameServer
 		cdn["cntFlagStep"] = FlagSteps;
 		cdn["cntFlagStepMax"] = Flags;
 		cdn["maxRewardDatas"] = JArray.FromObject(new[] { new { type = FlagMaxType, value = FlagMaxCount } });
-		user["isPocketEvent"] = p.stage > 0 ? 1 : 0;	// for a player past the first stage (a new one's first map has no pockets)
+		user["isPocketEvent"] = p.stage >= PocketsFrom ? 1 : 0;
 		cdn["findFriendsIndex"] = 1;
 		cdn["isVegetableStage"] = 1;
 		cdn["vegetable_ver"] = 1;
