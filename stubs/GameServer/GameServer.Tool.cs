@@ -1,6 +1,5 @@
 // Stand-in for the game's PHP game server, not rebuilt: the stage editor's requests (tool_*), sent with an empty player
 // id, and its upload page, whose files the CDN then serves under their names.
-using System.Linq;
 using System.Text;
 using Newtonsoft.Json.Linq;
 
@@ -17,16 +16,10 @@ public static partial class GameServer
 	{
 		switch (command)
 		{
-		case "tool_getListAni":
-			return new { aniV = 1, data = Enumerable.Range(1, 5).Select(i => new Protocol_AnimalCdn_
-			{
-				ano = i, op = 1, or = i, cl = 1, sType = i, sCount = 1, sTime = 5, hp = 100, pr = 10, prP = 10,
-				naE = "Animal" + i, naJ = "Animal" + i, i1 = 1, ic1 = 1
-			}) };
+		case "tool_getListAni":	// the game's own tables (GameServer.Battle.cs)
 		case "tool_getListEnemy":
-			return new { aniV = 1, data = Enumerable.Range(1, 3).Select(i => new Protocol_EnemyCdn_ { inx = i, li = 100 * i, po = 10 * i, at = 50 }) };
 		case "tool_getListBattle":
-			return new { battleListV = 1, data = Enumerable.Range(1, 3).Select(i => new Protocol_BattleCdn_ { stage = 1000 + i, ret1 = 1, rec1 = 100 }) };
+			return Battle(command.Substring(5), q, p, ref ret);
 		}
 		return null;
 	}
