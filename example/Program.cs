@@ -4,7 +4,7 @@ using System.Threading;
 using UnityEngine;
 
 // The start: plays Unity's part for the game (the scene list, the frame loop) and the player's (taps read from standard
-// input, one a line: "<component type or object name>[#n] <handler> [argument, a number or a word]"), with the game server stand-in on this machine.
+// input, one a line: "<component type or object name>[#n] <handler> [argument, a number, true/false or a word]"), with the game server stand-in on this machine.
 // "-v" prints the game's Debug.Log lines too.
 static partial class Program
 {
@@ -34,7 +34,8 @@ static partial class Program
 			Component target = Find(tap[0]);
 			Console.Out.WriteLine("[tap] " + string.Join(" ", tap) + (target ? string.Empty : ": nothing active carries " + tap[0]));
 			int number;
-			object argument = tap.Length < 3 ? null : int.TryParse(tap[2], out number) ? (object)number : tap[2];
+			bool flag;
+			object argument = tap.Length < 3 ? null : int.TryParse(tap[2], out number) ? (object)number : bool.TryParse(tap[2], out flag) ? flag : tap[2];
 			if (target)
 				target.gameObject.SendMessage(tap[1], argument, SendMessageOptions.DontRequireReceiver);
 			RunUntilIdle();
