@@ -85,6 +85,7 @@ namespace Game.Tests
 			XMLStage stage = GameScene.Stage("nlt1.xml", 20, 100000, Board(3));
 			Play(stage);
 			Assert.Equal(GameState.ePlay, ManagerGame.State);
+			Assert.True(ManagerGameUI.instanse._tTargetBg != null);	// the goal stays when the start drops the unbought score item
 			Block left = At(3, 5), middle = At(4, 5), pig = At(5, 6), rabbit = At(5, 5);
 			Assert.Equal(BlockType.blockWildpig, pig.Type);
 			Assert.Equal(BlockType.blockRabbit, rabbit.Type);
