@@ -8,7 +8,8 @@ public static partial class GameServer
 {
 	partial class Player
 	{
-		public int wing = 100, wingm = 300, wingts, paidJewel, cpJewel, fortunets, fortunecnt, reviewchk, msgon = 1;
+		// A new player's wings refill from its join (RefillWings counts from wingts).
+		public int wing = 100, wingm = 300, wingts = Now() + WingRefillSeconds, paidJewel, cpJewel, fortunets, fortunecnt, reviewchk, msgon = 1;
 		public bool wingUpgraded, itemBoxBought, valuePackBought, itemPackBought, weeklyPackBought;
 		public List<string> coupons = new List<string>();
 	}
