@@ -14,19 +14,11 @@ namespace Game.Tests
 	{
 		static Block At(int x, int y) { return ManagerBlock._blockBack[y, x]._objBlock; }
 
-		// A finger on the block at (x, y) moved one cell by d and lifted, as NGUI hands it to the board; then three seconds.
+		// The finger of the stage tests (PlayStageTests.Drag), then a second more for the tutorial's next message.
 		static BlockState Drag(int x, int y, Vector2 d)
 		{
-			Block block = At(x, y);
-			GameObject board = UnityEngine.Object.FindObjectOfType<Pick>().gameObject;
-			Vector2 at = Pick._startPos + new Vector3(x, -y) * Pick._startSize;
-			UICamera.Touch(board, at, TouchPhase.Began);
-			Engine.Frame();
-			UICamera.Touch(board, at + d, TouchPhase.Moved);
-			Engine.Frame();
-			UICamera.Touch(board, at + d, TouchPhase.Ended);
-			BlockState state = block.State;
-			Engine.Run(90);
+			BlockState state = PlayStageTests.Drag(x, y, d);
+			Engine.Run(30);
 			return state;
 		}
 
