@@ -37,10 +37,7 @@ namespace Game.Tests
 			string dir = GameScene.Boot();
 			login?.Invoke();
 			PlayerPrefs.SetInt("TutorialShow1", 1);
-			ManagerWorld._selectStage = 1;
-			ManagerWorld._selectStageEx = ManagerWorld._selectStageExLocal = ManagerWorld._selectStageEventStage = ManagerWorld._selectBingoChapter = -1;
-			WindowBattleStage._selectStageIndex = 0;
-			ManagerGameReadyItem.useItem = new bool[8];
+			GameScene.ChooseStage(1);
 			ManagerCdn.instanse._cdnData.lcRt = 10;
 			stage.limitTime = 5;
 			GameScene.WriteStage(stage._name, stage);

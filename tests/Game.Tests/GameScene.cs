@@ -36,6 +36,16 @@ namespace Game.Tests
 			return dir;
 		}
 
+		// A map stage chosen on the map, as the map and its ready window leave it: no extra, event, bingo or battle stage, no
+		// ready item picked.
+		public static void ChooseStage(int stage)
+		{
+			ManagerWorld._selectStage = stage;
+			ManagerWorld._selectStageEx = ManagerWorld._selectStageExLocal = ManagerWorld._selectStageEventStage = ManagerWorld._selectBingoChapter = -1;
+			WindowBattleStage._selectStageIndex = 0;
+			ManagerGameReadyItem.useItem = new bool[8];
+		}
+
 		// A stage file as the CDN serves it: the plain XMLStage encrypted into an XMLStageSave, under the hash of its name (or
 		// under `file`, as bingo and event stages are kept).
 		public static void WriteStage(string fileName, XMLStage stage, string file = null)

@@ -34,10 +34,7 @@ namespace Game.Tests
 		{
 			GameScene.Boot();
 			PlayerPrefs.SetInt("TutorialShow1", 1);	// the first-play tutorial of stage 1 was seen
-			ManagerWorld._selectStage = 1;	// stage 1 chosen on the map: no extra, event, bingo or battle stage
-			ManagerWorld._selectStageEx = ManagerWorld._selectStageExLocal = ManagerWorld._selectStageEventStage = ManagerWorld._selectBingoChapter = -1;
-			WindowBattleStage._selectStageIndex = 0;
-			ManagerGameReadyItem.useItem = new bool[8];	// no ready items picked
+			GameScene.ChooseStage(1);
 			// What the login and the map set: chapter 1 holds stages 1-9 (ChapterItem), the server offers the lucky continue.
 			for (int i = 0; i < 9; i++)
 				ManagerData.Instance._myProfile._stageList[i]._cIndex = 1;

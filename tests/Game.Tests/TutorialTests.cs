@@ -28,10 +28,7 @@ namespace Game.Tests
 		public void Stage1sTutorial_TakesItsTwoSwapsOnTheDesignedBoard_ThenTheBoardIsThePlayers()
 		{
 			GameScene.Boot();
-			ManagerWorld._selectStage = 1;
-			ManagerWorld._selectStageEx = ManagerWorld._selectStageExLocal = ManagerWorld._selectStageEventStage = ManagerWorld._selectBingoChapter = -1;
-			WindowBattleStage._selectStageIndex = 0;
-			ManagerGameReadyItem.useItem = new bool[8];
+			GameScene.ChooseStage(1);
 			string file = Path.Combine(AppContext.BaseDirectory, "stubs", "GameServer", "data", "stage", "nlt1.xml");
 			using (StreamReader r = new StreamReader(file))
 				GameScene.WriteStage("nlt1.xml", (XMLStage)new XmlSerializer(typeof(XMLStage)).Deserialize(r));
@@ -66,10 +63,7 @@ namespace Game.Tests
 		public void Stage2sTutorial_AfterThreeMatches_DealsEveryBlankedBlockAColour()
 		{
 			GameScene.Boot();
-			ManagerWorld._selectStage = 2;
-			ManagerWorld._selectStageEx = ManagerWorld._selectStageExLocal = ManagerWorld._selectStageEventStage = ManagerWorld._selectBingoChapter = -1;
-			WindowBattleStage._selectStageIndex = 0;
-			ManagerGameReadyItem.useItem = new bool[8];
+			GameScene.ChooseStage(2);
 			GameScene.WriteStage("nlt2.xml", GameScene.Stage("nlt2.xml", 5, 100000, new[]
 			{
 				"123451234", "345123451", "552545123", "234512345", "441434512", "123451234", "335323451",
