@@ -35,7 +35,6 @@ public static partial class GameServer
 	// What the login reply (Protocol_user and its cdn, CdnLogin) holds for these jobs.
 	static void LoginEvents(Player p, JObject user, JObject cdn)
 	{
-		EventFiles();
 		string web = listener.Prefixes.First() + "web";
 		int end = Now() + EventDays * Day;
 		user["ex1"] = p.ex1;
@@ -229,10 +228,8 @@ public static partial class GameServer
 	// The events' stage files on the CDN, timed plain stages (GameServer.PlainStage): the vegetable stage, the bonus stage
 	// (a map sub-stage) and the race. The race has a goal it can't reach in its time (with none the goal's door would open
 	// at once and clear it) and, as the editor saves a race stage, a race-crack entry a cell (none set).
-	static void EventFiles()
+	static void AddEventStages()
 	{
-		if (cdn.ContainsKey("vegetableStage/veg-1.xml"))
-			return;
 		XMLStage vegetable = PlainStage("veg-1.xml"), bonus = PlainStage("nlt12-1.xml"), race = PlainStage("nlt" + RaceStage + ".xml");
 		vegetable.limitTime = bonus.limitTime = race.limitTime = 30;
 		race.raceMode = true;

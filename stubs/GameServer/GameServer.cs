@@ -93,6 +93,7 @@ public static partial class GameServer
 		stageList.Sort((a, b) => a.ex != b.ex ? a.ex - b.ex : a.stage - b.stage);
 		AddBattleStages();
 		AddBingoStages();
+		AddEventStages();
 
 		string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
 		HttpListener l = listener = new HttpListener();
