@@ -106,6 +106,8 @@ public class ZaldaTraBehavior : MonoBehaviour
 				+ ",\"appInfo\":{\"marketBrowserLink\":\"\"}"
 				+ ",\"profile\":{\"mid\":\"" + LocalMid + "\",\"displayName\":\"" + LocalName + "\",\"pictureUrl\":\"\"}}");
 		}
+		else if (id == "showBoard" || id == "showBoardWithTermId")
+			Console.WriteLine("[platform] " + id + " " + (string)asked["category"]);
 		else if (id == "showNotice")
 		{
 			Answer(() => onNoticeResult, (int)ZaldaTraStatus.ZALDATRA_LISTENER_STAT_FINISH_SHOW_NOTIFICATIONS, request, "{}");
