@@ -135,8 +135,8 @@ public static partial class Scenes
 	{
 		ManagerData data = Root<ManagerData>();
 		for (int i = 0; i < data._chapterMissionData.Length; i++)
-			data._chapterMissionData[i] = new ChapterMission { _missionType = ChapterMissionType.eStageClear, _missionTargetCount = 9,	// the chapter missions the scene holds
-				_needFP = 3, _needFlower = i > 0 && i <= chapterStages.Length ? chapterStages[i - 1] : 0 };	// a door asks the flowers of the chapter before
+			data._chapterMissionData[i] = new ChapterMission { _missionType = ChapterMissionType.eStageClear, _missionTargetCount = 9,	// the chapter missions the scene holds, not reached till listed
+				_state = ChapterState.eNone, _needFP = 3, _needFlower = i > 0 && i <= chapterStages.Length ? chapterStages[i - 1] : 0 };	// a door asks the flowers of the chapter before
 		// The prefabs the scene wires: ManagerData instantiates them (CreateThirdparty, CreateManagerMissionStamp).
 		data._objThridParty = (GameObject)Resources.Load("ThirdPartyManager");
 		data._objManagerMissionStamp = (GameObject)Resources.Load("ManagerMissionStamp");

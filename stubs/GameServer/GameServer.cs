@@ -30,7 +30,7 @@ public static partial class GameServer
 		public int stage, flow, coin = 1000, jewel = continuePrice[0], clover = 5, cloverts, fp;
 		public int[] f = new int[11];	// items in stock (Protocol_user f1-f11): ready items f1-f6, in-game items f7-f11
 		public List<Protocol_Stage_> stages = new List<Protocol_Stage_>();
-		public List<Protocol_ChapterList_> chapter;	// chapters 1..cho (null: made from stage at the next login)
+		public List<Protocol_ChapterList_> chapter;	// the chapters reached, in order (null: made from stage at the next login)
 	}
 
 	// The prices the login hands the client (CdnLogin) and the server charges. They are the client's own base prices
@@ -325,8 +325,9 @@ public static partial class GameServer
 			object joined = User(p);
 			Save();
 			return joined;
-		case "getListUserStage":
-			return new { data = p.stages };
+		case "getListUserStage":	// with the next stage open, unplayed, as the client keeps it (its first clear adds the one after)
+			Protocol_Stage_ next = new Protocol_Stage_ { stageno = p.stage + 1, stageex = 0 };
+			return new { data = p.stages.Any(s => s.stageno == next.stageno && s.stageex <= 0) ? p.stages : p.stages.Append(next) };
 		case "getChapterList":
 			return new { chapterV = 1, chapterList = Enumerable.Range(1, chapters).Select(i => new { ind = i, fp = doorFp, rty = missionReward, rc = missionRewardCount }) };
 		case "getListStage":
@@ -371,7 +372,7 @@ public static partial class GameServer
 			Save();
 			return new { p.jewel };
 		case "chapterMClear":	// ,chapter: its mission's reward, once (User.Start, when the chapter's mission is done)
-			Protocol_ChapterList_ done = p.chapter[int.Parse(q[7]) - 1];
+			Protocol_ChapterList_ done = p.chapter.Find(c => c.chapterno == int.Parse(q[7]));
 			if (done.mstate == (int)ChapterMissionState.eIncomplete)
 				p.clover += missionRewardCount;
 			done.mstate = (int)ChapterMissionState.eComplete;
@@ -381,7 +382,7 @@ public static partial class GameServer
 			int pay = int.Parse(q[8]);
 			p.jewel -= pay == 1 ? doorPrice : 0;
 			p.fp -= pay == 2 ? doorFp : 0;
-			p.chapter[int.Parse(q[7]) - 1].state = (int)ChapterState.eOpen;
+			p.chapter.Find(c => c.chapterno == int.Parse(q[7])).state = (int)ChapterState.eOpen;
 			Save();
 			return new { p.fp, p.coin, p.jewel };
 		}
@@ -394,13 +395,13 @@ public static partial class GameServer
 		return new object();
 	}
 
-	// The chapters 1..cho of a player who has none (a new one, or one given progress by hand): open up to the chapter of
-	// the player's next stage, the rest not reached.
+	// The chapters of a player who has none (a new one, or one given progress by hand): open up to the chapter of the
+	// player's next stage. The client keeps the login's list and adds a chapter as it is reached, so it holds only those.
 	static void Chapters(Player p)
 	{
 		if (p != null && p.chapter == null)
-			p.chapter = Enumerable.Range(1, chapters).Select(c => new Protocol_ChapterList_ { chapterno = c,
-				state = (int)(c <= ManagerData.GetChapterByStage(p.stage) ? ChapterState.eOpen : ChapterState.eNone) }).ToList();
+			p.chapter = Enumerable.Range(1, Math.Min(chapters, ManagerData.GetChapterByStage(p.stage)))
+				.Select(c => new Protocol_ChapterList_ { chapterno = c, state = (int)ChapterState.eOpen }).ToList();
 	}
 
 	static int Now()
@@ -440,7 +441,7 @@ public static partial class GameServer
 	}
 
 	// A clear of a normal stage (ex 0) or an extra one (ex > 0): the best stars and score, the stage missions' progress, and
-	// the chapter whose door the clear reached (the client sends it while that chapter has no state).
+	// the chapter whose door the clear reached (the client sends it while that chapter is not listed), added shut.
 	static void Clear(Player p, int number, int ex, int star, int score, int prog1, int prog2, int openChapter)
 	{
 		ex = Math.Max(ex, 0);
@@ -457,8 +458,8 @@ public static partial class GameServer
 		best.ccnt++;
 		if (ex == 0 && number < 5000)	// event stages are numbered from 5001
 			p.stage = Math.Max(p.stage, number);
-		if (openChapter > 0 && p.chapter[openChapter - 1].state == (int)ChapterState.eNone)
-			p.chapter[openChapter - 1].state = (int)ChapterState.eLock;
+		if (openChapter > 0 && !p.chapter.Exists(c => c.chapterno == openChapter))
+			p.chapter.Add(new Protocol_ChapterList_ { chapterno = openChapter, state = (int)ChapterState.eLock });
 	}
 
 	// The login reply (Protocol_user) and its cdn (CdnLogin): the chapters, the prices and lcRt; every other CdnLogin value keeps its

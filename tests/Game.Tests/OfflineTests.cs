@@ -117,6 +117,38 @@ namespace Game.Tests
 			}
 		}
 
+		// A stage first cleared online replays offline: the stand-in's stage list holds the next stage, unplayed, and the
+		// client's first clear (WindowClear, SetStateInfoFirst) adds only the stage after it.
+		[Fact]
+		public void AStageFirstClearedOnline_ReplaysOffline()
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "18716");
+			GameServer.Start();
+			string address = Global.gameServerAddress;
+			try
+			{
+				Global.gameServerAddress = "http://127.0.0.1:18716/app/";
+				ManagerCommand.instanse.AddCommend("join.php", string.Empty, Reply);
+				ConversationRig.RunUntil(() => replies.Count == 1);
+				ManagerCommand.instanse.AddCommend("getListUserStage.php", string.Empty, Reply);
+				ConversationRig.RunUntil(() => replies.Count == 2);
+				data._protoStage = JsonReader.Deserialize<Protocol_Stage>(replies[1].TrimEnd('\0'));
+				data._myProfile._stagePos = 0;
+				ManagerWorld._selectStage = 1;
+				caching.SetStateInfoFirst();
+				data._myProfile._stagePos = 1;
+				Clear(3, 700);
+				Assert.Equal(new[] { 1, 2 }, data._protoStage.data.ConvertAll(s => s.stageno));
+				Assert.Equal(3, data._protoStage.data[0].star);
+			}
+			finally
+			{
+				GameServer.Stop();
+				Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+				Global.gameServerAddress = address;
+			}
+		}
+
 		[Fact]
 		public void AWorseReplay_LowersNothing_AndGivesNoFlower()
 		{
