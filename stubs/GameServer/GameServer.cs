@@ -295,8 +295,10 @@ public static partial class GameServer
 		JObject reply = JObject.FromObject(Reply(command, q, form["n"], out ret));
 		reply["ret"] = ret;
 		reply["ats"] = int.Parse(q[0]);
-		Console.Out.WriteLine("[server] " + command + " ret " + ret + (UnityEngine.Engine.Quiet ? string.Empty : " for " + string.Join(",", q, 7, q.Length - 7)));	// -v: the request's own fields
-		return Encoding.ASCII.GetBytes(Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(reply.ToString(Newtonsoft.Json.Formatting.None)), replyKey)));
+		string json = reply.ToString(Newtonsoft.Json.Formatting.None);
+		Console.Out.WriteLine("[server] " + command + " ret " + ret + (UnityEngine.Engine.Quiet ? string.Empty : " for " + string.Join(",", q, 7, q.Length - 7)
+			+ " -> " + (json.Length > 300 ? json.Substring(0, 300) + "..." : json)));	// -v: the request's own fields and the reply
+		return Encoding.ASCII.GetBytes(Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(json), replyKey)));
 	}
 
 	// The replies, in the shapes of the Protocol classes their callers read. Any other request, or one from a player who has
