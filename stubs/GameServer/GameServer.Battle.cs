@@ -11,6 +11,7 @@ public static partial class GameServer
 	partial class Player
 	{
 		public int dlv = 1;	// the dragon's level (wing, wingm, wingts and banimal are the shop's and the friends')
+		public int lost;	// battles lost (the won are the stages' ccnt)
 		public int slot, slot1 = -1, slot2 = -1, slot3 = -1, slot4 = -1, slot5 = -1, growts;	// slot: the animal planted in the field
 		public int i1, i2, i3, i4;	// vegetables
 		public List<Protocol_AnimalList_> ani;	// null until the first animal is given
@@ -128,13 +129,8 @@ public static partial class GameServer
 	// What the login reply (Protocol_user and its cdn, CdnLogin) holds for these jobs.
 	static void LoginBattle(Player p, JObject user, JObject cdn)
 	{
-		if (p.ani == null && p.stage >= FirstChapterStages)
-		{
-			p.ani = new List<Protocol_AnimalList_> { new Protocol_AnimalList_ { ano = FirstAnimal, upg = 1 } };
-			p.slot = p.banimal = FirstAnimal;
-			p.growts = Now() + animals[FirstAnimal - 1].GetSeedTime();
+		if (FirstAnimalOf(p))
 			Save();
-		}
 		// Battle on for the platform the request names (CdnLogin.IsBattleMod: 1 Android, 2 iOS); the gate's stages, the
 		// ready window's slots (osc) and the continue's jewels (bcon) as the client's own defaults and price.
 		cdn["bon"] = os == "IOS" ? 2 : 1;
@@ -146,6 +142,17 @@ public static partial class GameServer
 		user.Merge(JObject.FromObject(new { p.dlv, p.slot, p.slot1, p.slot2, p.slot3, p.slot4, p.slot5,
 			p.growts, p.i1, p.i2, p.i3, p.i4 }));
 		user["ani"] = JArray.FromObject(p.ani ?? new List<Protocol_AnimalList_>());
+	}
+
+	// A player past chapter 1 has its first animal, planted in the field.
+	static bool FirstAnimalOf(Player p)
+	{
+		if (p.ani != null || p.stage < FirstChapterStages)
+			return false;
+		p.ani = new List<Protocol_AnimalList_> { new Protocol_AnimalList_ { ano = FirstAnimal, upg = 1 } };
+		p.slot = p.banimal = FirstAnimal;
+		p.growts = Now() + animals[FirstAnimal - 1].GetSeedTime();
+		return true;
 	}
 
 	// One refill of WingRefill wings each WingRefillSeconds after wingts while below the maximum.
@@ -283,6 +290,7 @@ public static partial class GameServer
 			}
 		case "battleGameFail":	// ,stage,cherries kept
 			p.coin += int.Parse(q[8]);
+			p.lost++;
 			Save();
 			return new { p.coin };
 		case "battleContinue":	// ,stage,0,continue count: the continue's jewels (cdn bcon)

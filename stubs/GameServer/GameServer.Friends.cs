@@ -44,6 +44,7 @@ public static partial class GameServer
 				players[f[0]] = friend = new Player { name = f[1], lts = Now() - seed[1] * 86400, race = seed[2], raceWeek = Week(Now()), message = "Hi from " + f[1] };
 				for (int s = 1; s <= seed[0]; s++)
 					Clear(friend, s, 0, 1 + s % 3, 1000 * s + 500 * (s % 3), 0, 0, 0);
+				FirstAnimalOf(friend);
 				for (int m = 3; m < seed.Length; m++)
 					Send(friend, p, seed[m], Now() - 600 * (3 * i + m));	// sent minutes ago, the first friend's the latest
 			}
@@ -147,8 +148,17 @@ public static partial class GameServer
 					f.idxSelectToy, levSelectToy = 1, f.classChkBtn,
 				})
 			};
-		case "getFriendsInfo":	// ,mid: a friend's (or the player's own) profile
-			return new { aniList = new object[0], toyList = new object[0], avs = 0, slot1 = -1, slot2 = -1, slot3 = -1, slot4 = -1, slot5 = -1 };
+		case "getFriendsInfo":	// ,mid: a friend's (or the player's own) profile, from that player's state; avs wins * 1000 + losses
+			if (friend == null)
+			{
+				ret = -5;
+				return new object();
+			}
+			return new
+			{
+				aniList = (friend.ani ?? new List<Protocol_AnimalList_>()).Select(a => new { a.ano, a.step }), toyList = friend.toys,
+				avs = friend.battle.Sum(b => b.ccnt) * 1000 + friend.lost, friend.slot1, friend.slot2, friend.slot3, friend.slot4, friend.slot5,
+			};
 		case "updateProfile":	// ,best animal,decoration,profile seen,decoration shown
 			p.banimal = int.Parse(q[7]);
 			p.idxSelectToy = int.Parse(q[8]);
