@@ -30,24 +30,76 @@ namespace Game.Tests
 			return string.Join(",", list.Select(p => p._mid));
 		}
 
-		[Fact]
-		public void Boot_TakesThePlatformFriendsWhoPlay_WithTheirServerState_AndOffersTheOthersForInvites()
+		// A run of the program with the game-server stand-in, its store as `store` (none: a new player).
+		static void BootOnServer(string store)
 		{
-			Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-ranking-" + Guid.NewGuid().ToString("N")));
+			string dir = Path.Combine(Path.GetTempPath(), "game-ranking-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
 			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "18459");
+			if (store != null)
+			{
+				Directory.CreateDirectory(dir);
+				File.WriteAllText(Path.Combine(dir, "game-server.json"), store);
+			}
 			PlayerPrefs.SetInt("_language_", (int)CurrLang.eEng);
 			Global._online = true;
 			ManagerData._dataSuccess = false;
 			GameServer.Start();
+			BootTests.Boot();
+		}
+
+		[Fact]
+		public void Boot_TakesThePlatformFriendsWhoPlay_WithTheirServerState_AndOffersTheOthersForInvites()
+		{
 			try
 			{
-				BootTests.Boot();
+				BootOnServer(null);
 				ManagerData data = MonoSingleton<ManagerData>.Instance;
 				string[][] friends = ZaldaTraBehavior.Friends;
 				Assert.Equal(friends.Where(f => f[2] == "plays").Select(f => f[0]).OrderBy(m => m), data._friendsProfile.Select(p => p._mid).OrderBy(m => m));
 				Assert.Equal(friends.Where(f => f[2] != "plays").Select(f => f[0]), Order(data._inviteFriendsProfile).Split(','));
 				Assert.All(data._friendsProfile, p => Assert.True(p._stagePos > 0 && p._lts > 0));
 				Assert.Equal(data._friendsProfile.OrderByDescending(p => p._flower).Select(p => p._flower), data._friendsProfile.Select(p => p._flower));
+			}
+			finally
+			{
+				GameServer.Stop();
+				Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+			}
+		}
+
+		// A profile opened from its ranking row (the login's windows closed until the ranking's): its animals with their steps,
+		// its toys, and the battle record the window shows.
+		static string[] Profile(string mid)
+		{
+			for (int i = 0; i < 10 && WindowRank.instance == null; i++)
+			{
+				ConversationRig.RunUntil(() => WindowBase._windowList.Count > 0);
+				WindowBase._windowList.Last().SendMessage("BtnClose", SendMessageOptions.DontRequireReceiver);
+				Engine.Run(30);
+			}
+			ItemRank row = Enumerable.Range(1, 10).Select(n => Engine.Find(typeof(ItemRank), n) as ItemRank).First(r => r != null && r._data._mid == mid);
+			row.SendMessage("BtnShowFriendInfo", SendMessageOptions.DontRequireReceiver);
+			ConversationRig.RunUntil(() => WindowFriendInfo._instance != null);
+			WindowFriendInfo window = WindowFriendInfo._instance;
+			string[] shown = { string.Join(",", window._aniList.Where(a => a.ano > 0).Select(a => a.ano + ":" + a.step)),
+				string.Join(",", window._toyList.Where(t => t.ind > 0).Select(t => t.ind + ":" + t.lev)), window._textBattleCount.text };
+			window.SendMessage("BtnOk", SendMessageOptions.DontRequireReceiver);
+			ConversationRig.RunUntil(() => WindowFriendInfo._instance == null);
+			return shown;
+		}
+
+		// getFriendsInfo answers for the mid asked, from that player's state on the server: the player's animal, toy and
+		// battles (two won, one lost), and Anna's, past chapter 1, her first animal alone.
+		[Fact]
+		public void AProfileFromTheRanking_IsThatPlayersOwnOnTheServer()
+		{
+			try
+			{
+				BootOnServer("{\"" + ZaldaTraBehavior.LocalMid + "\":{\"name\":\"Player\",\"stage\":3,\"ani\":[{\"ano\":2,\"step\":1}],"
+					+ "\"toys\":[{\"ind\":1,\"lev\":2}],\"battle\":[{\"sta\":1001,\"ccnt\":2}],\"lost\":1}}");
+				Assert.Equal(new[] { "2:1", "1:2", "2-1" }, Profile(ZaldaTraBehavior.LocalMid));
+				Assert.Equal(new[] { "1:0", "", "" }, Profile(ZaldaTraBehavior.Friends[0][0]));
 			}
 			finally
 			{
