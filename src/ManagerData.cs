@@ -859,6 +859,13 @@ public class ManagerData : MonoSingleton<ManagerData>
 
             while (!_getEventStageCdnSuccess)
                 yield return null;
+            if (Global._online)
+            {
+                _getEventStageCdnSuccess = false;
+                ManagerCommand.instanse.AddCommend("getEventStageCollection.php", "," + _eventStageData.Count, new CommandDelegate(CommandDelegate_EventStageCollectionCdn), -1f);
+                while (!_getEventStageCdnSuccess)
+                    yield return null;
+            }
         }
         else
         {
