@@ -25,7 +25,8 @@ public static partial class GameServer
 	}
 
 	// Three chapters of bingo, each paying cherries at 6 lines and gems at 12 (ChapterBingo's two rewards); one event of
-	// three stages, a treasure-box event (StampEventType 3) that pays gems once, and the two stamp missions.
+	// three stages, a treasure-box event (StampEventType 3) whose stages hide a treasure each and that pays gems once all
+	// are found, and the two stamp missions.
 	const int BingoChapters = 3, EventStages = 3, MissionTarget = 3, EventMissionTarget = 1;
 	static readonly object[] stepRewards = { new { type = (int)BingoRewardType.CHERRY, value = 300 }, new { type = (int)BingoRewardType.DIAMOND, value = 10 } };
 
@@ -61,15 +62,21 @@ public static partial class GameServer
 		return new[] { target, Math.Min(target, p.stages.Count(s => (s.stageno > 5000) == (eventStamp == 1))) };
 	}
 
-	// The bingo cells' files (bingoStage/bingo<chapter*100+cell:D5>-<version>.xml) and the event stages'
-	// (eventstage/<event:D3><stage:D2>-<version>.xml), named as is rather than hashed: plain stages, each made when first asked for.
+	// The bingo cells' files (bingoStage/bingo<chapter*100+cell:D5>-<version>.xml), plain stages each made when first asked
+	// for, and the event stages' (eventstage/<event:D3><stage:D2>-<version>.xml), named as is rather than hashed: plain
+	// stages whose treasure box at (2,5), next to the clearing row, holds the treasure of the stage's number (treasureList).
 	static void AddBingoStages()
 	{
 		for (int c = 1; c <= BingoChapters; c++)
 			for (int i = 1; i <= 25; i++)
 				stageNames["bingoStage/bingo" + (c * 100 + i).ToString("D5") + "-1.xml"] = "bingo" + (c * 100 + i).ToString("D5") + "-1.xml";
 		for (int i = 1; i <= EventStages; i++)
-			stageNames["eventstage/001" + i.ToString("D2") + "-1.xml"] = "001" + i.ToString("D2") + "-1.xml";
+		{
+			XMLStage stage = PlainStage("001" + i.ToString("D2") + "-1.xml");
+			SetCells(stage, "2 5 " + (int)BlockType.blockTreasure);
+			stage.treasureList.Add(new XMLtreasureData { tType = 4, tIndex = i, tcount = 1 });
+			cdn["eventstage/" + stage._name] = StageFile(stage._name, stage);
+		}
 	}
 
 	// The replies; null for a request of another job.
@@ -140,18 +147,18 @@ public static partial class GameServer
 				{
 					ty = (int)EventStageType.eNormal, ind = 1, ex1 = 0, ex2 = (int)StampEventType.TREASUREBOX,
 					rty = (int)ChapterMissionReward.eFlower, rc = 1, rty2 = (int)ChapterMissionReward.eJewel, rc2 = 5,
-					sc = EventStages, fc = 0, sver = 1, collectionMaxCount = 0, ex3 = 0,
+					sc = EventStages, fc = 0, sver = 1, collectionMaxCount = EventStages, ex3 = 0,
 					us = "Event stages", jp = "イベントステージ",
 				} },
 			};
-		case "getEventStageCollection":	// ,event number
+		case "getEventStageCollection":	// ,event number: the treasures found, and the event's (type 4: the collection's)
 			return new
 			{
 				userEventcollection = p.treasures.Select(t => new { ind = int.Parse(q[7]), itemIndex = t }),
-				eventStageExpansionInfo = new object[0],
+				eventStageExpansionInfo = Enumerable.Range(1, EventStages).Select(i => new { ind = int.Parse(q[7]), itemIndex = i, itemType = 4, itemCount = 1, positionX = 100 * i - 200, positionY = -250 }),
 			};
-		case "getCollectionReward":	// ,event number: the treasure box's gems, once
-			if (p.collectionTaken > 0)
+		case "getCollectionReward":	// ,event number: the treasure box's gems, once, when all its treasures are found
+			if (p.collectionTaken > 0 || p.treasures.Count < EventStages)
 			{
 				ret = -22;
 				return new object();
