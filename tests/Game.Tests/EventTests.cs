@@ -93,9 +93,9 @@ namespace Game.Tests
 		[Fact]
 		public void VegetableStage_SendsWhatWasGathered_AndItsWindowShowsTheReply()
 		{
-			ManagerGame.bonusStageType = ManagerGame.BonusStageType.VEGETABLE;	// WindowVegetableStage's start
 			Play(Board("veg-1.xml"), "veg-1", () =>
 			{
+				ManagerGame.bonusStageType = ManagerGame.BonusStageType.VEGETABLE;	// WindowVegetableStage's start
 				ManagerCdn.instanse._cdnData.vegetable_ver = 1;
 				MonoSingleton<VegetableStageManager>.Instance.ResetGetVegetableData();
 			});
@@ -238,10 +238,12 @@ namespace Game.Tests
 			Assert.Equal(new[] { "5", "2" }, System.Array.ConvertAll(window._window.GetComponentsInChildren<UILabel>(), r => r.text));
 		}
 
-		// Event 1's first stage (5001, event stage 1) cleared in the Game scene: gameClaer carries the stage and its event
-		// stage, and in a treasure-box event the server's answer makes the game ask for the event's collection.
+		// Event 1's first stage (5001, event stage 1) cleared in the Game scene: the boot's collection reply puts the event's
+		// treasure 1 in the stage's treasure box, which the clearing row takes beside it; gameClaer carries the stage, its event
+		// stage and the treasure, the server's answer makes the game ask for the event's collection, and WindowStampClear
+		// shows the treasure.
 		[Fact]
-		public void AnEventStagesClear_NamesItsEventStage_AndATreasureEventAsksForItsCollection()
+		public void AnEventStagesClear_NamesItsEventStage_AndTakesTheTreasureTheBootsCollectionPlaced()
 		{
 			GameScene.Boot();
 			ManagerWorld._selectStage = 5001;
@@ -250,9 +252,14 @@ namespace Game.Tests
 			WindowBattleStage._selectStageIndex = 0;
 			ManagerGameReadyItem.useItem = new bool[8];
 			ManagerCdn.instanse._cdnData.lcRt = 10;
+			ManagerCdn.instanse._cdnData.rlf = 100;	// no friends' reload after the clear
 			WindowStamp._stampIndex = 0;
 			ManagerData.Instance._eventStageData.Add(new EventStage { ind = 1, _stageCount = 3, _stampType = StampEventType.TREASUREBOX });
-			GameScene.WriteStage("00101-1.xml", GameScene.Stage("00101-1.xml", 20, 50, PlayStageTests.Board(3)), "00101-1");
+			Reply(ManagerData.Instance, "CommandDelegate_EventStageCollectionCdn", new Protocol_userEventcollectionList { eventStageExpansionInfo = { new Protocol_EventStageExpansionInfoCdn { ind = 1, itemIndex = 1, itemType = 4, itemCount = 1 } } });
+			XMLStage stage = GameScene.Stage("00101-1.xml", 20, 50, PlayStageTests.Board(3));
+			stage.item[5 * ManagerBlock._maxWidth + 2].blockType = (int)BlockType.blockTreasure;	// (2,5), beside the row
+			stage.treasureList.Add(new XMLtreasureData { tType = 4, tIndex = 1, tcount = 1 });
+			GameScene.WriteStage("00101-1.xml", stage, "00101-1");
 			Application.LoadLevel("Game");
 			Engine.Run(150);
 
@@ -261,10 +268,13 @@ namespace Game.Tests
 				Engine.Run(30);
 
 			string[] sent = PlayStageTests.Sent("gameClaer.php").Split(',');	// ,stage,…,event stage (9),…,treasures found (11)
-			Assert.Equal(new[] { "5001", "1", "0" }, new[] { sent[1], sent[9], sent[11] });
+			Assert.Equal(new[] { "5001", "1", "1" }, new[] { sent[1], sent[9], sent[11] });
 			Reply(ManagerGame.instanse, "CommandDelegate_GameClear", new Protocol_GameClear { flow = 1, coin = 10 });
 			Engine.Run(30);
 			Assert.Equal(",1", PlayStageTests.Sent("getEventStageCollection.php"));
+			Reply(ManagerGame.instanse, "OnCurrentCollectionInfo", new Protocol_userEventcollectionList());
+			Engine.Run(60);
+			Assert.Equal("treasure1_1", Assert.Single(Object.FindObjectOfType<WindowStampClear>()._treasureGetList).GetComponentsInChildren<UISprite>()[0].spriteName);
 		}
 	}
 }
