@@ -78,6 +78,7 @@ namespace Game.Tests
 			Assert.Equal("Menu", Application.loadedLevelName);
 			Assert.True(Global._online);
 			Assert.False(Global._firstLogin);
+			Assert.Equal(3, Data.eventStageExpInfos.Count);	// the event stages' treasures, asked for beside their list
 		}
 
 		// The server's player (its store, as an earlier run left it) is on stage 3.
