@@ -168,6 +168,7 @@ public class ApplePlant : MonoBehaviour
                 back._crack._sprite.gameObject.SetActive(true);
                 back._crack.StartAnimation();
             }
+            ManagerBlock.instanse.plantcount--;
             Destroy(gameObject);
         }
         else if (_count <= 0)
