@@ -2412,7 +2412,7 @@ public class BlockBomb : MonoBehaviour
                     backData._rock.OnPang();
                     return false;
                 }
-                else if (backData._stone != null)
+                else if (backData._stone != null && backData._stone._uniqueIndex != _uniqueIndex)
                 {
                     backData._stone._uniqueIndex = _uniqueIndex;
                     backData._stone.OnPang();
