@@ -31,6 +31,20 @@ public class BlockGuide : MonoBehaviour {
 	}
 	
 	/// <summary>
+	/// 隣のセルを取得　盤面の外ならnull
+	/// </summary>
+	private XMLBlockItem GetSideItem(int in_x, int in_y) {
+		if ( in_x < 0 || in_x >= Global.blockMaxWCount || in_y < 0 ) {
+			return null;
+		}
+		int idx = in_y*Global.blockMaxWCount+in_x;
+		if ( idx >= ManagerBlock.instanse._data.item.Count ) {
+			return null;
+		}
+		return ManagerBlock.instanse._data.item[idx];
+	}
+	
+	/// <summary>
 	/// 全て無くす（除外）
 	/// </summary>
 	XMLBlockItem RemoveAllObject( int _index ) {
@@ -1123,43 +1137,43 @@ public class BlockGuide : MonoBehaviour {
 				if ( ManagerTool.instanse._paintCount[(int)mode]%5 == 1) {
 					item.sideBlockType |= 1;
 					// The cell above is one full row back, at (y-1) * width + x.
-					XMLBlockItem info = ManagerBlock.instanse._data.item[(y-1)*Global.blockMaxWCount+(x)];
+					XMLBlockItem info = GetSideItem(x, y-1);
 					if (info != null) {
 						info.sideBlockType |= 2;
 					}
 				} else if (ManagerTool.instanse._paintCount[(int)mode]%5 == 2) {
 					item.sideBlockType |= 4;
-					XMLBlockItem info = ManagerBlock.instanse._data.item[(y)*Global.blockMaxWCount+(x+1)];
+					XMLBlockItem info = GetSideItem(x+1, y);
 					if (info != null) {
 						info.sideBlockType |= 8;
 					}
 				} else if (ManagerTool.instanse._paintCount[(int)mode]%5 == 3) {
 					item.sideBlockType |= 2;
-					XMLBlockItem info = ManagerBlock.instanse._data.item[(y+1)*Global.blockMaxWCount+(x)];
+					XMLBlockItem info = GetSideItem(x, y+1);
 					if (info != null) {
 						info.sideBlockType |= 1;
 					}
 				} else if (ManagerTool.instanse._paintCount[(int)mode]%5 == 4) {
 					item.sideBlockType |= 8;
-					XMLBlockItem info = ManagerBlock.instanse._data.item[(y)*Global.blockMaxWCount+(x-1)];
+					XMLBlockItem info = GetSideItem(x-1, y);
 					if (info != null) {
 						info.sideBlockType |= 4;
 					}
 				} else if (ManagerTool.instanse._paintCount[(int)mode]%5 == 0) {
 					item.sideBlockType=0;
-					XMLBlockItem info = ManagerBlock.instanse._data.item[(y-1)*Global.blockMaxWCount+(x)];
+					XMLBlockItem info = GetSideItem(x, y-1);
 					if (info != null) {
 						info.sideBlockType &= ~2;
 					}
-					info = ManagerBlock.instanse._data.item[(y)*Global.blockMaxWCount+(x+1)];
+					info = GetSideItem(x+1, y);
 					if (info != null) {
 						info.sideBlockType &= ~8;
 					}
-					info = ManagerBlock.instanse._data.item[(y+1)*Global.blockMaxWCount+(x)];
+					info = GetSideItem(x, y+1);
 					if (info != null) {
 						info.sideBlockType &= ~1;
 					}
-					info = ManagerBlock.instanse._data.item[(y)*Global.blockMaxWCount+(x-1)];
+					info = GetSideItem(x-1, y);
 					if (info != null) {
 						info.sideBlockType &= ~4;
 					}
