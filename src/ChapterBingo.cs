@@ -484,8 +484,8 @@ public class ChapterBingo : MonoBehaviour
             case 6:
             case 7:
             case 8:
-            // The argument is still 5..9 here.
-            case 9: SetMatchFlagVerticalLine(lineIndex);
+            // Columns follow the 5 rows, so 5..9 maps to column 0..4.
+            case 9: SetMatchFlagVerticalLine(lineIndex - BINGO_SIZE_HEIGHT);
                 break;
             
             case 10: SetMatchDiagonalRightToLeft();
