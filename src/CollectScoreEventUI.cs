@@ -175,6 +175,7 @@ public class CollectScoreEventUI : MonoBehaviour
 			UITexture	_iconTexture	= _collectItemTexture.GetComponent<UITexture>();
 			_iconTexture.MakePixelPerfect();	
 			_collectItemTexture.gameObject.transform.localScale	= Vector3.one * 0.8f;
+			_collectItemTexture.gameObject.SetActive( true );
 		}		
 
 		if(collectType == type.TREASURE || collectType == type.COLLECT || collectType == type.COLLECTSCORE) {
