@@ -46,6 +46,8 @@ public class FindFriendEvent : MonoBehaviour {
 		if( ManagerWorld._findFriendCount < 3 ) {
 			string param = string.Empty;
 			ManagerCommand.instanse.AddCommend( "setFindFriendsReward.php", param, CommandDelegate_FindFriend, 0.5f);
+		} else {
+			NetworkBony.RemoveNetworkBony();
 		}
 		
 	}
