@@ -180,7 +180,7 @@ public class FlyGameItem : MonoBehaviour {
 	public void UseItem(int in_ano)
 	{
 		Vector3 pos	= Vector3.zero;
-		int index	= 0;
+		int index	= -1;
 		used	= true;
 		if(TypeGameItem.BATTLE_RESURRECTION == _type && ManagerBattle.instance != null)
 		{
@@ -198,8 +198,12 @@ public class FlyGameItem : MonoBehaviour {
 				}
 			}
 		}
-		// With no match, index 0 and a zero position are used, so Resurrection runs on the first
-		// animal.
+		// With no match, nothing is revived; the item stays open until it is cancelled.
+		if(index < 0)
+		{
+			used	= false;
+			return;
+		}
 		StartCoroutine(CoUse(pos, index));
 
 		ManagerUseItem.instance._btnCancel.gameObject.SetActive(false);
