@@ -43,6 +43,10 @@ public class HoneyFlyBee : MonoBehaviour
 		for (;;)
 		{
 			this._timer += Global._deltaTime * 3f;
+			if (this._targetBlock == null || this._targetBlock._transform == null)
+			{
+				break;
+			}
 			this._startEnd = this._targetBlock._transform.localPosition;
 			if (this._timer > 1f)
 			{
