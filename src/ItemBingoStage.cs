@@ -542,7 +542,8 @@ public class ItemBingoStage : MonoBehaviour
 			}
 			else
 			{
-				throw new Exception();
+				NetworkBony.RemoveNetworkBony();
+				yield break;
 			}
 		}
 
@@ -643,9 +644,12 @@ public class ItemBingoStage : MonoBehaviour
 			MonoSingleton<ManagerBingo>.Instance.IsClearBingo = true;
 			SetSelectChapter ();
 
-			for(int i = 0; i < item.ClearReward.Count; i++)
+			if(item.ClearReward != null)
 			{
-				MonoSingleton<ManagerBingo>.Instance.ClearRewardData.Add(item.ClearReward[i]);
+				for(int i = 0; i < item.ClearReward.Count; i++)
+				{
+					MonoSingleton<ManagerBingo>.Instance.ClearRewardData.Add(item.ClearReward[i]);
+				}
 			}
 			WindowBingo.instance.Direction();
 			if(item.LuckyReward != null && item.LuckyReward.Count > 0)
