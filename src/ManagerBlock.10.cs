@@ -419,9 +419,9 @@ public partial class ManagerBlock : MonoBehaviour {
 							} else {
 								block._spriteCherry = NGUITools.AddChild(block.gameObject, _objCherry_M.gameObject).GetComponent<UISprite>();
 							}	
-							// The depth is read from _spriteBody even on the fallback branch where
-							// _spriteBody is null.
-							block._spriteCherry.depth = block._spriteBody.depth + 2;
+							// The depth is read from _spriteBody only when it exists; otherwise the
+							// cherry keeps its own depth.
+							if(block._spriteBody != null) block._spriteCherry.depth = block._spriteBody.depth + 2;
 							block._spriteCherry.transform.localPosition = new Vector3(29f, -28f, 0f);
 							block.SkipPang = true;
 							listCherry.Add(block);
