@@ -565,8 +565,8 @@ public partial class ManagerBlock : MonoBehaviour
                         if (backData._crack.blockType == BlockType.eNone)
                         {
                             // A laboratory animal block cracks the ground only on its last count
-                            // (1). This branch reads _objBlock without a null check.
-                            if (backData._objBlock.Type == BlockType.blockLaboratoryAnimal)
+                            // (1). An empty cell cracks the ground directly.
+                            if (backData._objBlock != null && backData._objBlock.Type == BlockType.blockLaboratoryAnimal)
                             {
                                 if (backData._objBlock._count == 1)
                                 {
