@@ -370,7 +370,7 @@ public partial class ManagerBlock : MonoBehaviour
 	{
 		// This is true while the ground is more than 1 unit from its target offset of moveWay ×
 		// _blockInterval, meaning the scroll is still moving.
-		if (Mathf.Abs(_groundMoveTransform.localPosition.x + (float)Global.moveWay * Global._blockInterval) > 1f)
+		if (Mathf.Abs(_groundMoveTransform.localPosition.x - (_initGroundPos.x + (float)Global.moveWay * Global._blockInterval)) > 1f)
 		{
 			return true;
 		}
