@@ -291,7 +291,7 @@ public partial class ManagerBlock : MonoBehaviour
 				{
 					return false;
 				}
-				if (in_blockA.Type == BlockType.blockSkill01 && in_blockB.Type == BlockType.Black_Rainbow)
+				if (in_blockA.Type == BlockType.blockSkill01 && in_blockB.Type == BlockType.blockRainbow)
 				{
 					return false;
 				}
