@@ -1998,11 +1998,11 @@ public partial class ManagerBlock : MonoBehaviour
             if (treasureStartBlockBackData.Count > 0 && mListTemp.Count > 0)
             {
                 int index = 0;
-                while (mListTemp.Count > 0)
+                while (mListTemp.Count > 0 && index < treasureStartBlockBackData.Count)
                 {
                     // Each pass gives the next treasure start cell, in board scan order, a random
                     // reward that is still left. The reward is then removed, so no reward goes to
-                    // two cells. The loop ends when every reward is used.
+                    // two cells. The loop ends when every reward or every start cell is used.
                     int rand_idx = UnityEngine.Random.Range(0, mListTemp.Count);
 
                     if (treasureStartBlockBackData[index]._objBlock != null && treasureStartBlockBackData[index]._objBlock.Type == BlockType.blockTreasure)
