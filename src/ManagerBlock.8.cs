@@ -434,10 +434,10 @@ public partial class ManagerBlock : MonoBehaviour
 		GetBlockBack(x, y)._objBlock = component;
 		GetBlockBack(x, y)._bonusCount = bonusCount;
 		GetBlockBack(x, y)._objBlock.bonusCount = bonusCount;
-		// This checks the clock plant, but OnPang is called on the apple plant of the same cell.
+		// A clock plant in the same cell is hit when the clock tile is created.
 		if (GetBlockBack(x, y)._clockPlant != null)
 		{
-			GetBlockBack(x, y)._applePlant.OnPang();
+			GetBlockBack(x, y)._clockPlant.OnPang();
 		}
 		// The type is set last, after the bonus count is stored on both the cell and the tile.
 		component.Type = BlockType.blockClock;
