@@ -85,6 +85,11 @@ public partial class ManagerBlock : MonoBehaviour {
 				_x,
 				_y,
 				1,
+				0) != null &&
+				GetBlockBack(
+				_x,
+				_y,
+				1,
 				0)._objBlock != null &&
 				GetBlockBack(
 					_x,
@@ -183,6 +188,11 @@ public partial class ManagerBlock : MonoBehaviour {
 				_x,
 				_y,
 				-1,
+				0) != null &&
+				GetBlockBack(
+				_x,
+				_y,
+				-1,
 				0)._objBlock != null &&
 				GetBlockBack(
 					_x,
@@ -273,6 +283,11 @@ public partial class ManagerBlock : MonoBehaviour {
 				_x,
 				_y,
 				0,
+				1) != null &&
+				GetBlockBack(
+				_x,
+				_y,
+				0,
 				1)._objBlock != null &&
 				GetBlockBack(
 					_x,
@@ -360,6 +375,11 @@ public partial class ManagerBlock : MonoBehaviour {
 			// Neighbour at offset (0, -1), the last direction tried. If it also fails, the next
 			// attempt draws a water tile at random again.
 			if (GetBlockBack(
+				_x,
+				_y,
+				0,
+				-1) != null &&
+				GetBlockBack(
 				_x,
 				_y,
 				0,
