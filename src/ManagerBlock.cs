@@ -689,8 +689,24 @@ public partial class ManagerBlock : MonoBehaviour
 		}
 		
 		// Only the listed stage settings are carried into the rebuilt _data; any XMLStage field
-		// not copied in CopySubData, raceCrack among them, is left at its fresh default.
+		// not copied in CopySubData is left at its fresh default.
 		CopySubData(ref _data, ref tempData);
+		
+		// The race-crack layer is remapped with the old row stride, like _data.item.
+		if (tempData.raceCrack != null)
+		{
+			_data.raceCrack = new List<XMLBlockRCItem>();
+			for (int i = 0; i < Global.blockMaxHCount; ++i)
+			{
+				for (int j = 0; j < Global.blockMaxWCount; ++j)
+				{
+					if (j >= tmpWCount)
+						_data.raceCrack.Add(new XMLBlockRCItem());
+					else
+						_data.raceCrack.Add(tempData.raceCrack[(i * tmpWCount) + j]);
+				}
+			}
+		}
 		
 		// Recording the width here makes CheckBlockBackDataSize return false until blockExtWCount
 		// changes again.
@@ -720,6 +736,15 @@ public partial class ManagerBlock : MonoBehaviour
 		normalData.probability5 = tempData.probability5;
 		normalData.probCloudWhiteMaxStage = tempData.probCloudWhiteMaxStage;
 		normalData.probCloudWhiteMinStage = tempData.probCloudWhiteMinStage;
+		normalData.probSkill01MinStage = tempData.probSkill01MinStage;
+		normalData.probSkill01MaxStage = tempData.probSkill01MaxStage;
+		normalData.probHp20MinStage = tempData.probHp20MinStage;
+		normalData.probHp20MaxStage = tempData.probHp20MaxStage;
+		normalData.probHp50MinStage = tempData.probHp50MinStage;
+		normalData.probHp50MaxStage = tempData.probHp50MaxStage;
+		normalData.skill01MaxCount = tempData.skill01MaxCount;
+		normalData.hp20MaxCount = tempData.hp20MaxCount;
+		normalData.hp50MaxCount = tempData.hp50MaxCount;
 		normalData.probDoll = tempData.probDoll;
 		normalData.probLeftBlock = tempData.probLeftBlock;
 		normalData.probMagmaMaxStage = tempData.probMagmaMaxStage;
@@ -738,6 +763,7 @@ public partial class ManagerBlock : MonoBehaviour
 		normalData.scoreStar3 = tempData.scoreStar3;
 		normalData.leftBlockLimitCount = tempData.leftBlockLimitCount;
 		normalData.rightBlockLimitCount = tempData.rightBlockLimitCount;
+		normalData.raceMode = tempData.raceMode;
 		
 	}
 	
