@@ -109,7 +109,7 @@ public class ManagerCommand : MonoBehaviour
 	
 						yield return www;
 						
-						if( retryCount == 100 )//위에 2항목중 하나라도 걸리면 팝업으로 재시도 여부 확인
+						if( retryCount == 100 && www.error != null )//위에 2항목중 하나라도 걸리면 팝업으로 재시도 여부 확인
 						{
 							retryCommend = 0; // 팝업 집입
 							
@@ -168,6 +168,8 @@ public class ManagerCommand : MonoBehaviour
 				catch( System.Exception e )
 				{
 					Global.Log( " GS Json error "+ co.request + "  " + commendText + " " + e.Message );
+					OpenPopupNetworkError();
+					continue;
 				}
 
 				if( bCheck != null )
