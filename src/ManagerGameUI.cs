@@ -411,11 +411,13 @@ public class ManagerGameUI : MonoBehaviour
 
 	public void RefleshUI(bool in_first = false)
 	{
-		// Animal-crack icons are rebuilt on every call. All other targets are reset only when
-		// in_first is true.
-		for (int i = 0; i < _listAnimalCrack.Count; i++)
-			GameObject.Destroy(_listAnimalCrack[i].gameObject);
-		_listAnimalCrack.Clear();
+		// Animal-crack icons, like all other targets, are reset only when in_first is true.
+		if ( in_first )
+		{
+			for (int i = 0; i < _listAnimalCrack.Count; i++)
+				GameObject.Destroy(_listAnimalCrack[i].gameObject);
+			_listAnimalCrack.Clear();
+		}
 
 		if ( in_first )
 		{
@@ -677,7 +679,7 @@ public class ManagerGameUI : MonoBehaviour
 					temp._check.enabled = false;
 					// The animal-crack icon goes one slot after the last crack icon. It is kept in
 					// _listAnimalCrack, not _listTargetUIObj, and the top of RefleshUI destroys it
-					// on every call.
+					// when in_first is true.
 					temp._transform.localPosition = Vector3.right * (startPosX + _crackCount.Count * 90);
 					temp._type = GameMissionTargetType.eAnimalCrack;
 					temp._index = 0;
@@ -1166,6 +1168,8 @@ public class ManagerGameUI : MonoBehaviour
 	{
 		Vector3 initPos = new Vector3( -253f, 58f, 0f );
 		Vector3 finishPos = new Vector3( -72f, 58f, 0f );
+
+		_listFlower.Clear();
 
 		// On event and bingo stages every flower is hidden, but the list is still filled so index
 		// access in Update stays valid.
