@@ -726,7 +726,8 @@ public class ManagerMenu : MonoBehaviour
 		}
 		
 		showWingUI = in_show;
-		StartCoroutine( CoShowWing( ) );	
+		StopCoroutine( "CoShowWing" );
+		StartCoroutine( "CoShowWing" );	
 			
 		if(showWingUI)
 		{

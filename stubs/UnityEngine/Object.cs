@@ -85,7 +85,8 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return Engine.StartCoroutine(this, Engine.Call(this, methodName, null, false) as IEnumerator); }
+		public Coroutine StartCoroutine(string methodName) { Coroutine co = Engine.StartCoroutine(this, Engine.Call(this, methodName, null, false) as IEnumerator); if (co != null) co.method = methodName; return co; }
+		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, at = Time.time + time }); }
 	}
