@@ -348,134 +348,134 @@ public class ManagerTool : MonoBehaviour {
 	{
 		GUI.Label( new Rect(320, 20, 50, 20), "사과");
 		
-		bonusCount = int.Parse(GUI.TextField(new Rect(380,20,20,20),bonusCount.ToString()));
+		bonusCount = ParseIntField(GUI.TextField(new Rect(380,20,20,20),bonusCount.ToString()), bonusCount);
 		SetIceApple =  GUI.Toggle( new Rect(410, 20, 40, 20),SetIceApple,"얼음");
 	}
 	
 	void SetApplePlantPotRate()
 	{
 		SetIceApple =  GUI.Toggle( new Rect(360, 25, 40, 20),SetIceApple,"얼음");
-		ManagerBlock.instanse._data.probApplePlantPotCreate = int.Parse(GUI.TextField(new Rect(335f, 5f, 20f, 20f),ManagerBlock.instanse._data.probApplePlantPotCreate.ToString()));
-		ManagerBlock.instanse._data.maxApplePlantPot = int.Parse( GUI.TextField(new Rect(360, 5, 20, 20),ManagerBlock.instanse._data.maxApplePlantPot.ToString()));
-        ManagerBlock.instanse._data.maxDisplayApplePlantPot = int.Parse(GUI.TextField(new Rect(385, 5, 20, 20), ManagerBlock.instanse._data.maxDisplayApplePlantPot.ToString()));
+		ManagerBlock.instanse._data.probApplePlantPotCreate = ParseIntField(GUI.TextField(new Rect(335f, 5f, 20f, 20f),ManagerBlock.instanse._data.probApplePlantPotCreate.ToString()), ManagerBlock.instanse._data.probApplePlantPotCreate);
+		ManagerBlock.instanse._data.maxApplePlantPot = ParseIntField( GUI.TextField(new Rect(360, 5, 20, 20),ManagerBlock.instanse._data.maxApplePlantPot.ToString()), ManagerBlock.instanse._data.maxApplePlantPot);
+        ManagerBlock.instanse._data.maxDisplayApplePlantPot = ParseIntField(GUI.TextField(new Rect(385, 5, 20, 20), ManagerBlock.instanse._data.maxDisplayApplePlantPot.ToString()), ManagerBlock.instanse._data.maxDisplayApplePlantPot);
 		
-		ManagerBlock.instanse._data.applePlantPot1Rate = int.Parse( GUI.TextField(new Rect(410, 25, 20, 20),ManagerBlock.instanse._data.applePlantPot1Rate.ToString()));
-		ManagerBlock.instanse._data.applePlantPot2Rate = int.Parse( GUI.TextField(new Rect(435, 25, 20, 20),ManagerBlock.instanse._data.applePlantPot2Rate.ToString()));
-		ManagerBlock.instanse._data.applePlantPot3Rate = int.Parse( GUI.TextField(new Rect(460, 25, 20, 20),ManagerBlock.instanse._data.applePlantPot3Rate.ToString()));
+		ManagerBlock.instanse._data.applePlantPot1Rate = ParseIntField( GUI.TextField(new Rect(410, 25, 20, 20),ManagerBlock.instanse._data.applePlantPot1Rate.ToString()), ManagerBlock.instanse._data.applePlantPot1Rate);
+		ManagerBlock.instanse._data.applePlantPot2Rate = ParseIntField( GUI.TextField(new Rect(435, 25, 20, 20),ManagerBlock.instanse._data.applePlantPot2Rate.ToString()), ManagerBlock.instanse._data.applePlantPot2Rate);
+		ManagerBlock.instanse._data.applePlantPot3Rate = ParseIntField( GUI.TextField(new Rect(460, 25, 20, 20),ManagerBlock.instanse._data.applePlantPot3Rate.ToString()), ManagerBlock.instanse._data.applePlantPot3Rate);
 	}
 	
 	void SetPlantPotRate()
 	{
-		ManagerBlock.instanse._data.probPlantPotCreate = int.Parse( GUI.TextField(new Rect(335f, 23f, 20f, 20f),ManagerBlock.instanse._data.probPlantPotCreate.ToString()));
-		ManagerBlock.instanse._data.maxPlantPot = int.Parse( GUI.TextField(new Rect(360, 23, 20, 20),ManagerBlock.instanse._data.maxPlantPot.ToString()));
+		ManagerBlock.instanse._data.probPlantPotCreate = ParseIntField( GUI.TextField(new Rect(335f, 23f, 20f, 20f),ManagerBlock.instanse._data.probPlantPotCreate.ToString()), ManagerBlock.instanse._data.probPlantPotCreate);
+		ManagerBlock.instanse._data.maxPlantPot = ParseIntField( GUI.TextField(new Rect(360, 23, 20, 20),ManagerBlock.instanse._data.maxPlantPot.ToString()), ManagerBlock.instanse._data.maxPlantPot);
 		
-		ManagerBlock.instanse._data.plantPot1Rate = int.Parse( GUI.TextField(new Rect(400f, 20, 20, 20),ManagerBlock.instanse._data.plantPot1Rate.ToString()));
-		ManagerBlock.instanse._data.plantPot2Rate = int.Parse( GUI.TextField(new Rect(425, 20, 20, 20),ManagerBlock.instanse._data.plantPot2Rate.ToString()));
-		ManagerBlock.instanse._data.plantPot3Rate = int.Parse( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.plantPot3Rate.ToString()));
+		ManagerBlock.instanse._data.plantPot1Rate = ParseIntField( GUI.TextField(new Rect(400f, 20, 20, 20),ManagerBlock.instanse._data.plantPot1Rate.ToString()), ManagerBlock.instanse._data.plantPot1Rate);
+		ManagerBlock.instanse._data.plantPot2Rate = ParseIntField( GUI.TextField(new Rect(425, 20, 20, 20),ManagerBlock.instanse._data.plantPot2Rate.ToString()), ManagerBlock.instanse._data.plantPot2Rate);
+		ManagerBlock.instanse._data.plantPot3Rate = ParseIntField( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.plantPot3Rate.ToString()), ManagerBlock.instanse._data.plantPot3Rate);
 		
 	}
 	
 	void SetKeyPlantPotRate()
 	{
-		ManagerBlock.instanse._data.probKeyPlantPotMinStage = int.Parse(GUI.TextField(new Rect(335f, 23, 20, 20),ManagerBlock.instanse._data.probKeyPlantPotMinStage.ToString()));
+		ManagerBlock.instanse._data.probKeyPlantPotMinStage = ParseIntField(GUI.TextField(new Rect(335f, 23, 20, 20),ManagerBlock.instanse._data.probKeyPlantPotMinStage.ToString()), ManagerBlock.instanse._data.probKeyPlantPotMinStage);
 		GUI.Label(new Rect(357, 23, 10, 20), "-");
-		ManagerBlock.instanse._data.probKeyPlantPotMaxStage = int.Parse( GUI.TextField(new Rect(365, 23, 20, 20),ManagerBlock.instanse._data.probKeyPlantPotMaxStage.ToString()));
+		ManagerBlock.instanse._data.probKeyPlantPotMaxStage = ParseIntField( GUI.TextField(new Rect(365, 23, 20, 20),ManagerBlock.instanse._data.probKeyPlantPotMaxStage.ToString()), ManagerBlock.instanse._data.probKeyPlantPotMaxStage);
 		
 		GUI.Label(new Rect(340, 1, 60, 20), "화면최대");
-		ManagerBlock.instanse._data.keyMaxCount = int.Parse( GUI.TextField(new Rect(390, 1, 20, 20),ManagerBlock.instanse._data.keyMaxCount.ToString()));
+		ManagerBlock.instanse._data.keyMaxCount = ParseIntField( GUI.TextField(new Rect(390, 1, 20, 20),ManagerBlock.instanse._data.keyMaxCount.ToString()), ManagerBlock.instanse._data.keyMaxCount);
 	
-		ManagerBlock.instanse._data.KeyPlantPot1Rate = int.Parse( GUI.TextField(new Rect(400f, 20, 20, 20),ManagerBlock.instanse._data.KeyPlantPot1Rate.ToString()));
-		ManagerBlock.instanse._data.KeyPlantPot2Rate = int.Parse( GUI.TextField(new Rect(425, 20, 20, 20),ManagerBlock.instanse._data.KeyPlantPot2Rate.ToString()));
-		ManagerBlock.instanse._data.KeyPlantPot3Rate = int.Parse( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.KeyPlantPot3Rate.ToString()));
+		ManagerBlock.instanse._data.KeyPlantPot1Rate = ParseIntField( GUI.TextField(new Rect(400f, 20, 20, 20),ManagerBlock.instanse._data.KeyPlantPot1Rate.ToString()), ManagerBlock.instanse._data.KeyPlantPot1Rate);
+		ManagerBlock.instanse._data.KeyPlantPot2Rate = ParseIntField( GUI.TextField(new Rect(425, 20, 20, 20),ManagerBlock.instanse._data.KeyPlantPot2Rate.ToString()), ManagerBlock.instanse._data.KeyPlantPot2Rate);
+		ManagerBlock.instanse._data.KeyPlantPot3Rate = ParseIntField( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.KeyPlantPot3Rate.ToString()), ManagerBlock.instanse._data.KeyPlantPot3Rate);
 	}
 	
 	void SetWaterPlantPotRate()
 	{
-		ManagerBlock.instanse._data.probWaterPlantPotCreate = int.Parse( GUI.TextField(new Rect(335f, 20, 20, 20),ManagerBlock.instanse._data.probWaterPlantPotCreate.ToString()));
-		ManagerBlock.instanse._data.maxWaterPlantPot = int.Parse( GUI.TextField(new Rect(360, 20, 20, 20),ManagerBlock.instanse._data.maxWaterPlantPot.ToString()));
+		ManagerBlock.instanse._data.probWaterPlantPotCreate = ParseIntField( GUI.TextField(new Rect(335f, 20, 20, 20),ManagerBlock.instanse._data.probWaterPlantPotCreate.ToString()), ManagerBlock.instanse._data.probWaterPlantPotCreate);
+		ManagerBlock.instanse._data.maxWaterPlantPot = ParseIntField( GUI.TextField(new Rect(360, 20, 20, 20),ManagerBlock.instanse._data.maxWaterPlantPot.ToString()), ManagerBlock.instanse._data.maxWaterPlantPot);
 		
-		ManagerBlock.instanse._data.waterPlantPot1Rate = int.Parse( GUI.TextField(new Rect(400f, 20, 20, 20),ManagerBlock.instanse._data.waterPlantPot1Rate.ToString()));
-		ManagerBlock.instanse._data.waterPlantPot2Rate = int.Parse( GUI.TextField(new Rect(425, 20, 20, 20),ManagerBlock.instanse._data.waterPlantPot2Rate.ToString()));
-		ManagerBlock.instanse._data.waterPlantPot3Rate = int.Parse( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.waterPlantPot3Rate.ToString()));
+		ManagerBlock.instanse._data.waterPlantPot1Rate = ParseIntField( GUI.TextField(new Rect(400f, 20, 20, 20),ManagerBlock.instanse._data.waterPlantPot1Rate.ToString()), ManagerBlock.instanse._data.waterPlantPot1Rate);
+		ManagerBlock.instanse._data.waterPlantPot2Rate = ParseIntField( GUI.TextField(new Rect(425, 20, 20, 20),ManagerBlock.instanse._data.waterPlantPot2Rate.ToString()), ManagerBlock.instanse._data.waterPlantPot2Rate);
+		ManagerBlock.instanse._data.waterPlantPot3Rate = ParseIntField( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.waterPlantPot3Rate.ToString()), ManagerBlock.instanse._data.waterPlantPot3Rate);
 		
 	}
 	
 	void SetMagmaStage()
 	{
 		GUI.Label(new Rect(320, 20, 50, 20), "마그마");
-		ManagerBlock.instanse._data.probMagmaMinStage = int.Parse(GUI.TextField(new Rect(380, 20, 20, 20),ManagerBlock.instanse._data.probMagmaMinStage.ToString()));
+		ManagerBlock.instanse._data.probMagmaMinStage = ParseIntField(GUI.TextField(new Rect(380, 20, 20, 20),ManagerBlock.instanse._data.probMagmaMinStage.ToString()), ManagerBlock.instanse._data.probMagmaMinStage);
 		GUI.Label(new Rect(405, 20, 10, 20), "-");
-		ManagerBlock.instanse._data.probMagmaMaxStage = int.Parse( GUI.TextField(new Rect(420, 20, 20, 20),ManagerBlock.instanse._data.probMagmaMaxStage.ToString()));
+		ManagerBlock.instanse._data.probMagmaMaxStage = ParseIntField( GUI.TextField(new Rect(420, 20, 20, 20),ManagerBlock.instanse._data.probMagmaMaxStage.ToString()), ManagerBlock.instanse._data.probMagmaMaxStage);
 	}
 	
 	void SetCloudWhiteStage()
 	{
 		GUI.Label(new Rect(320, 20, 50, 20), "구름");
-		ManagerBlock.instanse._data.probCloudWhiteMinStage = int.Parse(GUI.TextField(new Rect(380, 20, 20, 20),ManagerBlock.instanse._data.probCloudWhiteMinStage.ToString()));
+		ManagerBlock.instanse._data.probCloudWhiteMinStage = ParseIntField(GUI.TextField(new Rect(380, 20, 20, 20),ManagerBlock.instanse._data.probCloudWhiteMinStage.ToString()), ManagerBlock.instanse._data.probCloudWhiteMinStage);
 		GUI.Label(new Rect(405, 20, 10, 20), "-");
-		ManagerBlock.instanse._data.probCloudWhiteMaxStage = int.Parse( GUI.TextField(new Rect(420, 20, 20, 20),ManagerBlock.instanse._data.probCloudWhiteMaxStage.ToString()));
+		ManagerBlock.instanse._data.probCloudWhiteMaxStage = ParseIntField( GUI.TextField(new Rect(420, 20, 20, 20),ManagerBlock.instanse._data.probCloudWhiteMaxStage.ToString()), ManagerBlock.instanse._data.probCloudWhiteMaxStage);
 	}
 	
 	void SetLeftMoveBlockStage()
 	{
 		GUI.Label(new Rect(325, 20, 30, 20), "확률");
-		ManagerBlock.instanse._data.probLeftBlock = int.Parse( GUI.TextField(new Rect(360, 20, 30, 20),ManagerBlock.instanse._data.probLeftBlock.ToString()));
+		ManagerBlock.instanse._data.probLeftBlock = ParseIntField( GUI.TextField(new Rect(360, 20, 30, 20),ManagerBlock.instanse._data.probLeftBlock.ToString()), ManagerBlock.instanse._data.probLeftBlock);
 		GUI.Label(new Rect(400, 20, 30, 20), "Max");
-		ManagerBlock.instanse._data.leftBlockMaxCount = int.Parse( GUI.TextField(new Rect(430, 20, 30, 20),ManagerBlock.instanse._data.leftBlockMaxCount.ToString()));
+		ManagerBlock.instanse._data.leftBlockMaxCount = ParseIntField( GUI.TextField(new Rect(430, 20, 30, 20),ManagerBlock.instanse._data.leftBlockMaxCount.ToString()), ManagerBlock.instanse._data.leftBlockMaxCount);
 		GUI.Label(new Rect(325, 0, 30, 20), "제한");
-		ManagerBlock.instanse._data.leftBlockLimitCount = int.Parse( GUI.TextField(new Rect(360, 0, 30, 20),ManagerBlock.instanse._data.leftBlockLimitCount.ToString()));
+		ManagerBlock.instanse._data.leftBlockLimitCount = ParseIntField( GUI.TextField(new Rect(360, 0, 30, 20),ManagerBlock.instanse._data.leftBlockLimitCount.ToString()), ManagerBlock.instanse._data.leftBlockLimitCount);
 	}
 	
 	void SetRightMoveBlockStage()
 	{
 		GUI.Label(new Rect(325, 20, 30, 20), "확률");
-		ManagerBlock.instanse._data.probRightBlock = int.Parse( GUI.TextField(new Rect(360, 20, 30, 20),ManagerBlock.instanse._data.probRightBlock.ToString()));
+		ManagerBlock.instanse._data.probRightBlock = ParseIntField( GUI.TextField(new Rect(360, 20, 30, 20),ManagerBlock.instanse._data.probRightBlock.ToString()), ManagerBlock.instanse._data.probRightBlock);
 		GUI.Label(new Rect(400, 20, 30, 20), "Max");
-		ManagerBlock.instanse._data.rightBlockMaxCount = int.Parse( GUI.TextField(new Rect(430, 20, 30, 20),ManagerBlock.instanse._data.rightBlockMaxCount.ToString()));
+		ManagerBlock.instanse._data.rightBlockMaxCount = ParseIntField( GUI.TextField(new Rect(430, 20, 30, 20),ManagerBlock.instanse._data.rightBlockMaxCount.ToString()), ManagerBlock.instanse._data.rightBlockMaxCount);
 		GUI.Label(new Rect(325, 0, 30, 20), "제한");
-		ManagerBlock.instanse._data.rightBlockLimitCount = int.Parse( GUI.TextField(new Rect(360, 0, 30, 20),ManagerBlock.instanse._data.rightBlockLimitCount.ToString()));
+		ManagerBlock.instanse._data.rightBlockLimitCount = ParseIntField( GUI.TextField(new Rect(360, 0, 30, 20),ManagerBlock.instanse._data.rightBlockLimitCount.ToString()), ManagerBlock.instanse._data.rightBlockLimitCount);
 		
 	}
 	
 	void SetLeft3MoveBlockStage()
 	{
 		GUI.Label(new Rect(325, 20, 30, 20), "확률");
-		ManagerBlock.instanse._data.probLeft3Block = int.Parse( GUI.TextField(new Rect(360, 20, 30, 20),ManagerBlock.instanse._data.probLeft3Block.ToString()));
+		ManagerBlock.instanse._data.probLeft3Block = ParseIntField( GUI.TextField(new Rect(360, 20, 30, 20),ManagerBlock.instanse._data.probLeft3Block.ToString()), ManagerBlock.instanse._data.probLeft3Block);
 		GUI.Label(new Rect(400, 20, 30, 20), "Max");
-		ManagerBlock.instanse._data.left3BlockMaxCount = int.Parse( GUI.TextField(new Rect(430, 20, 30, 20),ManagerBlock.instanse._data.left3BlockMaxCount.ToString()));
+		ManagerBlock.instanse._data.left3BlockMaxCount = ParseIntField( GUI.TextField(new Rect(430, 20, 30, 20),ManagerBlock.instanse._data.left3BlockMaxCount.ToString()), ManagerBlock.instanse._data.left3BlockMaxCount);
 	}
 	
 	void SetRight3MoveBlockStage()
 	{
 		GUI.Label(new Rect(320, 25, 30, 20), "확률");
-		ManagerBlock.instanse._data.probRight3Block = int.Parse( GUI.TextField(new Rect(360, 20, 30, 20),ManagerBlock.instanse._data.probRight3Block.ToString()));
+		ManagerBlock.instanse._data.probRight3Block = ParseIntField( GUI.TextField(new Rect(360, 20, 30, 20),ManagerBlock.instanse._data.probRight3Block.ToString()), ManagerBlock.instanse._data.probRight3Block);
 		GUI.Label(new Rect(400, 20, 30, 20), "Max");
-		ManagerBlock.instanse._data.right3BlockMaxCount = int.Parse( GUI.TextField(new Rect(430, 20, 30, 20),ManagerBlock.instanse._data.right3BlockMaxCount.ToString()));
+		ManagerBlock.instanse._data.right3BlockMaxCount = ParseIntField( GUI.TextField(new Rect(430, 20, 30, 20),ManagerBlock.instanse._data.right3BlockMaxCount.ToString()), ManagerBlock.instanse._data.right3BlockMaxCount);
 	}
 	
 	void SetDollStage()
 	{
 		GUI.Label(new Rect(320, 20, 30, 20), "확률");
-		ManagerBlock.instanse._data.probDoll = int.Parse( GUI.TextField(new Rect(360, 20, 20, 20),ManagerBlock.instanse._data.probDoll.ToString()));
+		ManagerBlock.instanse._data.probDoll = ParseIntField( GUI.TextField(new Rect(360, 20, 20, 20),ManagerBlock.instanse._data.probDoll.ToString()), ManagerBlock.instanse._data.probDoll);
 		GUI.Label(new Rect(390, 20, 30, 20), "Max");
-		ManagerBlock.instanse._data.dollMaxCount = int.Parse( GUI.TextField(new Rect(430, 20, 20, 20),ManagerBlock.instanse._data.dollMaxCount.ToString()));
+		ManagerBlock.instanse._data.dollMaxCount = ParseIntField( GUI.TextField(new Rect(430, 20, 20, 20),ManagerBlock.instanse._data.dollMaxCount.ToString()), ManagerBlock.instanse._data.dollMaxCount);
 	}
 	
 	void SetKeyMaxCount()
 	{
-		ManagerBlock.instanse._data.probKeyMinStage = int.Parse( GUI.TextField(new Rect(360, 20, 20, 20),ManagerBlock.instanse._data.probKeyMinStage.ToString()));
+		ManagerBlock.instanse._data.probKeyMinStage = ParseIntField( GUI.TextField(new Rect(360, 20, 20, 20),ManagerBlock.instanse._data.probKeyMinStage.ToString()), ManagerBlock.instanse._data.probKeyMinStage);
 		GUI.Label(new Rect(385, 20, 50, 20), "-");
-		ManagerBlock.instanse._data.probKeyMaxStage = int.Parse( GUI.TextField(new Rect(400, 20, 20, 20),ManagerBlock.instanse._data.probKeyMaxStage.ToString()));
+		ManagerBlock.instanse._data.probKeyMaxStage = ParseIntField( GUI.TextField(new Rect(400, 20, 20, 20),ManagerBlock.instanse._data.probKeyMaxStage.ToString()), ManagerBlock.instanse._data.probKeyMaxStage);
 		
 		GUI.Label(new Rect(420, 20, 30, 20), "Max");
-		ManagerBlock.instanse._data.keyMaxCount = int.Parse( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.keyMaxCount.ToString()));
+		ManagerBlock.instanse._data.keyMaxCount = ParseIntField( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.keyMaxCount.ToString()), ManagerBlock.instanse._data.keyMaxCount);
 	}
 	
 	void SetKeyRock()
 	{
 		setKeyRockMode = GUI.Toggle( new Rect(340, 20, 40, 20),setKeyRockMode,"열쇠");
 		setAppleRockMode = GUI.Toggle( new Rect(380, 20, 40, 20),setAppleRockMode,"사과");
-		appleRockBonusCount = int.Parse( GUI.TextField(new Rect(420, 20, 40, 20),appleRockBonusCount.ToString()));
+		appleRockBonusCount = ParseIntField( GUI.TextField(new Rect(420, 20, 40, 20),appleRockBonusCount.ToString()), appleRockBonusCount);
 		
 		setWaterRockMode = GUI.Toggle( new Rect(450, 20, 40, 20),setWaterRockMode,"물");
 	}
@@ -483,35 +483,35 @@ public class ManagerTool : MonoBehaviour {
 	void SetTimeBomb()
 	{
 		GUI.Label(new Rect(330, 20, 30, 20), "확률");
-		ManagerBlock.instanse._data.probTimeBomb = int.Parse( GUI.TextField(new Rect(360, 20, 20, 20),ManagerBlock.instanse._data.probTimeBomb.ToString()));
+		ManagerBlock.instanse._data.probTimeBomb = ParseIntField( GUI.TextField(new Rect(360, 20, 20, 20),ManagerBlock.instanse._data.probTimeBomb.ToString()), ManagerBlock.instanse._data.probTimeBomb);
 		GUI.Label(new Rect(385, 20, 30, 20), "Max");
-		ManagerBlock.instanse._data.timeBombMaxCount = int.Parse( GUI.TextField(new Rect(410, 20, 20, 20),ManagerBlock.instanse._data.timeBombMaxCount.ToString()));
+		ManagerBlock.instanse._data.timeBombMaxCount = ParseIntField( GUI.TextField(new Rect(410, 20, 20, 20),ManagerBlock.instanse._data.timeBombMaxCount.ToString()), ManagerBlock.instanse._data.timeBombMaxCount);
 		GUI.Label(new Rect(420, 20, 30, 20), "C");
-		ManagerBlock.instanse._data.TimeBombTimer = int.Parse( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.TimeBombTimer.ToString()));
+		ManagerBlock.instanse._data.TimeBombTimer = ParseIntField( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.TimeBombTimer.ToString()), ManagerBlock.instanse._data.TimeBombTimer);
 	}
 	
 	void SetHp20()
 	{
-		ManagerBlock.instanse._data.probHp20MinStage = int.Parse( GUI.TextField(new Rect(385, 20, 20, 20),ManagerBlock.instanse._data.probHp20MinStage.ToString()));
+		ManagerBlock.instanse._data.probHp20MinStage = ParseIntField( GUI.TextField(new Rect(385, 20, 20, 20),ManagerBlock.instanse._data.probHp20MinStage.ToString()), ManagerBlock.instanse._data.probHp20MinStage);
 		GUI.Label(new Rect(410, 20, 10, 20), "-");
-		ManagerBlock.instanse._data.probHp20MaxStage = int.Parse(GUI.TextField(new Rect(420, 20, 20, 20),ManagerBlock.instanse._data.probHp20MaxStage.ToString()));
-		ManagerBlock.instanse._data.hp20MaxCount = int.Parse( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.hp20MaxCount.ToString()));
+		ManagerBlock.instanse._data.probHp20MaxStage = ParseIntField(GUI.TextField(new Rect(420, 20, 20, 20),ManagerBlock.instanse._data.probHp20MaxStage.ToString()), ManagerBlock.instanse._data.probHp20MaxStage);
+		ManagerBlock.instanse._data.hp20MaxCount = ParseIntField( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.hp20MaxCount.ToString()), ManagerBlock.instanse._data.hp20MaxCount);
 	}
 	
 	void SetHp50()
 	{
-		ManagerBlock.instanse._data.probHp50MinStage = int.Parse( GUI.TextField(new Rect(385, 20, 20, 20),ManagerBlock.instanse._data.probHp50MinStage.ToString()));
+		ManagerBlock.instanse._data.probHp50MinStage = ParseIntField( GUI.TextField(new Rect(385, 20, 20, 20),ManagerBlock.instanse._data.probHp50MinStage.ToString()), ManagerBlock.instanse._data.probHp50MinStage);
 		GUI.Label(new Rect(410, 20, 10, 20), "-");
-		ManagerBlock.instanse._data.probHp50MaxStage = int.Parse(GUI.TextField( new Rect(420, 20, 20, 20),ManagerBlock.instanse._data.probHp50MaxStage.ToString()));
-		ManagerBlock.instanse._data.hp50MaxCount = int.Parse(GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.hp50MaxCount.ToString()));
+		ManagerBlock.instanse._data.probHp50MaxStage = ParseIntField(GUI.TextField( new Rect(420, 20, 20, 20),ManagerBlock.instanse._data.probHp50MaxStage.ToString()), ManagerBlock.instanse._data.probHp50MaxStage);
+		ManagerBlock.instanse._data.hp50MaxCount = ParseIntField(GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.hp50MaxCount.ToString()), ManagerBlock.instanse._data.hp50MaxCount);
 	}
 	
 	void SetSkill01()
 	{
-		ManagerBlock.instanse._data.probSkill01MinStage = int.Parse( GUI.TextField(new Rect(385, 20, 20, 20),ManagerBlock.instanse._data.probSkill01MinStage.ToString()));
+		ManagerBlock.instanse._data.probSkill01MinStage = ParseIntField( GUI.TextField(new Rect(385, 20, 20, 20),ManagerBlock.instanse._data.probSkill01MinStage.ToString()), ManagerBlock.instanse._data.probSkill01MinStage);
 		GUI.Label(new Rect(410, 20, 10, 20), "-");
-		ManagerBlock.instanse._data.probSkill01MaxStage = int.Parse(GUI.TextField(new Rect(420, 20, 20, 20),ManagerBlock.instanse._data.probSkill01MaxStage.ToString()));
-		ManagerBlock.instanse._data.skill01MaxCount = int.Parse( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.skill01MaxCount.ToString()));
+		ManagerBlock.instanse._data.probSkill01MaxStage = ParseIntField(GUI.TextField(new Rect(420, 20, 20, 20),ManagerBlock.instanse._data.probSkill01MaxStage.ToString()), ManagerBlock.instanse._data.probSkill01MaxStage);
+		ManagerBlock.instanse._data.skill01MaxCount = ParseIntField( GUI.TextField(new Rect(450, 20, 20, 20),ManagerBlock.instanse._data.skill01MaxCount.ToString()), ManagerBlock.instanse._data.skill01MaxCount);
 	}
 	
 	void setSlimeApple()
@@ -525,23 +525,23 @@ public class ManagerTool : MonoBehaviour {
 		
 		if(appleSlime == true)
 		{
-			slimeAppleCount = int.Parse(GUI.TextField(new Rect(410, 20, 30, 20), slimeAppleCount.ToString()));
+			slimeAppleCount = ParseIntField(GUI.TextField(new Rect(410, 20, 30, 20), slimeAppleCount.ToString()), slimeAppleCount);
 		}
 	}
 	
 	void SetSlime()
 	{
 		GUI.Label(new Rect(330, 20, 30, 20), "확률");
-		ManagerBlock.instanse._data.probCrateSlime = int.Parse( GUI.TextField(new Rect(360, 20, 20, 20),ManagerBlock.instanse._data.probCrateSlime.ToString()));
+		ManagerBlock.instanse._data.probCrateSlime = ParseIntField( GUI.TextField(new Rect(360, 20, 20, 20),ManagerBlock.instanse._data.probCrateSlime.ToString()), ManagerBlock.instanse._data.probCrateSlime);
 		GUI.Label(new Rect(385, 20, 30, 20), "Max");
-		ManagerBlock.instanse._data.maxSlimeCount = int.Parse( GUI.TextField(new Rect(410, 20, 20, 20),ManagerBlock.instanse._data.maxSlimeCount.ToString()));
+		ManagerBlock.instanse._data.maxSlimeCount = ParseIntField( GUI.TextField(new Rect(410, 20, 20, 20),ManagerBlock.instanse._data.maxSlimeCount.ToString()), ManagerBlock.instanse._data.maxSlimeCount);
 		appleSlime = GUI.Toggle(new Rect(330, 1, 80, 20), appleSlime, "루팡슬라임");
 	}
 	
 	void SetVine()
 	{
 		GUI.Label(new Rect(330, 20, 30, 20), "타입");
-		vineType = int.Parse( GUI.TextField(new Rect(360, 20, 20, 20),vineType.ToString()));
+		vineType = ParseIntField( GUI.TextField(new Rect(360, 20, 20, 20),vineType.ToString()), vineType);
 	}
 	
 	[NonSerialized]
@@ -550,31 +550,31 @@ public class ManagerTool : MonoBehaviour {
 	void SetEventPlant()
 	{
 		GUI.Label(new Rect(330, 20, 30, 20), "타입");
-		_eventType = int.Parse( GUI.TextField(new Rect(360, 20, 20, 20),_eventType.ToString()));
+		_eventType = ParseIntField( GUI.TextField(new Rect(360, 20, 20, 20),_eventType.ToString()), _eventType);
 		GUI.Label(new Rect(390, 20, 40, 20), "보너스");
-		bonusCount = int.Parse(GUI.TextField(new Rect(430,20,20,20),bonusCount.ToString()));
+		bonusCount = ParseIntField(GUI.TextField(new Rect(430,20,20,20),bonusCount.ToString()), bonusCount);
 	}
 	
 	void SetTreasureBox()
 	{
 		GUI.Label(new Rect(330, 20, 30, 20), "타입");
-		treasureBoxType = int.Parse( GUI.TextField(new Rect(360, 20, 20, 20),treasureBoxType.ToString()));
+		treasureBoxType = ParseIntField( GUI.TextField(new Rect(360, 20, 20, 20),treasureBoxType.ToString()), treasureBoxType);
 	}
 	
 	void SetCrackMaker()
 	{
-		ManagerBlock.instanse._data.probCrackMaker = int.Parse( GUI.TextField(new Rect(340, 20, 20, 20),ManagerBlock.instanse._data.probCrackMaker.ToString()));
-		ManagerBlock.instanse._data.CrackMakerCount = int.Parse( GUI.TextField(new Rect(370, 20, 20, 20),ManagerBlock.instanse._data.CrackMakerCount.ToString()));
-		ManagerBlock.instanse._data.CrackMaker1Rate = int.Parse(GUI.TextField(new Rect(400f, 20, 20, 20),ManagerBlock.instanse._data.CrackMaker1Rate.ToString()));
-		ManagerBlock.instanse._data.CrackMaker2Rate = int.Parse(GUI.TextField(new Rect(420f, 20, 20, 20),ManagerBlock.instanse._data.CrackMaker2Rate.ToString()));
-		ManagerBlock.instanse._data.CrackMaker3Rate = int.Parse(GUI.TextField(new Rect(440f, 20, 20, 20),ManagerBlock.instanse._data.CrackMaker3Rate.ToString()));
+		ManagerBlock.instanse._data.probCrackMaker = ParseIntField( GUI.TextField(new Rect(340, 20, 20, 20),ManagerBlock.instanse._data.probCrackMaker.ToString()), ManagerBlock.instanse._data.probCrackMaker);
+		ManagerBlock.instanse._data.CrackMakerCount = ParseIntField( GUI.TextField(new Rect(370, 20, 20, 20),ManagerBlock.instanse._data.CrackMakerCount.ToString()), ManagerBlock.instanse._data.CrackMakerCount);
+		ManagerBlock.instanse._data.CrackMaker1Rate = ParseIntField(GUI.TextField(new Rect(400f, 20, 20, 20),ManagerBlock.instanse._data.CrackMaker1Rate.ToString()), ManagerBlock.instanse._data.CrackMaker1Rate);
+		ManagerBlock.instanse._data.CrackMaker2Rate = ParseIntField(GUI.TextField(new Rect(420f, 20, 20, 20),ManagerBlock.instanse._data.CrackMaker2Rate.ToString()), ManagerBlock.instanse._data.CrackMaker2Rate);
+		ManagerBlock.instanse._data.CrackMaker3Rate = ParseIntField(GUI.TextField(new Rect(440f, 20, 20, 20),ManagerBlock.instanse._data.CrackMaker3Rate.ToString()), ManagerBlock.instanse._data.CrackMaker3Rate);
 		
-		_crackMatchCount = int.Parse(GUI.TextField(new Rect(60f,1f,20f,20f),_crackMatchCount.ToString()));
+		_crackMatchCount = ParseIntField(GUI.TextField(new Rect(60f,1f,20f,20f),_crackMatchCount.ToString()), _crackMatchCount);
 		GUI.Label(new Rect(80f, 1f, 20f, 20f), "턴");
-		_crackMakerCrackCount = int.Parse(GUI.TextField(new Rect(100,1f,20f,20f),_crackMakerCrackCount.ToString()));
+		_crackMakerCrackCount = ParseIntField(GUI.TextField(new Rect(100,1f,20f,20f),_crackMakerCrackCount.ToString()), _crackMakerCrackCount);
 		GUI.Label(new Rect(120f, 1f, 30f, 20f), "단계");
 		GUI.Label(new Rect(350f, 1f, 30f, 20f), "최대");
-		ManagerBlock.instanse._data.blockCrackMakerMaxCount = int.Parse( GUI.TextField(new Rect(380, 1, 20, 20),ManagerBlock.instanse._data.blockCrackMakerMaxCount.ToString()));
+		ManagerBlock.instanse._data.blockCrackMakerMaxCount = ParseIntField( GUI.TextField(new Rect(380, 1, 20, 20),ManagerBlock.instanse._data.blockCrackMakerMaxCount.ToString()), ManagerBlock.instanse._data.blockCrackMakerMaxCount);
 	}
 	
 	int maxBattleStageCount = 5;
@@ -582,95 +582,95 @@ public class ManagerTool : MonoBehaviour {
 	void SetApplebomb()
 	{
 		GUI.Label(new Rect(340, 20, 30, 20), "확률");
-		ManagerBlock.instanse._data.probAppleBomb = int.Parse(GUI.TextField(new Rect(370, 20, 20, 20),ManagerBlock.instanse._data.probAppleBomb.ToString()));
+		ManagerBlock.instanse._data.probAppleBomb = ParseIntField(GUI.TextField(new Rect(370, 20, 20, 20),ManagerBlock.instanse._data.probAppleBomb.ToString()), ManagerBlock.instanse._data.probAppleBomb);
 		GUI.Label(new Rect(390, 20, 40, 20), "최대갯수");
-		ManagerBlock.instanse._data.AppleBombMaxCount = int.Parse( GUI.TextField(new Rect(430, 20, 20, 20),ManagerBlock.instanse._data.AppleBombMaxCount.ToString()));
+		ManagerBlock.instanse._data.AppleBombMaxCount = ParseIntField( GUI.TextField(new Rect(430, 20, 20, 20),ManagerBlock.instanse._data.AppleBombMaxCount.ToString()), ManagerBlock.instanse._data.AppleBombMaxCount);
 		GUI.Label(new Rect(450, 20, 20, 20), "턴");
-		_appleBombCount = int.Parse( GUI.TextField(new Rect(460, 20, 20, 20),_appleBombCount.ToString()));
+		_appleBombCount = ParseIntField( GUI.TextField(new Rect(460, 20, 20, 20),_appleBombCount.ToString()), _appleBombCount);
 		GUI.Label(new Rect(350, 1, 40, 20), "출발턴");
-		ManagerBlock.instanse._data.AppleBombStartCount = int.Parse(GUI.TextField(new Rect(390, 1, 20, 20),ManagerBlock.instanse._data.AppleBombStartCount.ToString()));
+		ManagerBlock.instanse._data.AppleBombStartCount = ParseIntField(GUI.TextField(new Rect(390, 1, 20, 20),ManagerBlock.instanse._data.AppleBombStartCount.ToString()), ManagerBlock.instanse._data.AppleBombStartCount);
 
 	}
 	
 	void SetBlockSeed()
 	{
 		GUI.Label(new Rect(5, 170,30, 20), "확률");
-		ManagerBlock.instanse._data.problockSeed = int.Parse(GUI.TextField(new Rect(33f, 170f, 30f, 20f),ManagerBlock.instanse._data.problockSeed.ToString()));
+		ManagerBlock.instanse._data.problockSeed = ParseIntField(GUI.TextField(new Rect(33f, 170f, 30f, 20f),ManagerBlock.instanse._data.problockSeed.ToString()), ManagerBlock.instanse._data.problockSeed);
 		
 		GUI.Label(new Rect(66, 170,60, 20), "총씨앗수");
-		ManagerBlock.instanse._data.blockSeedMaxCount = int.Parse( GUI.TextField(new Rect(120f, 170f, 30, 20),ManagerBlock.instanse._data.blockSeedMaxCount.ToString()));
+		ManagerBlock.instanse._data.blockSeedMaxCount = ParseIntField( GUI.TextField(new Rect(120f, 170f, 30, 20),ManagerBlock.instanse._data.blockSeedMaxCount.ToString()), ManagerBlock.instanse._data.blockSeedMaxCount);
 		
 		GUI.Label(new Rect(150, 170,60, 20), "최대식물");
-		ManagerBlock.instanse._data.maxSeedPlantcount = int.Parse( GUI.TextField(new Rect(205f, 170f, 20, 20),ManagerBlock.instanse._data.maxSeedPlantcount.ToString()));
+		ManagerBlock.instanse._data.maxSeedPlantcount = ParseIntField( GUI.TextField(new Rect(205f, 170f, 20, 20),ManagerBlock.instanse._data.maxSeedPlantcount.ToString()), ManagerBlock.instanse._data.maxSeedPlantcount);
 		
 		GUI.Label(new Rect(225, 170,80, 20), "화면최대");
-		ManagerBlock.instanse._data.blockSeedDisplayMaxCount = int.Parse( GUI.TextField(new Rect(280f, 170f, 20, 20),ManagerBlock.instanse._data.blockSeedDisplayMaxCount.ToString()));
+		ManagerBlock.instanse._data.blockSeedDisplayMaxCount = ParseIntField( GUI.TextField(new Rect(280f, 170f, 20, 20),ManagerBlock.instanse._data.blockSeedDisplayMaxCount.ToString()), ManagerBlock.instanse._data.blockSeedDisplayMaxCount);
 		
 		GUI.Label(new Rect(300, 170,70, 20), "1턴생성");
-		ManagerBlock.instanse._data.maxSeedTurnCount = int.Parse( GUI.TextField(new Rect(345f, 170f, 20, 20),ManagerBlock.instanse._data.maxSeedTurnCount.ToString()));
+		ManagerBlock.instanse._data.maxSeedTurnCount = ParseIntField( GUI.TextField(new Rect(345f, 170f, 20, 20),ManagerBlock.instanse._data.maxSeedTurnCount.ToString()), ManagerBlock.instanse._data.maxSeedTurnCount);
 		
 		GUI.Label(new Rect(365, 170,30, 20), "확률");
-		ManagerBlock.instanse._data.seed1Rate = int.Parse( GUI.TextField(new Rect(395f, 170f, 20, 20),ManagerBlock.instanse._data.seed1Rate.ToString()));
-		ManagerBlock.instanse._data.seed2Rate = int.Parse( GUI.TextField(new Rect(415f, 170f, 20, 20),ManagerBlock.instanse._data.seed2Rate.ToString()));
-		ManagerBlock.instanse._data.seed3Rate = int.Parse( GUI.TextField(new Rect(435f, 170f, 20, 20),ManagerBlock.instanse._data.seed3Rate.ToString()));
+		ManagerBlock.instanse._data.seed1Rate = ParseIntField( GUI.TextField(new Rect(395f, 170f, 20, 20),ManagerBlock.instanse._data.seed1Rate.ToString()), ManagerBlock.instanse._data.seed1Rate);
+		ManagerBlock.instanse._data.seed2Rate = ParseIntField( GUI.TextField(new Rect(415f, 170f, 20, 20),ManagerBlock.instanse._data.seed2Rate.ToString()), ManagerBlock.instanse._data.seed2Rate);
+		ManagerBlock.instanse._data.seed3Rate = ParseIntField( GUI.TextField(new Rect(435f, 170f, 20, 20),ManagerBlock.instanse._data.seed3Rate.ToString()), ManagerBlock.instanse._data.seed3Rate);
 		
 		GUI.Label(new Rect(5, 190,70, 20), "식물단계");
-		_blockMakerCount = int.Parse( GUI.TextField(new Rect(70,190f,20f,20f),_blockMakerCount.ToString()));
+		_blockMakerCount = ParseIntField( GUI.TextField(new Rect(70,190f,20f,20f),_blockMakerCount.ToString()), _blockMakerCount);
 		
 		GUI.Label(new Rect(90, 190,40, 20), "출발턴");
-		ManagerBlock.instanse._data.blockSeedStartCount = int.Parse( GUI.TextField(new Rect(130f, 190f, 20, 20),ManagerBlock.instanse._data.blockSeedStartCount.ToString()));
+		ManagerBlock.instanse._data.blockSeedStartCount = ParseIntField( GUI.TextField(new Rect(130f, 190f, 20, 20),ManagerBlock.instanse._data.blockSeedStartCount.ToString()), ManagerBlock.instanse._data.blockSeedStartCount);
 		
 		GUI.Label(new Rect(150, 190,40, 20), "씨앗턴");
-		_blockSeedCount = int.Parse( GUI.TextField(new Rect(190, 190f, 20, 20),_blockSeedCount.ToString()));
+		_blockSeedCount = ParseIntField( GUI.TextField(new Rect(190, 190f, 20, 20),_blockSeedCount.ToString()), _blockSeedCount);
 	}
 	
 	void SetAppleSeed()
 	{
 		GUI.Label(new Rect(5, 170,30, 20), "확률");
-		ManagerBlock.instanse._data.problockSeed = int.Parse(GUI.TextField(new Rect(33f, 170f, 30f, 20f),ManagerBlock.instanse._data.problockSeed.ToString()));
+		ManagerBlock.instanse._data.problockSeed = ParseIntField(GUI.TextField(new Rect(33f, 170f, 30f, 20f),ManagerBlock.instanse._data.problockSeed.ToString()), ManagerBlock.instanse._data.problockSeed);
 		
 		GUI.Label(new Rect(66, 170,60, 20), "총씨앗수");
-		ManagerBlock.instanse._data.blockSeedMaxCount = int.Parse( GUI.TextField(new Rect(120f, 170f, 30, 20),ManagerBlock.instanse._data.blockSeedMaxCount.ToString()));
+		ManagerBlock.instanse._data.blockSeedMaxCount = ParseIntField( GUI.TextField(new Rect(120f, 170f, 30, 20),ManagerBlock.instanse._data.blockSeedMaxCount.ToString()), ManagerBlock.instanse._data.blockSeedMaxCount);
 		
 		GUI.Label(new Rect(150, 170,60, 20), "최대식물");
-		ManagerBlock.instanse._data.maxSeedPlantcount = int.Parse( GUI.TextField(new Rect(205f, 170f, 20, 20),ManagerBlock.instanse._data.maxSeedPlantcount.ToString()));
+		ManagerBlock.instanse._data.maxSeedPlantcount = ParseIntField( GUI.TextField(new Rect(205f, 170f, 20, 20),ManagerBlock.instanse._data.maxSeedPlantcount.ToString()), ManagerBlock.instanse._data.maxSeedPlantcount);
 		
 		GUI.Label(new Rect(225, 170,80, 20), "화면최대");
-		ManagerBlock.instanse._data.blockSeedDisplayMaxCount = int.Parse( GUI.TextField(new Rect(280f, 170f, 20, 20),ManagerBlock.instanse._data.blockSeedDisplayMaxCount.ToString()));
+		ManagerBlock.instanse._data.blockSeedDisplayMaxCount = ParseIntField( GUI.TextField(new Rect(280f, 170f, 20, 20),ManagerBlock.instanse._data.blockSeedDisplayMaxCount.ToString()), ManagerBlock.instanse._data.blockSeedDisplayMaxCount);
 		
 		GUI.Label(new Rect(300, 170,70, 20), "1턴생성");
-		ManagerBlock.instanse._data.maxSeedTurnCount = int.Parse( GUI.TextField(new Rect(345f, 170f, 20, 20),ManagerBlock.instanse._data.maxSeedTurnCount.ToString()));
+		ManagerBlock.instanse._data.maxSeedTurnCount = ParseIntField( GUI.TextField(new Rect(345f, 170f, 20, 20),ManagerBlock.instanse._data.maxSeedTurnCount.ToString()), ManagerBlock.instanse._data.maxSeedTurnCount);
 		
 		GUI.Label(new Rect(365, 170,30, 20), "확률");
-		ManagerBlock.instanse._data.seed1Rate = int.Parse( GUI.TextField(new Rect(395f, 170f, 20, 20),ManagerBlock.instanse._data.seed1Rate.ToString()));
-		ManagerBlock.instanse._data.seed2Rate = int.Parse( GUI.TextField(new Rect(415f, 170f, 20, 20),ManagerBlock.instanse._data.seed2Rate.ToString()));
-		ManagerBlock.instanse._data.seed3Rate = int.Parse( GUI.TextField(new Rect(435f, 170f, 20, 20),ManagerBlock.instanse._data.seed3Rate.ToString()));
+		ManagerBlock.instanse._data.seed1Rate = ParseIntField( GUI.TextField(new Rect(395f, 170f, 20, 20),ManagerBlock.instanse._data.seed1Rate.ToString()), ManagerBlock.instanse._data.seed1Rate);
+		ManagerBlock.instanse._data.seed2Rate = ParseIntField( GUI.TextField(new Rect(415f, 170f, 20, 20),ManagerBlock.instanse._data.seed2Rate.ToString()), ManagerBlock.instanse._data.seed2Rate);
+		ManagerBlock.instanse._data.seed3Rate = ParseIntField( GUI.TextField(new Rect(435f, 170f, 20, 20),ManagerBlock.instanse._data.seed3Rate.ToString()), ManagerBlock.instanse._data.seed3Rate);
 		
 		GUI.Label(new Rect(5, 190,70, 20), "식물단계");
-		_blockMakerCount = int.Parse( GUI.TextField(new Rect(70,190f,20f,20f),_blockMakerCount.ToString()));
+		_blockMakerCount = ParseIntField( GUI.TextField(new Rect(70,190f,20f,20f),_blockMakerCount.ToString()), _blockMakerCount);
 		
 		GUI.Label(new Rect(90, 190,40, 20), "출발턴");
-		ManagerBlock.instanse._data.blockSeedStartCount = int.Parse( GUI.TextField(new Rect(130f, 190f, 20, 20),ManagerBlock.instanse._data.blockSeedStartCount.ToString()));
+		ManagerBlock.instanse._data.blockSeedStartCount = ParseIntField( GUI.TextField(new Rect(130f, 190f, 20, 20),ManagerBlock.instanse._data.blockSeedStartCount.ToString()), ManagerBlock.instanse._data.blockSeedStartCount);
 		
 		GUI.Label(new Rect(150, 190,40, 20), "씨앗턴");
-		_blockSeedCount = int.Parse( GUI.TextField(new Rect(190, 190f, 20, 20),_blockSeedCount.ToString()));
+		_blockSeedCount = ParseIntField( GUI.TextField(new Rect(190, 190f, 20, 20),_blockSeedCount.ToString()), _blockSeedCount);
 		
 		GUI.Label(new Rect(210, 190 ,60, 20), "사과확률");
-		ManagerBlock.instanse._data.problockAppleSeed = int.Parse( GUI.TextField(new Rect(265f, 190f, 30, 20),ManagerBlock.instanse._data.problockAppleSeed.ToString()));
+		ManagerBlock.instanse._data.problockAppleSeed = ParseIntField( GUI.TextField(new Rect(265f, 190f, 30, 20),ManagerBlock.instanse._data.problockAppleSeed.ToString()), ManagerBlock.instanse._data.problockAppleSeed);
 		
 		GUI.Label(new Rect(295, 190 ,60, 20), "사과최대");
-		ManagerBlock.instanse._data.appleSeedMaxCount = int.Parse( GUI.TextField(new Rect(350, 190, 20, 20),ManagerBlock.instanse._data.appleSeedMaxCount.ToString()));
+		ManagerBlock.instanse._data.appleSeedMaxCount = ParseIntField( GUI.TextField(new Rect(350, 190, 20, 20),ManagerBlock.instanse._data.appleSeedMaxCount.ToString()), ManagerBlock.instanse._data.appleSeedMaxCount);
 		
 		GUI.Label(new Rect(370, 190, 50, 20), "135갯수");
-		ManagerBlock.instanse._data.appleSeed1Prob = int.Parse(GUI.TextField( new Rect(420f, 190f, 20, 20),ManagerBlock.instanse._data.appleSeed1Prob.ToString()));
-		ManagerBlock.instanse._data.appleSeed2Prob = int.Parse( GUI.TextField(new Rect(440f, 190f, 20, 20),ManagerBlock.instanse._data.appleSeed2Prob.ToString()));
-		ManagerBlock.instanse._data.appleSeed3Prob = int.Parse(GUI.TextField(new Rect(460f, 190f, 20, 20),ManagerBlock.instanse._data.appleSeed3Prob.ToString()));
+		ManagerBlock.instanse._data.appleSeed1Prob = ParseIntField(GUI.TextField( new Rect(420f, 190f, 20, 20),ManagerBlock.instanse._data.appleSeed1Prob.ToString()), ManagerBlock.instanse._data.appleSeed1Prob);
+		ManagerBlock.instanse._data.appleSeed2Prob = ParseIntField( GUI.TextField(new Rect(440f, 190f, 20, 20),ManagerBlock.instanse._data.appleSeed2Prob.ToString()), ManagerBlock.instanse._data.appleSeed2Prob);
+		ManagerBlock.instanse._data.appleSeed3Prob = ParseIntField(GUI.TextField(new Rect(460f, 190f, 20, 20),ManagerBlock.instanse._data.appleSeed3Prob.ToString()), ManagerBlock.instanse._data.appleSeed3Prob);
 	}
 	
 	void SetLockBlock()
 	{
 		GUI.Label(new Rect(340, 1, 58, 20), "폭탄타입");
-		lockBlock = int.Parse(GUI.TextField(new Rect(398, 1, 20, 20), lockBlock.ToString()));
+		lockBlock = ParseIntField(GUI.TextField(new Rect(398, 1, 20, 20), lockBlock.ToString()), lockBlock);
 		lockBlockChangerType = GUI.Toggle(new Rect(400, 20, 110, 20), lockBlockChangerType, "타입바뀜");
 	}
 	
@@ -679,63 +679,63 @@ public class ManagerTool : MonoBehaviour {
 		
 	void SetSmallTimebomb()
 	{
-		ManagerBlock.instanse._data.timeBombProb = int.Parse( GUI.TextField(new Rect(105, 0, 20, 20),ManagerBlock.instanse._data.timeBombProb.ToString()));
-		ManagerBlock.instanse._data.totalTimeBombCount = int.Parse(GUI.TextField( new Rect(135, 0, 20, 20),ManagerBlock.instanse._data.totalTimeBombCount.ToString()));
+		ManagerBlock.instanse._data.timeBombProb = ParseIntField( GUI.TextField(new Rect(105, 0, 20, 20),ManagerBlock.instanse._data.timeBombProb.ToString()), ManagerBlock.instanse._data.timeBombProb);
+		ManagerBlock.instanse._data.totalTimeBombCount = ParseIntField(GUI.TextField( new Rect(135, 0, 20, 20),ManagerBlock.instanse._data.totalTimeBombCount.ToString()), ManagerBlock.instanse._data.totalTimeBombCount);
 
-			ManagerBlock.instanse._data.smallTimeBombMinStage = int.Parse( GUI.TextField(new Rect(340, 20, 20, 20),ManagerBlock.instanse._data.smallTimeBombMinStage.ToString()));
+			ManagerBlock.instanse._data.smallTimeBombMinStage = ParseIntField( GUI.TextField(new Rect(340, 20, 20, 20),ManagerBlock.instanse._data.smallTimeBombMinStage.ToString()), ManagerBlock.instanse._data.smallTimeBombMinStage);
 			GUI.Label(new Rect(365, 20, 50, 20), "-");
-			ManagerBlock.instanse._data.smallTimeBombMaxStage = int.Parse(GUI.TextField( new Rect(380, 20, 20, 20),ManagerBlock.instanse._data.smallTimeBombMaxStage.ToString()));
+			ManagerBlock.instanse._data.smallTimeBombMaxStage = ParseIntField(GUI.TextField( new Rect(380, 20, 20, 20),ManagerBlock.instanse._data.smallTimeBombMaxStage.ToString()), ManagerBlock.instanse._data.smallTimeBombMaxStage);
 			
-			ManagerBlock.instanse._data.timeBombTotalMaxCount = int.Parse(GUI.TextField(new Rect(405, 20, 20, 20), ManagerBlock.instanse._data.timeBombTotalMaxCount.ToString()));
-			ManagerBlock.instanse._data.largeTimeBombMaxCount = int.Parse( GUI.TextField(new Rect(430, 20, 20, 20), ManagerBlock.instanse._data.largeTimeBombMaxCount.ToString()));
+			ManagerBlock.instanse._data.timeBombTotalMaxCount = ParseIntField(GUI.TextField(new Rect(405, 20, 20, 20), ManagerBlock.instanse._data.timeBombTotalMaxCount.ToString()), ManagerBlock.instanse._data.timeBombTotalMaxCount);
+			ManagerBlock.instanse._data.largeTimeBombMaxCount = ParseIntField( GUI.TextField(new Rect(430, 20, 20, 20), ManagerBlock.instanse._data.largeTimeBombMaxCount.ToString()), ManagerBlock.instanse._data.largeTimeBombMaxCount);
 			
-			ManagerBlock.instanse._data.probSmallTimeBomb = int.Parse( GUI.TextField(new Rect(455, 20, 20, 20), ManagerBlock.instanse._data.probSmallTimeBomb.ToString()));
+			ManagerBlock.instanse._data.probSmallTimeBomb = ParseIntField( GUI.TextField(new Rect(455, 20, 20, 20), ManagerBlock.instanse._data.probSmallTimeBomb.ToString()), ManagerBlock.instanse._data.probSmallTimeBomb);
 		
-		ManagerBlock.instanse._data.smallTimeBombBonusCount = int.Parse(GUI.TextField(new Rect(330,0,20,20),ManagerBlock.instanse._data.smallTimeBombBonusCount.ToString()));
-		ManagerBlock.instanse._data.largeTimeBombBonusCount = int.Parse( GUI.TextField(new Rect(355,0,20,20),ManagerBlock.instanse._data.largeTimeBombBonusCount.ToString()));
+		ManagerBlock.instanse._data.smallTimeBombBonusCount = ParseIntField(GUI.TextField(new Rect(330,0,20,20),ManagerBlock.instanse._data.smallTimeBombBonusCount.ToString()), ManagerBlock.instanse._data.smallTimeBombBonusCount);
+		ManagerBlock.instanse._data.largeTimeBombBonusCount = ParseIntField( GUI.TextField(new Rect(355,0,20,20),ManagerBlock.instanse._data.largeTimeBombBonusCount.ToString()), ManagerBlock.instanse._data.largeTimeBombBonusCount);
 			
-		ManagerBlock.instanse._data.smallTimeBombCountLabel = int.Parse(GUI.TextField(new Rect(380,0,20,20),ManagerBlock.instanse._data.smallTimeBombCountLabel.ToString()));
-		smallTimeBombCount = int.Parse(GUI.TextField(new Rect(405,0,20,20),smallTimeBombCount.ToString()));
+		ManagerBlock.instanse._data.smallTimeBombCountLabel = ParseIntField(GUI.TextField(new Rect(380,0,20,20),ManagerBlock.instanse._data.smallTimeBombCountLabel.ToString()), ManagerBlock.instanse._data.smallTimeBombCountLabel);
+		smallTimeBombCount = ParseIntField(GUI.TextField(new Rect(405,0,20,20),smallTimeBombCount.ToString()), smallTimeBombCount);
 	}
 	
 	void SetLargeTimeBomb()
 	{
-			ManagerBlock.instanse._data.smallTimeBombMinStage = int.Parse( GUI.TextField(new Rect(340, 20, 20, 20),ManagerBlock.instanse._data.smallTimeBombMinStage.ToString()));
+			ManagerBlock.instanse._data.smallTimeBombMinStage = ParseIntField( GUI.TextField(new Rect(340, 20, 20, 20),ManagerBlock.instanse._data.smallTimeBombMinStage.ToString()), ManagerBlock.instanse._data.smallTimeBombMinStage);
 			GUI.Label(new Rect(365, 20, 50, 20), "-");
-			ManagerBlock.instanse._data.smallTimeBombMaxStage = int.Parse(GUI.TextField( new Rect(380, 20, 20, 20),ManagerBlock.instanse._data.smallTimeBombMaxStage.ToString()));
+			ManagerBlock.instanse._data.smallTimeBombMaxStage = ParseIntField(GUI.TextField( new Rect(380, 20, 20, 20),ManagerBlock.instanse._data.smallTimeBombMaxStage.ToString()), ManagerBlock.instanse._data.smallTimeBombMaxStage);
 			
-			ManagerBlock.instanse._data.timeBombTotalMaxCount = int.Parse(GUI.TextField(new Rect(405, 20, 20, 20), ManagerBlock.instanse._data.timeBombTotalMaxCount.ToString()));
-			ManagerBlock.instanse._data.largeTimeBombMaxCount = int.Parse( GUI.TextField(new Rect(430, 20, 20, 20), ManagerBlock.instanse._data.largeTimeBombMaxCount.ToString()));
+			ManagerBlock.instanse._data.timeBombTotalMaxCount = ParseIntField(GUI.TextField(new Rect(405, 20, 20, 20), ManagerBlock.instanse._data.timeBombTotalMaxCount.ToString()), ManagerBlock.instanse._data.timeBombTotalMaxCount);
+			ManagerBlock.instanse._data.largeTimeBombMaxCount = ParseIntField( GUI.TextField(new Rect(430, 20, 20, 20), ManagerBlock.instanse._data.largeTimeBombMaxCount.ToString()), ManagerBlock.instanse._data.largeTimeBombMaxCount);
 			
-			ManagerBlock.instanse._data.probSmallTimeBomb = int.Parse( GUI.TextField(new Rect(455, 20, 20, 20), ManagerBlock.instanse._data.probSmallTimeBomb.ToString()));
+			ManagerBlock.instanse._data.probSmallTimeBomb = ParseIntField( GUI.TextField(new Rect(455, 20, 20, 20), ManagerBlock.instanse._data.probSmallTimeBomb.ToString()), ManagerBlock.instanse._data.probSmallTimeBomb);
 		
-		ManagerBlock.instanse._data.smallTimeBombBonusCount = int.Parse(GUI.TextField(new Rect(330,0,20,20),ManagerBlock.instanse._data.smallTimeBombBonusCount.ToString()));
-		ManagerBlock.instanse._data.largeTimeBombBonusCount = int.Parse( GUI.TextField(new Rect(355,0,20,20),ManagerBlock.instanse._data.largeTimeBombBonusCount.ToString()));
+		ManagerBlock.instanse._data.smallTimeBombBonusCount = ParseIntField(GUI.TextField(new Rect(330,0,20,20),ManagerBlock.instanse._data.smallTimeBombBonusCount.ToString()), ManagerBlock.instanse._data.smallTimeBombBonusCount);
+		ManagerBlock.instanse._data.largeTimeBombBonusCount = ParseIntField( GUI.TextField(new Rect(355,0,20,20),ManagerBlock.instanse._data.largeTimeBombBonusCount.ToString()), ManagerBlock.instanse._data.largeTimeBombBonusCount);
 			
-		ManagerBlock.instanse._data.largeTimeBombCountLabel = int.Parse(GUI.TextField(new Rect(380,0,20,20),ManagerBlock.instanse._data.largeTimeBombCountLabel.ToString()));
-		largeTimeBombCount = int.Parse(GUI.TextField(new Rect(405,0,20,20), largeTimeBombCount.ToString()));
+		ManagerBlock.instanse._data.largeTimeBombCountLabel = ParseIntField(GUI.TextField(new Rect(380,0,20,20),ManagerBlock.instanse._data.largeTimeBombCountLabel.ToString()), ManagerBlock.instanse._data.largeTimeBombCountLabel);
+		largeTimeBombCount = ParseIntField(GUI.TextField(new Rect(405,0,20,20), largeTimeBombCount.ToString()), largeTimeBombCount);
 	}
 	
 	void SetClockBlock()
 	{
-		ManagerBlock.instanse._data.probClockBlock = int.Parse(GUI.TextField(new Rect(335f, 20, 20, 20),ManagerBlock.instanse._data.probClockBlock.ToString()));
+		ManagerBlock.instanse._data.probClockBlock = ParseIntField(GUI.TextField(new Rect(335f, 20, 20, 20),ManagerBlock.instanse._data.probClockBlock.ToString()), ManagerBlock.instanse._data.probClockBlock);
 		GUI.Label(new Rect(360, 20, 30, 20), "Max");
-		ManagerBlock.instanse._data.clockBlockMaxCount = int.Parse(GUI.TextField( new Rect(380, 20, 20, 20),ManagerBlock.instanse._data.clockBlockMaxCount.ToString()));
+		ManagerBlock.instanse._data.clockBlockMaxCount = ParseIntField(GUI.TextField( new Rect(380, 20, 20, 20),ManagerBlock.instanse._data.clockBlockMaxCount.ToString()), ManagerBlock.instanse._data.clockBlockMaxCount);
 		GUI.Label(new Rect(405, 20, 50, 20), "B");
-		clockBonusCount = int.Parse(GUI.TextField(new Rect(420,20,20,20),clockBonusCount.ToString()));
+		clockBonusCount = ParseIntField(GUI.TextField(new Rect(420,20,20,20),clockBonusCount.ToString()), clockBonusCount);
 	}
 	
 	void SetStartBlockCreateCount()
 	{
 		GUI.Label(new Rect(320, 20, 30, 20), "턴");
-		ManagerBlock.instanse._data.startBlockCreateCount = int.Parse(GUI.TextField( new Rect(360, 20, 20, 20),ManagerBlock.instanse._data.startBlockCreateCount.ToString()));
+		ManagerBlock.instanse._data.startBlockCreateCount = ParseIntField(GUI.TextField( new Rect(360, 20, 20, 20),ManagerBlock.instanse._data.startBlockCreateCount.ToString()), ManagerBlock.instanse._data.startBlockCreateCount);
 	}
 	
 	void SetLaboratorAnimal()
 	{
-		ManagerBlock.instanse._data.probLaboratoryAnimal = int.Parse(GUI.TextField(new Rect(330, 20, 20, 20),ManagerBlock.instanse._data.probLaboratoryAnimal.ToString()));
+		ManagerBlock.instanse._data.probLaboratoryAnimal = ParseIntField(GUI.TextField(new Rect(330, 20, 20, 20),ManagerBlock.instanse._data.probLaboratoryAnimal.ToString()), ManagerBlock.instanse._data.probLaboratoryAnimal);
 		GUI.Label(new Rect(355, 20, 30, 20), "Max");
-		ManagerBlock.instanse._data.laboratorAnimalMaxCount = int.Parse(GUI.TextField( new Rect(380, 20, 20, 20),ManagerBlock.instanse._data.laboratorAnimalMaxCount.ToString()));
+		ManagerBlock.instanse._data.laboratorAnimalMaxCount = ParseIntField(GUI.TextField( new Rect(380, 20, 20, 20),ManagerBlock.instanse._data.laboratorAnimalMaxCount.ToString()), ManagerBlock.instanse._data.laboratorAnimalMaxCount);
 	}
 	
 	void SetCrackLoop()
@@ -779,6 +779,12 @@ public class ManagerTool : MonoBehaviour {
 	
 	private bool doorExtend = true;
 	private bool doorPosition = true;
+	
+	private int ParseIntField(string text, int current)
+	{
+		int value;
+		return int.TryParse(text, out value) ? value : current;
+	}
 	
 	void WindowEditHome(int windowID)
 	{
@@ -826,12 +832,12 @@ public class ManagerTool : MonoBehaviour {
 			_windowMode = EWindowMode.eTreasureSet;
 		
 		GUI.Label(new Rect(w + 130, h + 70, 30, 30), "확장");
-		Global.blockExtWCount = int.Parse(GUI.TextField(new Rect(w + 160, h + 70, 20, 20),Global.blockExtWCount.ToString()));
+		Global.blockExtWCount = ParseIntField(GUI.TextField(new Rect(w + 160, h + 70, 20, 20),Global.blockExtWCount.ToString()), Global.blockExtWCount);
 		
 		w += 190;
 		
 		GUI.Label( new Rect(w, h + 70, 30, 30), "레일");
-		ManagerBlock.instanse._data.railCount = int.Parse( GUI.TextField(new Rect(w + 30, h + 70, 20, 20), ManagerBlock.instanse._data.railCount.ToString()));
+		ManagerBlock.instanse._data.railCount = ParseIntField( GUI.TextField(new Rect(w + 30, h + 70, 20, 20), ManagerBlock.instanse._data.railCount.ToString()), ManagerBlock.instanse._data.railCount);
 		
 		w += 50;
 		if(ManagerBlock.instanse != null)
@@ -870,27 +876,27 @@ public class ManagerTool : MonoBehaviour {
 		ManagerBlock.instanse._data.flow = GUI.Toolbar( new Rect(w, h, 160, 30), ManagerBlock.instanse._data.flow, flowKind);
 		w += 170;
 		ManagerBlock.instanse._data.setHighSpeed = GUI.Toggle( new Rect(w, h + 3, 40, 20), ManagerBlock.instanse._data.setHighSpeed, "B");
-		ManagerBlock.instanse._data.probability0 = int.Parse( GUI.TextField(new Rect(w + 40, h, 30, 25),ManagerBlock.instanse._data.probability0.ToString())); 
-		ManagerBlock.instanse._data.probability1 = int.Parse( GUI.TextField(new Rect(w + 70, h, 30, 25),ManagerBlock.instanse._data.probability1.ToString())); 
-		ManagerBlock.instanse._data.probability2 = int.Parse( GUI.TextField(new Rect(w + 100, h, 30, 25),ManagerBlock.instanse._data.probability2.ToString()));
-		ManagerBlock.instanse._data.probability3 = int.Parse( GUI.TextField(new Rect(w + 130, h, 30, 25),ManagerBlock.instanse._data.probability3.ToString())); 
-		ManagerBlock.instanse._data.probability4 = int.Parse( GUI.TextField(new Rect(w + 160, h, 30, 25),ManagerBlock.instanse._data.probability4.ToString())); 
-		ManagerBlock.instanse._data.probability5 = int.Parse( GUI.TextField(new Rect(w + 190, h, 30, 25),ManagerBlock.instanse._data.probability5.ToString())); 
+		ManagerBlock.instanse._data.probability0 = ParseIntField( GUI.TextField(new Rect(w + 40, h, 30, 25),ManagerBlock.instanse._data.probability0.ToString()), ManagerBlock.instanse._data.probability0); 
+		ManagerBlock.instanse._data.probability1 = ParseIntField( GUI.TextField(new Rect(w + 70, h, 30, 25),ManagerBlock.instanse._data.probability1.ToString()), ManagerBlock.instanse._data.probability1); 
+		ManagerBlock.instanse._data.probability2 = ParseIntField( GUI.TextField(new Rect(w + 100, h, 30, 25),ManagerBlock.instanse._data.probability2.ToString()), ManagerBlock.instanse._data.probability2);
+		ManagerBlock.instanse._data.probability3 = ParseIntField( GUI.TextField(new Rect(w + 130, h, 30, 25),ManagerBlock.instanse._data.probability3.ToString()), ManagerBlock.instanse._data.probability3); 
+		ManagerBlock.instanse._data.probability4 = ParseIntField( GUI.TextField(new Rect(w + 160, h, 30, 25),ManagerBlock.instanse._data.probability4.ToString()), ManagerBlock.instanse._data.probability4); 
+		ManagerBlock.instanse._data.probability5 = ParseIntField( GUI.TextField(new Rect(w + 190, h, 30, 25),ManagerBlock.instanse._data.probability5.ToString()), ManagerBlock.instanse._data.probability5); 
 		
 		w = 10;
 		h += 35;
 		
 		GUI.Label( new Rect(w, h, 60, 20), "시작");
-		ManagerBlock.instanse._data.move[0] = int.Parse( GUI.TextField(new Rect(w + 30, h, 25, 25), ManagerBlock.instanse._data.move[0].ToString()));
+		ManagerBlock.instanse._data.move[0] = ParseIntField( GUI.TextField(new Rect(w + 30, h, 25, 25), ManagerBlock.instanse._data.move[0].ToString()), ManagerBlock.instanse._data.move[0]);
 		
 		GUI.Label( new Rect(w + 55, h, 60, 20), "시간");
-		ManagerBlock.instanse._data.limitTime = int.Parse( GUI.TextField(new Rect(w + 85, h, 25, 25), ManagerBlock.instanse._data.limitTime.ToString()));
+		ManagerBlock.instanse._data.limitTime = ParseIntField( GUI.TextField(new Rect(w + 85, h, 25, 25), ManagerBlock.instanse._data.limitTime.ToString()), ManagerBlock.instanse._data.limitTime);
 		
 		w += 115;
 		
 		GUI.Label( new Rect(w, h, 60, 20), "석판 : " + Global._crackCount);
 		ManagerBlock.instanse._data.collectCrackCount = Global._crackCount;
-		ManagerBlock.instanse._data.collectAddCrackCount = int.Parse( GUI.TextField(new Rect(w + 55, h, 25, 25), ManagerBlock.instanse._data.collectAddCrackCount.ToString()));
+		ManagerBlock.instanse._data.collectAddCrackCount = ParseIntField( GUI.TextField(new Rect(w + 55, h, 25, 25), ManagerBlock.instanse._data.collectAddCrackCount.ToString()), ManagerBlock.instanse._data.collectAddCrackCount);
 			
 		int eventCount = 0;
 		if(ManagerBlock.instanse._data.eventCollectionCount != Global._eventitemCount)
@@ -916,7 +922,7 @@ public class ManagerTool : MonoBehaviour {
 		
 		w += 40;
 		
-		ManagerBlock.instanse._data.lavaLimitCount = int.Parse( GUI.TextField(new Rect(w, h, 30, 25), ManagerBlock.instanse._data.lavaLimitCount.ToString()));
+		ManagerBlock.instanse._data.lavaLimitCount = ParseIntField( GUI.TextField(new Rect(w, h, 30, 25), ManagerBlock.instanse._data.lavaLimitCount.ToString()), ManagerBlock.instanse._data.lavaLimitCount);
 		
 		if(ManagerBlock.instanse._data.lavaLimitCount != _lavaLimitCount)
 		{
@@ -932,7 +938,7 @@ public class ManagerTool : MonoBehaviour {
 		
 		w += 40;
 		
-		ManagerBlock.instanse._data.collectScoreCount = int.Parse( GUI.TextField(new Rect(w, h, 65, 25), ManagerBlock.instanse._data.collectScoreCount.ToString()));
+		ManagerBlock.instanse._data.collectScoreCount = ParseIntField( GUI.TextField(new Rect(w, h, 65, 25), ManagerBlock.instanse._data.collectScoreCount.ToString()), ManagerBlock.instanse._data.collectScoreCount);
 		
 		w += 70;
 		
@@ -940,7 +946,7 @@ public class ManagerTool : MonoBehaviour {
 		
 		w += 55;
 		
-		ManagerBlock.instanse._data.collectKeyCount = int.Parse( GUI.TextField(new Rect(w, h, 25, 25), ManagerBlock.instanse._data.collectKeyCount.ToString()));
+		ManagerBlock.instanse._data.collectKeyCount = ParseIntField( GUI.TextField(new Rect(w, h, 25, 25), ManagerBlock.instanse._data.collectKeyCount.ToString()), ManagerBlock.instanse._data.collectKeyCount);
 		
 		w += 30;
 		
@@ -950,7 +956,7 @@ public class ManagerTool : MonoBehaviour {
 		
 		for(int i = 0;i < ManagerBlock.instanse._data.collectCount.Length;i++)
 		{
-			ManagerBlock.instanse._data.collectCount[i] = int.Parse( GUI.TextField(new Rect(w + 30 * i, h, 25, 25), ManagerBlock.instanse._data.collectCount[i].ToString()));
+			ManagerBlock.instanse._data.collectCount[i] = ParseIntField( GUI.TextField(new Rect(w + 30 * i, h, 25, 25), ManagerBlock.instanse._data.collectCount[i].ToString()), ManagerBlock.instanse._data.collectCount[i]);
 		}
 		
 		w += 130;
@@ -1309,7 +1315,7 @@ public class ManagerTool : MonoBehaviour {
 			w = 385;
 			h = 20;
 			GUI.Label( new Rect(w, h, 100, 20), "추가횟수");
-			ManagerBlock.instanse._data.move[Global._crackIndex] = int.Parse( GUI.TextField(new Rect(w + 55, h, 25, 23), ManagerBlock.instanse._data.move[Global._crackIndex].ToString()));
+			ManagerBlock.instanse._data.move[Global._crackIndex] = ParseIntField( GUI.TextField(new Rect(w + 55, h, 25, 23), ManagerBlock.instanse._data.move[Global._crackIndex].ToString()), ManagerBlock.instanse._data.move[Global._crackIndex]);
 		}
 		
 		GuiTab();
@@ -1739,7 +1745,7 @@ public class ManagerTool : MonoBehaviour {
 	
 	void SelectRaceCrackIndex()
 	{
-		Global._raceCrackIndex.Value = int.Parse( GUI.TextField(new Rect(360, 20, 30, 25), Global._raceCrackIndex.Value.ToString()));
+		Global._raceCrackIndex.Value = ParseIntField( GUI.TextField(new Rect(360, 20, 30, 25), Global._raceCrackIndex.Value.ToString()), Global._raceCrackIndex.Value);
 		
 		if(tempRaceCrackIndex != Global._raceCrackIndex.Value)
 		{
@@ -2154,7 +2160,7 @@ public class ManagerTool : MonoBehaviour {
 		
 		w += 50;
 		
-		tempStartBlockType = int.Parse(GUI.TextField(new Rect(w, h, 50, 25), tempStartBlockType.ToString()));	
+		tempStartBlockType = ParseIntField(GUI.TextField(new Rect(w, h, 50, 25), tempStartBlockType.ToString()), tempStartBlockType);	
 		
 		w += 50;
 		
@@ -2276,11 +2282,11 @@ public class ManagerTool : MonoBehaviour {
 			h += 35;
 			
 			w += 5;
-			ManagerBlock.instanse._data.thunboltPowerRate = int.Parse(GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.thunboltPowerRate.ToString()));
+			ManagerBlock.instanse._data.thunboltPowerRate = ParseIntField(GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.thunboltPowerRate.ToString()), ManagerBlock.instanse._data.thunboltPowerRate);
 			
 			h += 25;
 			
-			ManagerBlock.instanse._data.recoveryRate = int.Parse(GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.recoveryRate.ToString()));
+			ManagerBlock.instanse._data.recoveryRate = ParseIntField(GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.recoveryRate.ToString()), ManagerBlock.instanse._data.recoveryRate);
 			
 			w = 10;
 			h = 50;
@@ -2291,7 +2297,7 @@ public class ManagerTool : MonoBehaviour {
 				w += 20;
 				for(int j = 0;j < ManagerBlock.instanse._data.battleStage[i].enemyIndex.Length;j++)
 				{
-					ManagerBlock.instanse._data.battleStage[i].enemyIndex[j] = int.Parse( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.battleStage[i].enemyIndex[j].ToString()));
+					ManagerBlock.instanse._data.battleStage[i].enemyIndex[j] = ParseIntField( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.battleStage[i].enemyIndex[j].ToString()), ManagerBlock.instanse._data.battleStage[i].enemyIndex[j]);
 					w += 30;
 				}
 				
@@ -2307,7 +2313,7 @@ public class ManagerTool : MonoBehaviour {
 					{
 						GUI.backgroundColor = Color.white;
 					}
-					ManagerBlock.instanse._data.battleEnemySkillGrow[i].growItem[j] = int.Parse( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.battleEnemySkillGrow[i].growItem[j].ToString()));
+					ManagerBlock.instanse._data.battleEnemySkillGrow[i].growItem[j] = ParseIntField( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.battleEnemySkillGrow[i].growItem[j].ToString()), ManagerBlock.instanse._data.battleEnemySkillGrow[i].growItem[j]);
 					
 						w += 26;
 				}
@@ -2361,10 +2367,10 @@ public class ManagerTool : MonoBehaviour {
 		}
 		
 		GUI.Label( new Rect(230, h, 30, 20), "갯수");
-		tool_bonus = int.Parse( GUI.TextField(new Rect(260, h, 20, 20), tool_bonus.ToString()));
+		tool_bonus = ParseIntField( GUI.TextField(new Rect(260, h, 20, 20), tool_bonus.ToString()), tool_bonus);
 		
 		GUI.Label( new Rect(290, h, 30, 20), "타입");
-		tool_index = int.Parse( GUI.TextField(new Rect(320, h, 20, 20), tool_index.ToString()));
+		tool_index = ParseIntField( GUI.TextField(new Rect(320, h, 20, 20), tool_index.ToString()), tool_index);
 		
 		if(GUI.Button(new Rect(360, h, 50, 30), "제거"))
 		{
@@ -2423,15 +2429,15 @@ public class ManagerTool : MonoBehaviour {
 		
 		for(int i = 0;i < 3;i++)
 		{
-			ManagerBlock.instanse._data.animalIndex[i] = int.Parse( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.animalIndex[i].ToString()));
+			ManagerBlock.instanse._data.animalIndex[i] = ParseIntField( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.animalIndex[i].ToString()), ManagerBlock.instanse._data.animalIndex[i]);
 			w += 30;
-			ManagerBlock.instanse._data.animalLv[i] = int.Parse( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.animalLv[i].ToString()));
+			ManagerBlock.instanse._data.animalLv[i] = ParseIntField( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.animalLv[i].ToString()), ManagerBlock.instanse._data.animalLv[i]);
 			w += 30;
-			ManagerBlock.instanse._data.animalPowerRate[i] = int.Parse( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.animalPowerRate[i].ToString()));
+			ManagerBlock.instanse._data.animalPowerRate[i] = ParseIntField( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.animalPowerRate[i].ToString()), ManagerBlock.instanse._data.animalPowerRate[i]);
 			w += 30;
-			ManagerBlock.instanse._data.animalCount[i] = int.Parse( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.animalCount[i].ToString()));
+			ManagerBlock.instanse._data.animalCount[i] = ParseIntField( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.animalCount[i].ToString()), ManagerBlock.instanse._data.animalCount[i]);
 			w += 30;
-			ManagerBlock.instanse._data.animalHpRate[i] = int.Parse( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.animalHpRate[i].ToString()));
+			ManagerBlock.instanse._data.animalHpRate[i] = ParseIntField( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.animalHpRate[i].ToString()), ManagerBlock.instanse._data.animalHpRate[i]);
 			w += 30;
 			if(GUI.Button(new Rect(w, h, 35, 20), ManagerBlock.instanse._data.animalSlot[i].ToString()))
 			{
@@ -2447,7 +2453,7 @@ public class ManagerTool : MonoBehaviour {
 		
 		GUI.Label( new Rect(w, h, 35, 20), "부활");
 		w += 40;
-		ManagerBlock.instanse._data.resurrectionCount = int.Parse( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.resurrectionCount.ToString()));
+		ManagerBlock.instanse._data.resurrectionCount = ParseIntField( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.resurrectionCount.ToString()), ManagerBlock.instanse._data.resurrectionCount);
 		w += 40;
 		if(GUI.Button(new Rect(w, h, 50, 30), "load") && ManagerBattle.instance)
 		{
@@ -2459,7 +2465,7 @@ public class ManagerTool : MonoBehaviour {
 		
 		GUI.Label( new Rect(w, h, 35, 20), "용");
 		w += 40;
-		ManagerBlock.instanse._data.toolDragonUpgrade = int.Parse( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.toolDragonUpgrade.ToString()));
+		ManagerBlock.instanse._data.toolDragonUpgrade = ParseIntField( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.toolDragonUpgrade.ToString()), ManagerBlock.instanse._data.toolDragonUpgrade);
 		
 		w = 250;
 		h += 30;
@@ -2470,13 +2476,13 @@ public class ManagerTool : MonoBehaviour {
 		
 		GUI.Label( new Rect(w, h, 35, 20), "HP%");
 		w += 40;
-		ManagerBlock.instanse._data.toolHardModeHpRate = int.Parse( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.toolHardModeHpRate.ToString()));
+		ManagerBlock.instanse._data.toolHardModeHpRate = ParseIntField( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.toolHardModeHpRate.ToString()), ManagerBlock.instanse._data.toolHardModeHpRate);
 		
 		w += 40;
 		
 		GUI.Label( new Rect(w, h, 35, 20), "Po%");
 		w += 40;
-		ManagerBlock.instanse._data.toolHardModePowerRate = int.Parse( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.toolHardModePowerRate.ToString()));
+		ManagerBlock.instanse._data.toolHardModePowerRate = ParseIntField( GUI.TextField(new Rect(w, h, 25, 20), ManagerBlock.instanse._data.toolHardModePowerRate.ToString()), ManagerBlock.instanse._data.toolHardModePowerRate);
 		
 		GuiTab();
 	}
@@ -2733,87 +2739,87 @@ public class ManagerTool : MonoBehaviour {
 		float w = 10;
 		
 		GUI.Label( new Rect(w, h, 40, 20), "A-1");
-		ManagerBlock.instanse._data.normalBlock = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.normalBlock.ToString()));
+		ManagerBlock.instanse._data.normalBlock = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.normalBlock.ToString()), ManagerBlock.instanse._data.normalBlock);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "A-2");
-		ManagerBlock.instanse._data.blackBlock = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.blackBlock.ToString()));
+		ManagerBlock.instanse._data.blackBlock = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.blackBlock.ToString()), ManagerBlock.instanse._data.blackBlock);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "A-3");
-		ManagerBlock.instanse._data.threeMatch = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.threeMatch.ToString()));
+		ManagerBlock.instanse._data.threeMatch = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.threeMatch.ToString()), ManagerBlock.instanse._data.threeMatch);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "A-4");
-		ManagerBlock.instanse._data.fourMatch = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.fourMatch.ToString()));
+		ManagerBlock.instanse._data.fourMatch = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.fourMatch.ToString()), ManagerBlock.instanse._data.fourMatch);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "A-5");
-		ManagerBlock.instanse._data.fiveMatch = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.fiveMatch.ToString()));
+		ManagerBlock.instanse._data.fiveMatch = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.fiveMatch.ToString()), ManagerBlock.instanse._data.fiveMatch);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "A-6");
-		ManagerBlock.instanse._data.lineBomb = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.lineBomb.ToString()));
+		ManagerBlock.instanse._data.lineBomb = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.lineBomb.ToString()), ManagerBlock.instanse._data.lineBomb);
 
 		w = 10;
 		h += 30;
 		
 		GUI.Label( new Rect(w, h, 40, 20), "A-7");
-		ManagerBlock.instanse._data.eBomb = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.eBomb.ToString()));
+		ManagerBlock.instanse._data.eBomb = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.eBomb.ToString()), ManagerBlock.instanse._data.eBomb);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "A-8");
-		ManagerBlock.instanse._data.rainbowBomb = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.rainbowBomb.ToString()));
+		ManagerBlock.instanse._data.rainbowBomb = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.rainbowBomb.ToString()), ManagerBlock.instanse._data.rainbowBomb);
 		w += 70;
 		
 		GUI.Label( new Rect(w, h, 40, 20), "B-1");
-		ManagerBlock.instanse._data.key = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.key.ToString()));
+		ManagerBlock.instanse._data.key = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.key.ToString()), ManagerBlock.instanse._data.key);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "B-2");
-		ManagerBlock.instanse._data.crack01 = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.crack01.ToString()));
+		ManagerBlock.instanse._data.crack01 = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.crack01.ToString()), ManagerBlock.instanse._data.crack01);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "B-3");
-		ManagerBlock.instanse._data.plant01 = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.plant01.ToString()));
+		ManagerBlock.instanse._data.plant01 = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.plant01.ToString()), ManagerBlock.instanse._data.plant01);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "B-4");
-		ManagerBlock.instanse._data.netPlants = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.netPlants.ToString()));
+		ManagerBlock.instanse._data.netPlants = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.netPlants.ToString()), ManagerBlock.instanse._data.netPlants);
 		
 		w = 10;
 		h += 30;
 		
 		GUI.Label( new Rect(w, h, 40, 20), "B-5");
-		ManagerBlock.instanse._data.stone = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.stone.ToString()));
+		ManagerBlock.instanse._data.stone = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.stone.ToString()), ManagerBlock.instanse._data.stone);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "B-6");
-		ManagerBlock.instanse._data.cactus = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.cactus.ToString()));
+		ManagerBlock.instanse._data.cactus = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.cactus.ToString()), ManagerBlock.instanse._data.cactus);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "B-7");
-		ManagerBlock.instanse._data.doll = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.doll.ToString()));
+		ManagerBlock.instanse._data.doll = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.doll.ToString()), ManagerBlock.instanse._data.doll);
 		w += 70;	
 		GUI.Label( new Rect(w, h, 40, 20), "B-8");
-		ManagerBlock.instanse._data.magma = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.magma.ToString()));
+		ManagerBlock.instanse._data.magma = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.magma.ToString()), ManagerBlock.instanse._data.magma);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "B-9");
-		ManagerBlock.instanse._data.cloudWhite = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.cloudWhite.ToString()));
+		ManagerBlock.instanse._data.cloudWhite = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.cloudWhite.ToString()), ManagerBlock.instanse._data.cloudWhite);
 		w += 70;
 		GUI.Label( new Rect(w, h, 40, 20), "B-10");
-		ManagerBlock.instanse._data.bonusBlock = int.Parse( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.bonusBlock.ToString()));
+		ManagerBlock.instanse._data.bonusBlock = ParseIntField( GUI.TextField(new Rect(w + 25, h, 40, 25), ManagerBlock.instanse._data.bonusBlock.ToString()), ManagerBlock.instanse._data.bonusBlock);
 		w += 70;
 
 		w = 10;
 		h += 30;
 		
 		GUI.Label( new Rect(w, h, 40, 20), "B-11");
-		ManagerBlock.instanse._data.water = int.Parse( GUI.TextField(new Rect(w + 30, h, 40, 25), ManagerBlock.instanse._data.water.ToString()));
+		ManagerBlock.instanse._data.water = ParseIntField( GUI.TextField(new Rect(w + 30, h, 40, 25), ManagerBlock.instanse._data.water.ToString()), ManagerBlock.instanse._data.water);
 		w += 75;
 		GUI.Label( new Rect(w, h, 40, 20), "B-12");
-		ManagerBlock.instanse._data.timeBomb = int.Parse( GUI.TextField(new Rect(w + 30, h, 40, 25), ManagerBlock.instanse._data.timeBomb.ToString()));
+		ManagerBlock.instanse._data.timeBomb = ParseIntField( GUI.TextField(new Rect(w + 30, h, 40, 25), ManagerBlock.instanse._data.timeBomb.ToString()), ManagerBlock.instanse._data.timeBomb);
 		w += 75;
 		GUI.Label( new Rect(w, h, 40, 20), "Star1");
-		ManagerBlock.instanse._data.scoreStar1 = int.Parse( GUI.TextField(new Rect(w + 30, h, 40, 25), ManagerBlock.instanse._data.scoreStar1.ToString()));
+		ManagerBlock.instanse._data.scoreStar1 = ParseIntField( GUI.TextField(new Rect(w + 30, h, 40, 25), ManagerBlock.instanse._data.scoreStar1.ToString()), ManagerBlock.instanse._data.scoreStar1);
 		w += 75;		
 		GUI.Label( new Rect(w, h, 40, 20), "Star2");
-		ManagerBlock.instanse._data.scoreStar2 = int.Parse( GUI.TextField(new Rect(w + 30, h, 40, 25), ManagerBlock.instanse._data.scoreStar2.ToString()));
+		ManagerBlock.instanse._data.scoreStar2 = ParseIntField( GUI.TextField(new Rect(w + 30, h, 40, 25), ManagerBlock.instanse._data.scoreStar2.ToString()), ManagerBlock.instanse._data.scoreStar2);
 		w += 75;		
 		GUI.Label( new Rect(w, h, 40, 20), "Star3");
-		ManagerBlock.instanse._data.scoreStar3 = int.Parse( GUI.TextField(new Rect(w + 30, h, 40, 25), ManagerBlock.instanse._data.scoreStar3.ToString()));
+		ManagerBlock.instanse._data.scoreStar3 = ParseIntField( GUI.TextField(new Rect(w + 30, h, 40, 25), ManagerBlock.instanse._data.scoreStar3.ToString()), ManagerBlock.instanse._data.scoreStar3);
 		w += 75;		
 		GUI.Label( new Rect(w, h, 40, 20), "Star4");
-		ManagerBlock.instanse._data.scoreStar4 = int.Parse( GUI.TextField(new Rect(w + 30, h, 40, 25), ManagerBlock.instanse._data.scoreStar4.ToString()));
+		ManagerBlock.instanse._data.scoreStar4 = ParseIntField( GUI.TextField(new Rect(w + 30, h, 40, 25), ManagerBlock.instanse._data.scoreStar4.ToString()), ManagerBlock.instanse._data.scoreStar4);
 		
 		GuiTab();
 	}
