@@ -238,8 +238,8 @@ public class ManagerUseItem : MonoBehaviour
 		_selectBlock = in_block;
 		
 		// Second pick of a swap: rejected while the first pick is not confirmed, when the same
-		// block is picked twice, or when the target is not a normal block or has a net plant. Only
-		// the first two rejections undo count.
+		// block is picked twice, or when the target is not a normal block or has a net plant. Each
+		// rejection undoes count.
 		if (_useItemType == TypeGameItem.CHANGE && count == 2)
 		{
 			if (FlyGameItem.instance.selectChange1 == false)
@@ -259,6 +259,7 @@ public class ManagerUseItem : MonoBehaviour
 			if(ManagerBlock.instanse.CheckNormalBlock(in_block.Type) == false
 				|| ManagerBlock.GetBlockBack(in_block._indexX, in_block._indexY, 0, 0)._netPlants != null)
 			{
+				count--;
 				used = false;
 				return;
 			}
