@@ -154,6 +154,7 @@ public class ManagerWebEvent : MonoSingleton<ManagerWebEvent>
         else
         {
             Debug.Log("Something wrong in webview loading: " + errorMessage);
+            Close(webView);
         }
 
         NetworkBony.RemoveNetworkBony();
