@@ -778,8 +778,7 @@ public class ManagerWorld : MonoBehaviour
 
             _receiveToy = false;
             // CommandDelegate_Toy opens a message box, and ButtonReceiveToy sets this flag when
-            // the box is closed. If the request fails the flag is never set and the sequence stops
-            // here.
+            // the box is closed. If the request fails, CommandDelegate_Toy sets the flag itself.
             while (_receiveToy == false)
             {
                 yield return null;
@@ -993,6 +992,14 @@ public class ManagerWorld : MonoBehaviour
             Global.AudioPlay(Global._instanse._audioCallClearStage);
             _particle = Instantiate(ManagerMenu.instance._objParticle) as GameObject;
             _particle.transform.GetChild(0).gameObject.GetComponent<Renderer>().sharedMaterial.renderQueue = 4500;
+        }
+        else
+        {
+            if (User._clearStage == true)
+            {
+                UICamera.UnlockInput();
+            }
+            _receiveToy = true;
         }
     }
 
@@ -1888,11 +1895,11 @@ public class ManagerWorld : MonoBehaviour
             if (chapter._transform.localPosition.y > _cameraTransform.localPosition.y)
             {
                 float height = Mathf.Abs((chapter._transform.localPosition.y + 100f) - _cameraTransform.localPosition.y);
-                if (height > 1500.0f && chapter.gameObject.activeSelf == true)
+                if (height > 1550.0f && chapter.gameObject.activeSelf == true)
                 {
                     chapter.gameObject.SetActive(false);
                 }
-                if (height < 1550.0f && chapter.gameObject.activeSelf == false)
+                if (height < 1500.0f && chapter.gameObject.activeSelf == false)
                 {
                     chapter.gameObject.SetActive(true);
                 }
@@ -1900,11 +1907,11 @@ public class ManagerWorld : MonoBehaviour
             else
             {
                 float height = Mathf.Abs(chapter._transform.localPosition.y - _cameraTransform.localPosition.y);
-                if (height > 700.0f && chapter.gameObject.activeSelf == true)
+                if (height > 750.0f && chapter.gameObject.activeSelf == true)
                 {
                     chapter.gameObject.SetActive(false);
                 }
-                if (height < 750.0f && chapter.gameObject.activeSelf == false)
+                if (height < 700.0f && chapter.gameObject.activeSelf == false)
                 {
                     chapter.gameObject.SetActive(true);
                 }
@@ -3177,6 +3184,7 @@ public class ManagerWorld : MonoBehaviour
                                     System.IO.File.Delete(stagePath);
 
                                     ManagerCommand.instanse.OpenPopupNetworkError(EString.eMessageBox_ErrorNetwork, string.Empty);
+                                    NetworkBony.RemoveNetworkBony();
                                     yield break;
                                 }
                             }
@@ -3185,6 +3193,7 @@ public class ManagerWorld : MonoBehaviour
                         else
                         {
                             ManagerCommand.instanse.OpenPopupNetworkError(EString.eMessageBox_ErrorNetwork, string.Empty);
+                            NetworkBony.RemoveNetworkBony();
                             yield break;
                         }
                     }
