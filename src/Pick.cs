@@ -97,9 +97,9 @@ public class Pick : MonoBehaviour {
 		
 		// Adding half a cell before dividing by the cell size rounds to the nearest column; with
 		// size 80, x 100 gives column 1.
-		int _x = (int)((targetPosition.x + _startSize*0.5f)/ _startSize );
-		// World y points up while rows count down, so the row is negated and shifted by one.
-		int _y = -(int)((targetPosition.y + _startSize*0.5f)/ _startSize )+1;
+		int _x = Mathf.FloorToInt((targetPosition.x + _startSize*0.5f)/ _startSize );
+		// World y points up while rows count down, so the row is negated.
+		int _y = -Mathf.FloorToInt((targetPosition.y + _startSize*0.5f)/ _startSize );
 		       
 		return new Pos (_x, _y);
 	}
