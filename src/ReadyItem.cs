@@ -251,7 +251,7 @@ public class ReadyItem : MonoBehaviour {
 				{
 					Global._jewel += _costJUsed;
 					if(WindowReady.instance != null)
-						WindowReady._usedAllCoin -= _costJUsed;
+						WindowReady._usedAllJewel -= _costJUsed;
 					_costJUsed = 0;
 				}
 			}
@@ -351,8 +351,7 @@ public class ReadyItem : MonoBehaviour {
 			MenuTutorial.instanse.BtnOk();
 
 		// 重新绘制图片
-		if(_index <= 2)
-			SelectReflesh();
+		SelectReflesh();
 	}
 
 	float clickTime;
@@ -444,8 +443,7 @@ public class ReadyItem : MonoBehaviour {
 			MenuTutorial.instanse.BtnOk();
 
 		// 重新绘制图片
-		if(_index <= 2)
-			SelectReflesh();
+		SelectReflesh();
 	}
 	
 	/// <summary>
