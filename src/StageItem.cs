@@ -467,7 +467,7 @@ public class StageItem : MonoBehaviour {
 							{	
 								
 								// Each AddNetworkBony is matched by the RemoveNetworkBony below,
-								// but that call is only reached on the success path.
+								// or on a failure by the one in OpenPopupNetworkError.
 								NetworkBony.AddNetworkBony();
 								
 								stageName = "nlt" + ManagerWorld._selectStage.ToString();
@@ -548,6 +548,8 @@ public class StageItem : MonoBehaviour {
 								else
 								{
 									ManagerCommand.instanse.OpenPopupNetworkError(EString.eMessageBox_ErrorNetwork, string.Empty);
+									this._transform.localScale = Vector3.one;
+									endStageLoad = true;
 									yield break;
 								}
 							}
