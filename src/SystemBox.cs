@@ -18,6 +18,7 @@ public class SystemBox : MonoBehaviour {
     [System.NonSerialized]
     public string _textureName;
     private Texture _texture;
+    private bool _closing = false;
     [System.NonSerialized]
     public string _message = string.Empty;
     [System.NonSerialized]
@@ -113,6 +114,8 @@ public class SystemBox : MonoBehaviour {
 
     void BtnOk()
     {
+        if (_closing) return;
+        _closing = true;
         // receiveObj must be set whenever a callback name is set. The callback gets this box's
         // GameObject and runs before the close animation.
         if (functionYes != null)
@@ -123,6 +126,8 @@ public class SystemBox : MonoBehaviour {
     }
     public void BtnClose()
     {
+        if (_closing) return;
+        _closing = true;
         if (functionClose != null)
         {
             receiveObj.SendMessage(functionClose, gameObject, SendMessageOptions.DontRequireReceiver);
