@@ -71,8 +71,8 @@ public class TowerProgress : MonoBehaviour
             _flower01.MakePixelPerfect();
             _flower02.MakePixelPerfect();
 
-            // maxStageIndex must not be zero, because this integer division would throw.
-            var pointX = 47 / maxStageIndex * playStageIndex;
+            // maxStageIndex must not be zero.
+            var pointX = 47f * playStageIndex / maxStageIndex;
 
             _point.transform.localPosition = new Vector3(pointX, -8.62f, 0);
             _textStageClearcount.text = playStageIndex+"/" + maxStageIndex;
@@ -85,7 +85,7 @@ public class TowerProgress : MonoBehaviour
             _flower01.MakePixelPerfect();
             _flower02.MakePixelPerfect();
 
-            var pointX = 47 / maxStageIndex * secondClearCount;
+            var pointX = 47f * secondClearCount / maxStageIndex;
 
             _point.transform.localPosition = new Vector3(pointX, -8.62f, 0);
             _textStageClearcount.text = secondClearCount + "/" + maxStageIndex;
@@ -101,7 +101,7 @@ public class TowerProgress : MonoBehaviour
             _flower02.MakePixelPerfect();
 
 
-            var pointX = 47 / maxStageIndex * secondClearCount;
+            var pointX = 47f * secondClearCount / maxStageIndex;
 
             _point.transform.localPosition = new Vector3(pointX, -8.62f, 0);
             // The second round always shows a full count, for example 10/10, whatever
