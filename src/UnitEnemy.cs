@@ -149,14 +149,14 @@ public class UnitEnemy : MonoBehaviour {
 			int life = 0;
 			int lifeAll = 0;
 			int cherryCount = 0;
-			// Sums remaining and total life over every entry in _blockList; lifeAll of 0 would
+			// Sums remaining and total life over every entry in _enemyList; lifeAll of 0 would
 			// make the ratio NaN.
-			for (int i=0; i<ManagerBattle.instance._blockList.Count; i++) {
-				if (ManagerBattle.instance._blockList != null ) {																//로컬 에러 조건 강화
-					if (ManagerBattle.instance._blockList[i]._life > 0) {                                                        // 몬스터HP가 0보다 높으면
-						life += ManagerBattle.instance._blockList[i]._life;
+			for (int i=0; i<ManagerBattle.instance._enemyList.Count; i++) {
+				if (ManagerBattle.instance._enemyList != null ) {																//로컬 에러 조건 강화
+					if (ManagerBattle.instance._enemyList[i]._life > 0) {                                                        // 몬스터HP가 0보다 높으면
+						life += ManagerBattle.instance._enemyList[i]._life;
 					}
-					lifeAll += ManagerBattle.instance._blockList[i]._data.GetLife();
+					lifeAll += ManagerBattle.instance._enemyList[i]._data.GetLife();
 				}
 			}
 			// Cherries scale with damage done: with 900 of 1000 life gone, c = 10 and a random
