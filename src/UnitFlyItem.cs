@@ -32,7 +32,7 @@ public class UnitFlyItem : MonoBehaviour {
 		if (_timer >= 1f) {
 			if (_type == UnitFlyItemType.eThunderbolt) {
 				_transform.localPosition = _endPos;
-			} else {
+			} else if (_tEndPos != null) {
 				_transform.localPosition = _tEndPos.localPosition;
 			}
 			// Ice apples and blocks report to their target object, other types to ManagerBattle;
@@ -52,7 +52,7 @@ public class UnitFlyItem : MonoBehaviour {
 			float sinCurveValue = ManagerBattle.instance._curveFlyBlock.Evaluate( _timer );
 			if (_type == UnitFlyItemType.eThunderbolt) {
 				_transform.localPosition = _startPos + (_endPos - _startPos) * sinCurveValue;
-			} else {
+			} else if (_tEndPos != null) {
 				_transform.localPosition = _startPos + (_tEndPos.localPosition - _startPos) * sinCurveValue;
 			}
 			// Rotation only spins while the curve value is at or below 0.1, capped at 15 degrees
