@@ -89,6 +89,8 @@ public class User : MonoBehaviour
 
 	private bool _missionCommand;
 
+	private bool _missionCommandFailed;
+
 	public static bool _playStart;
 
 	private bool reviewEventEnd;
@@ -252,12 +254,17 @@ public class User : MonoBehaviour
 			// example ",3" for chapter index 2.
 			data = data + "," + (j + 1);
 			_missionCommand = false;
+			_missionCommandFailed = false;
 			ManagerCommand.instanse.AddCommend("chapterMClear.php", data, CommandDelegate_MissionClear, 0.5f);
-			// This loops until the reply handler reports success. A failed reply never sets the
-			// flag, so the coroutine keeps waiting here.
-			while (!_missionCommand)
+			// This loops until the reply handler reports success or failure. A failed reply
+			// leaves the mission incomplete and moves on to the next chapter.
+			while (!_missionCommand && !_missionCommandFailed)
 			{
 				yield return null;
+			}
+			if (_missionCommandFailed)
+			{
+				continue;
 			}
 			// The state is marked complete locally only after the server confirms, so an
 			// interrupted claim is retried on the next start.
@@ -761,6 +768,7 @@ public class User : MonoBehaviour
 	{
 		if (in_result != 1)
 		{
+			reviewEventEnd = true;
 			return;
 		}
 		// Only Android gets the gem message and the jewel update; every platform is marked as
@@ -783,6 +791,10 @@ public class User : MonoBehaviour
 				MonoSingleton<ManagerGrowthy>.Instance.SendMoneyLogGrowthyData(BuyMoneyType.Diamond, protocol_Review.GetPJewelDifference(), protocol_Review.GetFrJewelDifference(), protocol_Review.pjewel, protocol_Review.frjewel, "G011", "Review Event");
 				MonoSingleton<ManagerData>.Instance.SendUserInfoGrowthyData(protocol_Review, true);
 			}
+		}
+		else
+		{
+			reviewEventEnd = true;
 		}
 		// Setting reviewchk keeps the review prompt from showing again.
 		MonoSingleton<ManagerData>.Instance._protoUser.reviewchk = 1;
@@ -978,6 +990,10 @@ public class User : MonoBehaviour
 				MonoSingleton<ManagerData>.Instance.SendUserInfoGrowthyData(protocol_ChapterMission, true);
 			}
 			_missionCommand = true;
+		}
+		else
+		{
+			_missionCommandFailed = true;
 		}
 	}
 
