@@ -130,7 +130,7 @@ public class UserIntro : MonoBehaviour
 			if(timer >= 0.5f) {
 				// Alpha rises from 0 to 1 while timer goes from 0.5 to 1, so the screen fades to
 				// black over the second half.
-				_textureClipping.color = new Color(0,0,0,(1.0f + (0.5f - timer)));
+				_textureClipping.color = new Color(0,0,0,((timer - 0.5f) * 2.0f));
 			}
 
 			_user.localPosition = Vector3.Lerp(startPos, targetPos, timer);
