@@ -72,7 +72,7 @@ public class VegetableTarget : MonoBehaviour
             vegetableSprite.MakePixelPerfect();
             
             vegetableSprite.transform.localScale    = INIT_VEGETABLE_SPRITE_SCALE;
-            vegetableSprite.transform.localPosition = INIT_CHERRY_SPRITE_POSITION;
+            vegetableSprite.transform.localPosition = INIT_VEGETABLE_SPRITE_POSITION;
         }
     }
 
