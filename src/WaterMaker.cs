@@ -29,6 +29,8 @@ public class WaterMaker : MonoBehaviour {
 		_count--;
 		if(_count <= 0) {
 			BlockBackData back = ManagerBlock.GetBlockBack(_indexX, _indexY, 0, 0);
+			back._waterMaker = null;
+			back._move = true;
 			Destroy(this.gameObject);
 		}
 		else 
