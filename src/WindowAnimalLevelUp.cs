@@ -128,7 +128,7 @@ public class WindowAnimalLevelUp : WindowBase {
 		for (int i = 0; i < table.vegetData.Count; i++) {
 			if (i == 0) {
 				_listItem.Add(_objUpgradeItem);
-			} else if (i == 1) {
+			} else {
 				AnimalUpgradeItem sprite	= NGUITools.AddChild(_objUpgradeItem.transform.parent.gameObject, _objUpgradeItem.gameObject).GetComponent<AnimalUpgradeItem>();
 				_listItem.Add(sprite);
 			}
@@ -232,8 +232,8 @@ public class WindowAnimalLevelUp : WindowBase {
 			}
 		}
 
-		// Compares against the slot count rather than table.vegetData.Count. The two are only
-		// equal when the table has no more than two entries.
+		// Compares against the slot count rather than table.vegetData.Count. Start creates one
+		// slot per table entry, so the two are equal.
 		if (_listItem.Count == checkCount) {
 			enableUpgradeBtn	= true;
 		}
@@ -351,6 +351,7 @@ public class WindowAnimalLevelUp : WindowBase {
 
 	private float clickTime;
 	private bool completeCommend;
+	private bool failCommend;
 
 	//업그레이드 버튼 처리
 	private void BtnUpgrade() {
@@ -377,7 +378,7 @@ public class WindowAnimalLevelUp : WindowBase {
 			}
 
 			// Both buttons are locked for the whole upgrade sequence and are only re-enabled at
-			// the end of CoUpgradeAnimal.
+			// the end of CoUpgradeAnimal or when the request does not succeed.
 			_BtnClose.GetComponent<Collider>().enabled		= false;
 			_BtnUpgrade.GetComponent<Collider>().enabled	= false;
 			_btnUpgradeBg.spriteName	= "BT_middle4_gray";
@@ -442,6 +443,7 @@ public class WindowAnimalLevelUp : WindowBase {
 									 MonoSingleton<ManagerData>.Instance._protoUser.i3, MonoSingleton<ManagerData>.Instance._protoUser.i4};
 		
 		completeCommend	= false;
+		failCommend		= false;
 		string dataString	= string.Empty;
 		dataString	+= "," + data.ano.ToString();
 		dataString	+= ",0";
@@ -449,9 +451,17 @@ public class WindowAnimalLevelUp : WindowBase {
 		ManagerCommand.instanse.AddCommend("aniLevelUp.php", dataString, this.CommandDelegate_AnimalLevelUp, 0.5f);
 
 		// Waits until the success callback sets completeCommend. That flag is only set when
-		// in_result is 1, so on any other result this coroutine keeps waiting and the buttons
-		// disabled in BtnUpgrade stay off.
+		// in_result is 1; on any other result the buttons disabled in BtnUpgrade are restored
+		// and this coroutine ends.
 		while (!completeCommend) {
+			if (failCommend) {
+				_BtnUpgrade.GetComponent<Collider>().enabled	= true;
+				_btnUpgradeBg.spriteName	= "BT_middle4";
+				_BtnClose.GetComponent<Collider>().enabled		= true;
+				_btnCloseBg.spriteName	= "BT_middle4";
+				_endUpgrade	= true;
+				yield break;
+			}
 			yield return null;
 		}
 
@@ -690,6 +700,8 @@ public class WindowAnimalLevelUp : WindowBase {
 			}
 
 			completeCommend	= true;
+		} else {
+			failCommend	= true;
 		}
 	}
 
