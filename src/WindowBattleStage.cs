@@ -393,7 +393,7 @@ public class WindowBattleStage : WindowBase
 			for (int j = 0; j < maxStageIndex; j++)
 			{
 				int ccnt = 0;
-				if (MonoSingleton<ManagerData>.Instance._battleStageData.Count > 0)
+				if (MonoSingleton<ManagerData>.Instance._battleStageData.Count > startStageIndex + j)
 				{
 					ccnt = MonoSingleton<ManagerData>.Instance._battleStageData[startStageIndex + j].ccnt;
 				}
