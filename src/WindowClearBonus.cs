@@ -97,8 +97,8 @@ public class WindowClearBonus : WindowBase {
 
 
 
-            // Waits with no timeout; _sendCommand is set only when the result code is 1, so any
-            // other reply keeps this loop waiting with input locked.
+            // Waits with no timeout until the server reply has been received, whatever its
+            // result code.
             while (true) {
                 if (_sendCommand)
                     break;
@@ -138,6 +138,7 @@ public class WindowClearBonus : WindowBase {
 
 
     private void CommandDelegate_GameClear(int in_result, string in_data, int in_caching) {
+        _sendCommand = true;
         Protocol_GameResult protocol = JsonFx.Json.JsonReader.Deserialize<Protocol_GameResult>(in_data);
 
         // Only result code 1 applies the data; the reply is deserialised before this check either
