@@ -383,8 +383,8 @@ public class WindowFriendInfo : WindowBase {
 
             ManagerCommand.instanse.AddCommend("updateProfile.php", data, CommandDelegate_SendProfile, 0.5f);
 
-            // The window waits here until the save reply succeeds. If the result is not 1,
-            // endSendProfile stays false and the window never closes.
+            // The window waits here until the save reply arrives, whatever its result, and then
+            // closes.
             while (endSendProfile == false) {
                 yield return null;
             }
@@ -432,6 +432,7 @@ public class WindowFriendInfo : WindowBase {
             }
             User.instance.RefleshToy();
         }
+        endSendProfile = true;
     }
 
     /// <summary>
