@@ -92,9 +92,9 @@ public class WindowRacing : WindowBase
 				// below.
 				if (p._raceScore > myProfile._raceScore)
 					_scoreListUp.Add(p);
-				else if (p._flower > myProfile._flower)
+				else if (p._raceScore == myProfile._raceScore && p._flower > myProfile._flower)
 					_scoreListUp.Add(p);
-				else if (p._flower == myProfile._flower && p._stagePos < myProfile._stagePos )
+				else if (p._raceScore == myProfile._raceScore && p._flower == myProfile._flower && p._stagePos < myProfile._stagePos )
 					_scoreListUp.Add(p);
 				else
 					_scoreListDown.Add(p);
