@@ -296,6 +296,7 @@ public class WindowReadyRace : WindowBase
                 }
                 else
                 {
+                    NetworkBony.RemoveNetworkBony();
                     throw new Exception();
                 }
             }
