@@ -73,7 +73,7 @@ public class WindowStageTarget : WindowBase
 		
 		// For animal or crack goals, _spriteTarget acts as a template: copies are added under its
 		// parent and the template is hidden later.
-		if( ManagerBlock.IsSetClearType(GameClearType.ANIMAL_BLOCK) || ManagerBlock.IsSetClearType(GameClearType.CRACK) )
+		if( ManagerBlock.IsSetClearType(GameClearType.ANIMAL_BLOCK) || ManagerBlock.IsSetClearType(GameClearType.CRACK) || ManagerBlock.IsSetClearType(GameClearType.LAVA) )
 		{
 			List<UISprite> targetSprite = new List<UISprite>();
 			
