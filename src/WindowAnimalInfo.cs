@@ -572,6 +572,7 @@ public class WindowAnimalInfo : WindowBase
         }
         else
         {
+            summon = true;
             MonoSingleton<GachaManager>.Instance.AnimalSummon(false, GachaManager.Type.PREMIUM, OnPremiumGachaRequestComplete);
         }
     }
@@ -602,6 +603,7 @@ public class WindowAnimalInfo : WindowBase
         }
         else
         {
+            summon = true;
             MonoSingleton<GachaManager>.Instance.AnimalSummon(false, GachaManager.Type.NORMAL, this.OnDoneAnimalSummon);
         }
     }

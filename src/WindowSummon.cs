@@ -579,6 +579,7 @@ public class WindowSummon : WindowBase
 			}
 			return;
 		}
+        summon = true;
         MonoSingleton<GachaManager>.Instance.AnimalSummon(false, GachaManager.Type.NORMAL, this.OnDoneAnimalSummon);
 	}
 
