@@ -143,8 +143,9 @@ public class WindowVegetableStage : WindowBase
 			}
 			else
 			{
-				// A failed download throws out of the coroutine, so RemoveNetworkBony below is
-				// skipped on this path.
+				// A failed download clears the network indicator here, since the throw out of the
+				// coroutine skips RemoveNetworkBony below.
+				NetworkBony.RemoveNetworkBony();
 				throw new Exception();
 			}
 		}
