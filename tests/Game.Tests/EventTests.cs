@@ -276,5 +276,31 @@ namespace Game.Tests
 			Engine.Run(60);
 			Assert.Equal("treasure1_1", Assert.Single(Object.FindObjectOfType<WindowStampClear>()._treasureGetList).GetComponentsInChildren<UISprite>()[0].spriteName);
 		}
+
+		// The same stage with two treasures left in the event and one treasure box on the board: the box takes one of them
+		// and the stage starts.
+		[Fact]
+		public void AnEventStageWithMoreTreasuresThanBoxes_FillsItsBox_AndStarts()
+		{
+			GameScene.Boot();
+			ManagerWorld._selectStage = 5001;
+			ManagerWorld._selectStageEventStage = ManagerWorld._selectStageEventStageVer = 1;
+			ManagerWorld._selectStageEx = ManagerWorld._selectStageExLocal = ManagerWorld._selectBingoChapter = -1;
+			WindowBattleStage._selectStageIndex = 0;
+			ManagerGameReadyItem.useItem = new bool[8];
+			WindowStamp._stampIndex = 0;
+			ManagerData.Instance._eventStageData.Add(new EventStage { ind = 1, _stageCount = 3, _stampType = StampEventType.TREASUREBOX });
+			Reply(ManagerData.Instance, "CommandDelegate_EventStageCollectionCdn", new Protocol_userEventcollectionList { eventStageExpansionInfo = { new Protocol_EventStageExpansionInfoCdn { ind = 1, itemIndex = 1, itemType = 4, itemCount = 1 }, new Protocol_EventStageExpansionInfoCdn { ind = 1, itemIndex = 2, itemType = 4, itemCount = 1 } } });
+			XMLStage stage = GameScene.Stage("00101-1.xml", 20, 50, PlayStageTests.Board(3));
+			stage.item[5 * ManagerBlock._maxWidth + 2].blockType = (int)BlockType.blockTreasure;
+			stage.treasureList.Add(new XMLtreasureData { tType = 4, tIndex = 1, tcount = 1 });
+			stage.treasureList.Add(new XMLtreasureData { tType = 4, tIndex = 2, tcount = 1 });
+			GameScene.WriteStage("00101-1.xml", stage, "00101-1");
+			Application.LoadLevel("Game");
+			Engine.Run(150);
+
+			Assert.Equal(GameState.ePlay, ManagerGame.State);
+			Assert.InRange(ManagerBlock._blockBack[5, 2]._objBlock.treasureIndex, 1, 2);
+		}
 	}
 }
