@@ -98,5 +98,53 @@ namespace Game.Tests
 				Global.cdnAddress = cdn;
 			}
 		}
+
+		[Fact]
+		public void AWallOnTheRightEdge_AndAWiderBoard_KeepTheStageAsPainted()
+		{
+			string dir = GameScene.Boot(), server = Global.gameServerAddress, cdn = Global.cdnAddress;
+			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "18716");
+			GameServer.Start();
+			Global.gameServerAddress = "http://127.0.0.1:18716/pokopoko/";
+			Global.cdnAddress = "http://127.0.0.1:18716/cdn/";
+			try
+			{
+				Application.LoadLevel("GameTool");
+				Engine.Run(30);
+				Gui(() => GUIInput.press = "초기화");
+				int w = Global.blockMaxWCount;
+
+				// A right wall on a cell of the last column (the edge of the tool's view: the guide the ray meets is sent
+				// OnEdit as ManagerTool does): no cell to its right, the next row's first cell untouched.
+				Gui(() => { GUIInput.toggle = "편집1"; GUIInput.toggleOn = true; });
+				Gui(() => GUIInput.press = "방해블록");	// the side walls
+				Gui(() => GUIInput.press = "방해블록");	// the next: a right wall
+				ManagerBlock.instanse._data.item[5 * w + w - 1].ground = 1;
+				ManagerTool.instanse._listGuide[5 * w + w - 1].GetComponent<BlockGuide>().SendMessage("OnEdit", SendMessageOptions.DontRequireReceiver);
+				Assert.Equal(4, ManagerBlock.instanse._data.item[5 * w + w - 1].sideBlockType);
+				Assert.Equal(0, ManagerBlock.instanse._data.item[6 * w].sideBlockType);
+
+				// A race stage's cracks and its HP spawns outlive a wider board.
+				Gui(() => { GUIInput.toggle = "홈"; GUIInput.toggleOn = true; });
+				Gui(() => { GUIInput.field = 14; GUIInput.text = "1000"; });	// the score goal
+				ManagerBlock.instanse.Reflesh();	// the board redrawn, as after a paint: a score stage
+				Gui(() => { GUIInput.toggle = "대회"; GUIInput.toggleOn = true; });	// race mode
+				ManagerBlock.instanse._data.raceCrack[4 * w + 3].raceCrack[0] = 1;
+				ManagerBlock.instanse._data.hp20MaxCount = 3;
+				Gui(() => { GUIInput.field = 2; GUIInput.text = "1"; });	// one column more
+				Assert.Equal(w + 1, Global.blockMaxWCount);
+				Assert.True(ManagerBlock.instanse._data.raceMode);
+				Assert.Equal(1, ManagerBlock.instanse._data.raceCrack[4 * (w + 1) + 3].raceCrack[0]);
+				Assert.Equal(3, ManagerBlock.instanse._data.hp20MaxCount);
+				Gui(() => { GUIInput.field = 2; GUIInput.text = "0"; });	// the width back, for the tests after
+			}
+			finally
+			{
+				GameServer.Stop();
+				Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+				Global.gameServerAddress = server;
+				Global.cdnAddress = cdn;
+			}
+		}
 	}
 }
