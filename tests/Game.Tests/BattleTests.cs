@@ -136,6 +136,34 @@ namespace Game.Tests
 			Assert.Equal(5, animal.GetSkillValue(AnimalSkill.BONUS_CRACK, 3));
 		}
 
+		// A tower that gained stages on the CDN after the player cleared all it had: the towers are built, the play tower's
+		// first unrecorded stage the one to play.
+		[Fact]
+		public void ATowerWithStagesPastTheClearRecords_IsBuilt()
+		{
+			GameScene.Boot();
+			Global._online = false;
+			ManagerCdn.instanse._stageBattleList = new List<BattleCdn> { new BattleCdn { data = new List<Protocol_BattleCdn_>() } };
+			for (int i = 1; i <= 6; i++)
+				ManagerCdn.instanse._stageBattleList[0].data.Add(new Protocol_BattleCdn_ { stage = 1000 + i });
+			for (int i = 1; i <= 3; i++)
+				MonoSingleton<ManagerData>.Instance._battleStageData.Add(new Protocol_BattleStage_ { sta = 1000 + i, ccnt = 1 });
+			bool wing = ManagerMenu.showWingUI;
+			ManagerMenu.showWingUI = true;	// no map here: the wing counts as out, so ShowWing asks the map for no music
+			try
+			{
+				ManagerMenu.instance.OpenWindow("WindowBattleStage");
+				Engine.Run(5);
+
+				ItemBattleTower tower = Assert.Single(WindowBattleStage._instance._listBattleTower);
+				Assert.Equal(BattleStageState.ePlay, tower._state);
+			}
+			finally
+			{
+				ManagerMenu.showWingUI = wing;
+			}
+		}
+
 		static void RunUntil(Func<bool> done)
 		{
 			for (int f = 0; f < 5000 && !done(); f++)
