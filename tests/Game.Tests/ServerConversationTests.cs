@@ -174,5 +174,35 @@ namespace Game.Tests
 			Assert.Equal(Global._instanse.GetString(EString.eMessageBox_ErrorNetwork) + "\r\n[CODE : 25]", SystemBox.instance._message);
 			Assert.True(ManagerCommand.instanse.CanCommand());
 		}
+
+		[Fact]
+		public void AReplyThatIsNotJson_ShowsTheNetworkError_AndDropsTheQueue()
+		{
+			using (new TinyServer(18240, q => "<html>busy</html>"))
+			{
+				ManagerCommand.instanse.AddCommend("getCoin.php", ",1", Callback);
+				ConversationRig.RunUntil(() => SystemBox.instance != null);
+			}
+			Assert.Empty(results);
+			Assert.Equal(Global._instanse.GetString(EString.eMessageBox_ErrorNetwork), SystemBox.instance._message);
+			Assert.True(ManagerCommand.instanse.CanCommand());
+		}
+
+		// A stage clear that fails once is sent again a second later; the retry that gets through is handed on, with no
+		// retry box.
+		[Fact]
+		public void AGameClearThatFailsOnce_IsHandedOnWhenTheRetryGetsThrough()
+		{
+			string address = Global.gameServerAddress;
+			Global.gameServerAddress = "http://127.0.0.1:18241/app/";	// nothing listens yet
+			ManagerCommand.instanse.AddCommend("gameClaer.php", ",1", Callback);
+			Engine.Frame();
+			ConversationRig.RunUntil(() => Engine.PendingWWW == 0);
+			Global.gameServerAddress = address;
+			using (new TinyServer(18241, q => "{\"ret\":1,\"ats\":" + q[0] + "}"))
+				ConversationRig.RunUntil(() => results.Count == 1 || SystemBox.instance != null);
+			Assert.Equal(new[] { 1 }, results);
+			Assert.Null(SystemBox.instance);
+		}
 	}
 }
