@@ -13,7 +13,7 @@ public static partial class Scenes
 			Engine.Wire<ItemBattleClear>("_slotItemInfo", Engine.Prefab);
 			Engine.Wire<ItemBattleClear>("_animalInfo", Engine.Prefab);
 			Engine.Wire<WindowAnimalLevelUp>("_slotItemInfo", Engine.Prefab);
-			Engine.PrefabScript("Prefab/TutorialGameEnd", typeof(StageTutorialGameEnd));	// the first battle's end (StageTutorial.8.cs:523)
+			Engine.PrefabScript("Prefab/TutorialGameEnd", typeof(StageTutorialGameEnd));	// the first battle's end (StageTutorial.Tutorial476-521.Battle001-002.cs:523)
 		}
 		else if (part == "Game")
 		{
