@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Animals (JOBS 2.5): the vegetable cost of an upgrade, and the local summons of GachaManager.
+	// Animals: the vegetable cost of an upgrade, and the local summons of GachaManager.
 	[Collection("engine")]
 	public class AnimalTests
 	{

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Battle mode (JOBS 2.3): ManagerGame.Update decides the stage (ManagerGame.cs:1222-1245) from the units ManagerBattle
+	// Battle mode: ManagerGame.Update decides the stage (ManagerGame.cs:1222-1245) from the units ManagerBattle
 	// made; AnimalCdn gives the animals' life, power and skill values.
 	[Collection("engine")]
 	public class BattleTests

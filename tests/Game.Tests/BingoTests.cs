@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Bingo (JOBS 2.4): ManagerBingo builds each chapter's 5x5 board from the server's data and counts its lines.
+	// Bingo: ManagerBingo builds each chapter's 5x5 board from the server's data and counts its lines.
 	[Collection("engine")]
 	public class BingoTests
 	{

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// The boot of example/Program.cs (JOBS.md 1.2): the first scene, the title screen, ManagerData's load from the
+	// The boot of example/Program.cs: the first scene, the title screen, ManagerData's load from the
 	// sign-in and game-server stand-ins, on to Intro or Menu; and the offline boot from the caches of an online run.
 	[Collection("engine")]
 	public class BootTests : IDisposable

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// The language choice (JOBS.md 1.2 and 2.11): WindowSelectLanguage stores it in PlayerPrefs "_language_" and
+	// The language choice: WindowSelectLanguage stores it in PlayerPrefs "_language_" and
 	// Global.ReLoadText reads that language's table, Resources/string{J,Ta,Th,K,E}.txt, indexed by EString.
 	[Collection("engine")]
 	public class LanguageTests : IDisposable

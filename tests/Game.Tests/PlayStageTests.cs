@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Job 2.1: play stage 1 of the "Game" scene, loaded from its encrypted file, with drags sent as Pick sends them.
+	// Play stage 1 of the "Game" scene, loaded from its encrypted file, with drags sent as Pick sends them.
 	[Collection("engine")]
 	public class PlayStageTests
 	{

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Shops and purchases (JOBS 2.6): a gem purchase through PurchaseManager and the billing stand-in, the ready items'
+	// Shops and purchases: a gem purchase through PurchaseManager and the billing stand-in, the ready items'
 	// and the continue's prices.
 	[Collection("engine")]
 	public class ShopTests : IDisposable

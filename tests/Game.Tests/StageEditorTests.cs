@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Job 2.2: the stage editor of the "GameTool" scene (ManagerTool), worked through its own GUI (OnGUI) and its ray.
+	// The stage editor of the "GameTool" scene (ManagerTool), worked through its own GUI (OnGUI) and its ray.
 	[Collection("engine")]
 	public class StageEditorTests
 	{

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Typing (JOBS.md: options, coupons): NGUI's input writes what the player typed into the label WindowCoupon reads.
+	// Typing: NGUI's input writes what the player typed into the label WindowCoupon reads.
 	[Collection("engine")]
 	public class TypedTextTests
 	{
