@@ -823,11 +823,11 @@ public class ChapterItem : MonoBehaviour
 		}
 		else if (MonoSingleton<ManagerData>.Instance._chapterMissionData[_chapterIndex]._state == ChapterState.eLock && !ManagerMenu.CheckOffineMessage())
 		{
-			Transform transform = ManagerWorld.instanse._listChapter[_chapterIndex]._transform;
-			Transform transform2 = ManagerWorld.instanse._listChapter[_chapterIndex + 1]._transform;
+			Transform chapterTransform = ManagerWorld.instanse._listChapter[_chapterIndex]._transform;
+			Transform nextChapterTransform = ManagerWorld.instanse._listChapter[_chapterIndex + 1]._transform;
 			// Scrolls to 30% of the way from this chapter to the next, with the parent's offset
 			// added.
-			float screenPos = transform.localPosition.y + ((transform2.localPosition.y - transform.localPosition.y) * 0.3f) + transform.parent.transform.localPosition.y;
+			float screenPos = chapterTransform.localPosition.y + ((nextChapterTransform.localPosition.y - chapterTransform.localPosition.y) * 0.3f) + chapterTransform.parent.transform.localPosition.y;
 			ManagerWorld.instanse.ScrollWorld(screenPos);
 			ManagerWorld._selectChapter = _chapterIndex;
 			if (WindowDoor.instance == null)
