@@ -202,8 +202,8 @@ public class User : MonoBehaviour
 				if (WindowMessage.instance == null)
 				{
 					showMessageBox_GuestLogin = false;
-					WindowMessage component2 = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
-					component2._message = Global._instanse.GetString(EString.eMessageBox_GuestLogin);
+					WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
+					messageWindow._message = Global._instanse.GetString(EString.eMessageBox_GuestLogin);
 					while (WindowMessage.instance != null)
 					{
 						yield return null;
@@ -213,8 +213,8 @@ public class User : MonoBehaviour
 			else if (ManagerWorld._firstRunWorld && !Global._firstLogin && showMessageBox_GuestLogin && WindowMessage.instance == null)
 			{
 				showMessageBox_GuestLogin = false;
-				WindowMessage component2 = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
-				component2._message = Global._instanse.GetString(EString.eMessageBox_GuestLogin);
+				WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
+				messageWindow._message = Global._instanse.GetString(EString.eMessageBox_GuestLogin);
 				while (WindowMessage.instance != null)
 				{
 					yield return null;
@@ -322,9 +322,9 @@ public class User : MonoBehaviour
 		}
 		if (_exStageOpen)
 		{
-			WindowMessage component2 = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
-			component2._message = Global._instanse.GetString(EString.eInfo_ExStage);
-			component2._textureName = "Roadopen_2";
+			WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
+			messageWindow._message = Global._instanse.GetString(EString.eInfo_ExStage);
+			messageWindow._textureName = "Roadopen_2";
 			while (WindowMessage.instance != null)
 			{
 				yield return null;
@@ -332,9 +332,9 @@ public class User : MonoBehaviour
 		}
 		if (_bonusStageOpen)
 		{
-			WindowMessage component2 = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
-			component2._message = Global._instanse.GetString(EString.eInfo_BonusStage);
-			component2._textureName = "Roadopen_1";
+			WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
+			messageWindow._message = Global._instanse.GetString(EString.eInfo_BonusStage);
+			messageWindow._textureName = "Roadopen_1";
 			while (WindowMessage.instance != null)
 			{
 				yield return null;
@@ -342,9 +342,9 @@ public class User : MonoBehaviour
 		}
 		if (_diamondStageOpen)
 		{
-			WindowMessage component2 = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
-			component2._message = Global._instanse.GetString(EString.eDiamondStage_Open);
-			component2._textureName = "Roadopen_3";
+			WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
+			messageWindow._message = Global._instanse.GetString(EString.eDiamondStage_Open);
+			messageWindow._textureName = "Roadopen_3";
 			while (WindowMessage.instance != null)
 			{
 				yield return null;
@@ -366,9 +366,9 @@ public class User : MonoBehaviour
 				UICamera.UnlockInput();
 			}
 			showCompleteFlower = true;
-			WindowMessage component2 = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
-			component2._message = Global._instanse.GetString(EString.eInfo_AllStageWhiteFlower);
-			component2._textureName = "starflower";
+			WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
+			messageWindow._message = Global._instanse.GetString(EString.eInfo_AllStageWhiteFlower);
+			messageWindow._textureName = "starflower";
 			while (WindowMessage.instance != null)
 			{
 				yield return null;
@@ -508,9 +508,9 @@ public class User : MonoBehaviour
 				UICamera.UnlockInput();
 				if (ManagerWorld._selectChapter == 1 && !showCompleteFlower)
 				{
-					WindowMessage component2 = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
-					component2._message = Global._instanse.GetString(EString.eInfo_StarFlow);
-					component2._textureName = "starflowermessage";
+					WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
+					messageWindow._message = Global._instanse.GetString(EString.eInfo_StarFlow);
+					messageWindow._textureName = "starflowermessage";
 					while (WindowMessage.instance != null)
 					{
 						yield return null;
@@ -521,9 +521,9 @@ public class User : MonoBehaviour
 				{
 					if (WindowMessage.instance == null)
 					{
-						WindowMessage component2 = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
-						component2._textureName = "message_lock";
-						component2._message = Global._instanse.GetString(EString.eMessageBox_ChapterLock);
+						WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
+						messageWindow._textureName = "message_lock";
+						messageWindow._message = Global._instanse.GetString(EString.eMessageBox_ChapterLock);
 					}
 				}
 				else if (!ManagerMenu.CheckOffineMessage())
@@ -532,9 +532,9 @@ public class User : MonoBehaviour
 					{
 						if (WindowMessage.instance == null)
 						{
-							WindowMessage component2 = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
-							component2._textureName = "message_lock";
-							component2._message = Global._instanse.GetString(EString.eMessageBox_ChapterLock);
+							WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
+							messageWindow._textureName = "message_lock";
+							messageWindow._message = Global._instanse.GetString(EString.eMessageBox_ChapterLock);
 						}
 					}
 					else
@@ -609,23 +609,23 @@ public class User : MonoBehaviour
 				UICamera.UnlockInput();
 				reviewEventEnd = false;
 				PlayerPrefs.SetInt("reviewEvent", 1);
-				WindowMessage component2 = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
+				WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
 				if (Application.platform == RuntimePlatform.IPhonePlayer)
 				{
 					string message = Global._instanse.GetString(EString.Review_MessageIOS);
-					component2._message = message;
-					component2._textureName = "Ok";
+					messageWindow._message = message;
+					messageWindow._textureName = "Ok";
 				}
 				else
 				{
 					string message = Global._instanse.GetString(EString.Reveiew_Message);
-					component2._message = message;
-					component2._textureName = "Gemgift";
+					messageWindow._message = message;
+					messageWindow._textureName = "Gemgift";
 				}
-				component2.receiveObj = base.gameObject;
-				component2.functionYes = "BtnReviewYes";
-				component2.functionNo = "BtnReviewNo";
-				component2.functionClose = "BtnReviewNo";
+				messageWindow.receiveObj = base.gameObject;
+				messageWindow.functionYes = "BtnReviewYes";
+				messageWindow.functionNo = "BtnReviewNo";
+				messageWindow.functionClose = "BtnReviewNo";
 				while (!reviewEventEnd)
 				{
 					yield return null;

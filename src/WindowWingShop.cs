@@ -120,11 +120,11 @@ public class WindowWingShop : WindowBase
 		}
 		else
 		{
-			WindowMessage component2 = ManagerMenu.instance.OpenWindow("WindowMessage", false, false, null).GetComponent<WindowMessage>();
-			component2._message = Global._instanse.GetString(EString.eMessageBox__EmptyCherry);
-			component2._textureName = "Cherry";
-			component2.receiveObj = base.gameObject;
-			component2.functionYes = "OnCherryShop";
+			WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage", false, false, null).GetComponent<WindowMessage>();
+			messageWindow._message = Global._instanse.GetString(EString.eMessageBox__EmptyCherry);
+			messageWindow._textureName = "Cherry";
+			messageWindow.receiveObj = base.gameObject;
+			messageWindow.functionYes = "OnCherryShop";
 		}
 	}
 
@@ -161,11 +161,11 @@ public class WindowWingShop : WindowBase
 		}
 		else
 		{
-			WindowMessage component2 = ManagerMenu.instance.OpenWindow("WindowMessage", false, false, null).GetComponent<WindowMessage>();
-			component2._message = Global._instanse.GetString(EString.eMessageBox__EmptyJewel);
-			component2._textureName = "Gem";
-			component2.receiveObj = base.gameObject;
-			component2.functionYes = "OnGemShop";
+			WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage", false, false, null).GetComponent<WindowMessage>();
+			messageWindow._message = Global._instanse.GetString(EString.eMessageBox__EmptyJewel);
+			messageWindow._textureName = "Gem";
+			messageWindow.receiveObj = base.gameObject;
+			messageWindow.functionYes = "OnGemShop";
 		}
 	}
 
