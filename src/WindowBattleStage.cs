@@ -94,9 +94,9 @@ public class WindowBattleStage : WindowBase
 		// with no chapter skipped, or the indexing below goes out of range.
 		for (int i = 0; i < list.Count; i++)
 		{
-			int num = list[i].sta;
-			int num2 = num / 1000;
-			if (this._listClearBattleStageData.Count < num2)
+			int stage = list[i].sta;
+			int chapter = stage / 1000;
+			if (this._listClearBattleStageData.Count < chapter)
 			{
 				Protocol_BattleStage protocol_BattleStage = new Protocol_BattleStage();
 				protocol_BattleStage.data = new List<Protocol_BattleStage_>();
@@ -105,9 +105,9 @@ public class WindowBattleStage : WindowBase
 		}
 		for (int j = 0; j < list.Count; j++)
 		{
-			int num4 = list[j].sta;
-			int num5 = num4 / 1000;
-			this._listClearBattleStageData[num5 - 1].data.Add(list[j]);
+			int stage = list[j].sta;
+			int chapter = stage / 1000;
+			this._listClearBattleStageData[chapter - 1].data.Add(list[j]);
 		}
 	}
 
@@ -266,18 +266,18 @@ public class WindowBattleStage : WindowBase
 	/// </summary>
 	private void ResetTowerPos()
 	{
-		int num = 0;
+		int bonusTowerCount = 0;
 		for (int i = 0; i < this._listBattleTower.Count; i++)
 		{
 			if (this._listBattleTower[i]._state == BattleStageState.eBonus)
 			{
 				if (this._listBattleTower[i]._bonusData.isGet || this._listBattleTower[i]._bonusData.canGet)
 				{
-					num++;
+					bonusTowerCount++;
 				}
 			}
 		}
-		this._startPos += Vector3.left * 140f * (float)num;
+		this._startPos += Vector3.left * 140f * (float)bonusTowerCount;
 		for (int j = 0; j < this._listBattleTower.Count; j++)
 		{
 			this._listBattleTower[j].transform.localPosition = this._startPos + Vector3.right * 140f * (float)j + Vector3.up * ((float)((j % 2 == 0) ? -5 : 10));
@@ -582,14 +582,14 @@ public class WindowBattleStage : WindowBase
 	/// </summary>
 	public void SelectTower(int in_index)
 	{
-		int index = this.SearchTowerIndex(WindowBattleStage._selectTower);
-		int index2 = this.SearchTowerIndex(in_index);
-		this._listBattleTower[index2].SetClearStageCount();
-		this._listBattleTower[index]._imgSelectTower.enabled = false;
-		this._listBattleTower[index2]._imgSelectTower.enabled = true;
-		this._listBattleTower[index].GetComponent<PokoButtonDrag>().clickScaleTimer = 0f;
-		this._listBattleTower[index].SelectTownEffect(false);
-		this._listBattleTower[index2].SelectTownEffect(true);
+		int oldIndex = this.SearchTowerIndex(WindowBattleStage._selectTower);
+		int newIndex = this.SearchTowerIndex(in_index);
+		this._listBattleTower[newIndex].SetClearStageCount();
+		this._listBattleTower[oldIndex]._imgSelectTower.enabled = false;
+		this._listBattleTower[newIndex]._imgSelectTower.enabled = true;
+		this._listBattleTower[oldIndex].GetComponent<PokoButtonDrag>().clickScaleTimer = 0f;
+		this._listBattleTower[oldIndex].SelectTownEffect(false);
+		this._listBattleTower[newIndex].SelectTownEffect(true);
 		WindowBattleStage._selectTower = in_index;
 	}
 
@@ -600,18 +600,18 @@ public class WindowBattleStage : WindowBase
 	/// </summary>
 	private void RefleshTowerPos(int in_index)
 	{
-		int num = 0;
+		int shift = 0;
 		if (in_index > 2)
 		{
-			num = in_index - 2;
+			shift = in_index - 2;
 		}
 		if (this._listBattleTower.Count < in_index + 4)
 		{
-			num = this._listBattleTower.Count - 4;
+			shift = this._listBattleTower.Count - 4;
 		}
 		for (int j = 0; j < this._listBattleTower.Count; j++)
 		{
-			this._listBattleTower[j].transform.localPosition += Vector3.left * 140f * (float)num;
+			this._listBattleTower[j].transform.localPosition += Vector3.left * 140f * (float)shift;
 		}
 	}
 }
