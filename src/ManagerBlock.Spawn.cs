@@ -394,9 +394,9 @@ public partial class ManagerBlock : MonoBehaviour
 		}
 		else
 		{
-			Vector3 initGroundPos2 = _initGroundPos;
-			initGroundPos2.x += (float)Global.moveWay * Global._blockInterval;
-			_groundMoveTransform.localPosition = Vector3.Lerp(_groundMoveTransform.localPosition, initGroundPos2, Global._deltaTime * 2f);
+			Vector3 initGroundPos = _initGroundPos;
+			initGroundPos.x += (float)Global.moveWay * Global._blockInterval;
+			_groundMoveTransform.localPosition = Vector3.Lerp(_groundMoveTransform.localPosition, initGroundPos, Global._deltaTime * 2f);
 			_groundMoveMountain.uvRect = new Rect(_groundMoveTransform.localPosition.x * 0.0007f, 0f, 1f, 1f);
 			_groundMoveSky.uvRect = new Rect(_groundMoveTransform.localPosition.x * 0.0002f, 0f, 1f, 1f);
 		}
