@@ -777,15 +777,15 @@ public class User : MonoBehaviour
 		{
 			Protocol_Review protocol_Review = JsonFx.Json.JsonReader.Deserialize<Protocol_Review>(in_data);
 			Global._jewel = protocol_Review.jewel;
-			WindowMessage component = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
+			WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage").GetComponent<WindowMessage>();
 			// "[0]" in the message is replaced with the CDN review reward amount.
 			string message = Global._instanse.GetString(EString.Reveiew_OkMessage).Replace("[0]", ManagerCdn.instanse._cdnData.review.ToString());
-			component._message = message;
-			component._textureName = "Ok";
-			component.receiveObj = base.gameObject;
-			component.functionYes = "BtnReviewEnd";
-			component.functionNo = "BtnReviewEnd";
-			component.functionClose = "BtnReviewEnd";
+			messageWindow._message = message;
+			messageWindow._textureName = "Ok";
+			messageWindow.receiveObj = base.gameObject;
+			messageWindow.functionYes = "BtnReviewEnd";
+			messageWindow.functionNo = "BtnReviewEnd";
+			messageWindow.functionClose = "BtnReviewEnd";
 			if (protocol_Review.IsDifferenceJewel())
 			{
 				MonoSingleton<ManagerGrowthy>.Instance.SendMoneyLogGrowthyData(BuyMoneyType.Diamond, protocol_Review.GetPJewelDifference(), protocol_Review.GetFrJewelDifference(), protocol_Review.pjewel, protocol_Review.frjewel, "G011", "Review Event");

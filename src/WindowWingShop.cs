@@ -105,9 +105,9 @@ public class WindowWingShop : WindowBase
 		// A full wing count blocks the purchase before any currency check.
 		if (MonoSingleton<ManagerData>.Instance._protoUser.wingm == MonoSingleton<ManagerData>.Instance._protoUser.wing)
 		{
-			WindowMessage component = ManagerMenu.instance.OpenWindow("WindowMessage", false, false, null).GetComponent<WindowMessage>();
-			component._message = Global._instanse.GetString(EString.eMessageBox_FullWing);
-			component._textureName = "message_lock";
+			WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage", false, false, null).GetComponent<WindowMessage>();
+			messageWindow._message = Global._instanse.GetString(EString.eMessageBox_FullWing);
+			messageWindow._textureName = "message_lock";
 		}
 		else if (Global._cherry >= ManagerCdn.instanse._cdnData.bwc)
 		{
@@ -148,9 +148,9 @@ public class WindowWingShop : WindowBase
 		this.clickTimer = Time.time;
 		if (MonoSingleton<ManagerData>.Instance._protoUser.wingm == MonoSingleton<ManagerData>.Instance._protoUser.wing)
 		{
-			WindowMessage component = ManagerMenu.instance.OpenWindow("WindowMessage", false, false, null).GetComponent<WindowMessage>();
-			component._message = Global._instanse.GetString(EString.eMessageBox_FullWing);
-			component._textureName = "message_lock";
+			WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage", false, false, null).GetComponent<WindowMessage>();
+			messageWindow._message = Global._instanse.GetString(EString.eMessageBox_FullWing);
+			messageWindow._textureName = "message_lock";
 		}
 		else if (Global._jewel >= ManagerCdn.instanse._cdnData.bwj)
 		{
@@ -238,16 +238,16 @@ public class WindowWingShop : WindowBase
 		MonoSingleton<ManagerData>.Instance._protoUser.wing = protocol_BuyWing.wing;
 		MonoSingleton<ManagerData>.Instance._protoUser.wingm = protocol_BuyWing.wingm;
 		MonoSingleton<ManagerData>.Instance._protoUser.wingts = protocol_BuyWing.wingts;
-		WindowMessage component = ManagerMenu.instance.OpenWindow("WindowMessage", false, false, null).GetComponent<WindowMessage>();
-		component._textureName = "Ok";
-		component._message = Global._instanse.GetString(EString.eWingShop_CompleteBuyWing);
-		component.receiveObj = base.gameObject;
-		component._makeAudioPlay = false;
+		WindowMessage messageWindow = ManagerMenu.instance.OpenWindow("WindowMessage", false, false, null).GetComponent<WindowMessage>();
+		messageWindow._textureName = "Ok";
+		messageWindow._message = Global._instanse.GetString(EString.eWingShop_CompleteBuyWing);
+		messageWindow.receiveObj = base.gameObject;
+		messageWindow._makeAudioPlay = false;
 		// Every button on the completion message closes the shop through BtnClose, which also
 		// restores the previous window.
-		component.functionNo = "BtnClose";
-		component.functionYes = "BtnClose";
-		component.functionClose = "BtnClose";
+		messageWindow.functionNo = "BtnClose";
+		messageWindow.functionYes = "BtnClose";
+		messageWindow.functionClose = "BtnClose";
 		AudioClip audioBattle = Global.GetAudioBattle(44);
 		if (audioBattle != null)
 		{
