@@ -185,16 +185,16 @@ public class WindowFlowerEvent : WindowBase
     /// </summary>
     private void SetBtnRewardClvoer()
     {
-        bool flag = false;
+        bool rewardTaken = false;
         if (MonoSingleton<ManagerData>.Instance.HaveGetFlowerEventCloverItem())
         {
             _imgEventBtn[0].spriteName = "flowerevent_complete";
             _imgEventBtn[0].MakePixelPerfect();
             _objEventBtn[0].GetComponent<BoxCollider>().enabled = false;
             _listMissionCompleteSign[0].gameObject.SetActive(false);
-            flag = true;
+            rewardTaken = true;
         }
-        if (!flag)
+        if (!rewardTaken)
         {
             if (flowerCount >= MonoSingleton<ManagerData>.Instance.GetFlowerEventMaxFlowerCount())
             {
@@ -215,16 +215,16 @@ public class WindowFlowerEvent : WindowBase
 
     private void SetBtnRewardCherry()
     {
-        bool flag = false;
+        bool rewardTaken = false;
         if (MonoSingleton<ManagerData>.Instance.HaveGetFlowerEventCherryItem())
         {
             _imgEventBtn[1].spriteName = "flowerevent_complete";
             _imgEventBtn[1].MakePixelPerfect();
             _objEventBtn[1].GetComponent<BoxCollider>().enabled = false;
             _listMissionCompleteSign[1].gameObject.SetActive(false);
-            flag = true;
+            rewardTaken = true;
         }
-        if (!flag)
+        if (!rewardTaken)
         {
             if (starFlowerCount >= MonoSingleton<ManagerData>.Instance.GetFlowerEventMaxStarFlowerCount())
             {
@@ -245,16 +245,16 @@ public class WindowFlowerEvent : WindowBase
 
     private void SetBtnRewardGem()
     {
-        bool flag = false;
+        bool rewardTaken = false;
         if (MonoSingleton<ManagerData>.Instance.HaveGetFlowerEventGemItem())
         {
             _imgEventBtn[2].spriteName = "flowerevent_complete";
             _imgEventBtn[2].MakePixelPerfect();
             _objEventBtn[2].GetComponent<BoxCollider>().enabled = false;
             _listMissionCompleteSign[2].gameObject.SetActive(false);
-            flag = true;
+            rewardTaken = true;
         }
-        if (!flag)
+        if (!rewardTaken)
         {
             if (battleStageCount >= MonoSingleton<ManagerData>.Instance.GetFlowerEventMaxBattleStageCount())
             {
