@@ -424,7 +424,7 @@ public class BlockGuide : MonoBehaviour {
 			// Net plants are refused on water, on rock, and on key, laboratory-animal and apple
 			// blocks.
 			if ( item.ground > 0 && !IsSetHurdle(_index) && item.water == 0 && item.Rock == 0
-			&& item.blockType != 15 && item.blockType != (int)BlockType.blockLaboratoryAnimal && item.blockType != (int)BlockType.blockApple) {
+			&& item.blockType != (int)BlockType.blockKey && item.blockType != (int)BlockType.blockLaboratoryAnimal && item.blockType != (int)BlockType.blockApple) {
 				int tmp = item.netPlants;
 				int target = ManagerTool.instanse._paintCount[(int)mode]%2;
 				if ( tmp != target ) {
