@@ -764,7 +764,7 @@ public class BlockGuide : MonoBehaviour {
 						item.createCandy = 0;
 						item.creatWater = 0;
 					} else {
-						item.plantType = (int)1;
+						item.plantType = 1;
 						item.createCandy = ManagerTool.instanse.setCreateCandy?1:0;
 						item.creatWater = ManagerTool.instanse.setCreatWater?1:0;
 					}
@@ -794,7 +794,7 @@ public class BlockGuide : MonoBehaviour {
 					if ( target == 0 ) {
 						item.plantType = 0;
 					} else {
-						item.plantType = (int)3;
+						item.plantType = 3;
 					}
 					item.plantCount = target;
 					reflesh = true;
@@ -824,7 +824,7 @@ public class BlockGuide : MonoBehaviour {
 					item.plantType = 0;
 					item.iceApple=false;
 				} else {
-					item.plantType = (int)2;
+					item.plantType = 2;
 					item.iceApple=ManagerTool.instanse.SetIceApple;
 				}
 				item.plantCount = target;
@@ -838,7 +838,7 @@ public class BlockGuide : MonoBehaviour {
 				if ( target == 0 ) {
 					item.plantType = 0;
 				} else {
-					item.plantType = (int)4;
+					item.plantType = 4;
 				}
 				item.plantCount = target;
 				reflesh = true;
@@ -868,7 +868,7 @@ public class BlockGuide : MonoBehaviour {
 					item.bonusCount = ManagerTool.instanse.bonusCount;
 				} else if ( item.ground == 0 && target == 4 ) {
 					item.plantType = (int)PlantsType.EventPlant;
-					item.plantCount = (int)4;
+					item.plantCount = 4;
 					item.eventPlantType = ManagerTool.instanse._eventType;
 					item.blockType = 0;
 					item.bonusCount = ManagerTool.instanse.bonusCount;
@@ -1028,7 +1028,7 @@ public class BlockGuide : MonoBehaviour {
 					item.blockType = (int)BlockType.blockTreasure;
 				} else if ( item.ground == 0 && target == 4 ) {
 					item.plantType = (int)PlantsType.TreasurePlant;
-					item.plantCount = (int)4;
+					item.plantCount = 4;
 					item.blockType = 0;
 				} else {
 					item.plantType = (int)PlantsType.TreasurePlant;

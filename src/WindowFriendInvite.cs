@@ -157,7 +157,7 @@ public class WindowFriendInvite : WindowBase
     _animal.transform.localPosition = new Vector3(-63, 29.0f, 0);
     _animal.transform.localScale = Vector3.one * 0.7f;
     // Animation names are two-digit strings; 1 becomes "01", looped.
-    _animal.state.SetAnimation(0, string.Format("{0:D2}", (int)1), true);
+    _animal.state.SetAnimation(0, string.Format("{0:D2}", 1), true);
 
     // The preview starts fully transparent and is drawn five queues above the scroll panel's first
     // render queue.
