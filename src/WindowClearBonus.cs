@@ -170,8 +170,6 @@ public class WindowClearBonus : WindowBase {
                 MonoSingleton<ManagerGrowthy>.Instance.SendMoneyLogGrowthyData(BuyMoneyType.Cherry, protocol.GetPCoinDifference(), protocol.GetFrCoinDifference(), protocol.pcoin, protocol.frcoin, "G007", "Bonus");
                 MonoSingleton<ManagerData>.Instance.SendUserInfoGrowthyData(protocol, true);
             }
-
-            _sendCommand = true;
         }
     }
 
