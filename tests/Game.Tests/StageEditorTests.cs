@@ -40,8 +40,8 @@ namespace Game.Tests
 			Engine.Run(2);
 		}
 
-		[Fact]
-		public void APaintedBoard_IsSavedUploadedAndLoadedBack_ThenPlayed()
+		// The "GameTool" scene on the server stand-in, its tables fetched; the body gets the data folder.
+		static void InTool(Action<string> body)
 		{
 			string dir = GameScene.Boot(), server = Global.gameServerAddress, cdn = Global.cdnAddress;
 			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "18716");
@@ -52,6 +52,22 @@ namespace Game.Tests
 			{
 				Application.LoadLevel("GameTool");
 				Engine.Run(30);
+				body(dir);
+			}
+			finally
+			{
+				GameServer.Stop();
+				Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+				Global.gameServerAddress = server;
+				Global.cdnAddress = cdn;
+			}
+		}
+
+		[Fact]
+		public void APaintedBoard_IsSavedUploadedAndLoadedBack_ThenPlayed()
+		{
+			InTool(dir =>
+			{
 				Assert.Equal(GameState.eEdit, ManagerGame.State);
 
 				Gui(() => GUIInput.press = "초기화");	// reset
@@ -89,28 +105,14 @@ namespace Game.Tests
 				Assert.Equal(17, Global._moveCount.Value);
 				Assert.Equal(BlockType.blockRabbit, ManagerBlock._blockBack[5, 3]._objBlock.Type);
 				Assert.Equal(BlockType.blockRabbit, ManagerBlock._blockBack[6, 4]._objBlock.Type);
-			}
-			finally
-			{
-				GameServer.Stop();
-				Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
-				Global.gameServerAddress = server;
-				Global.cdnAddress = cdn;
-			}
+			});
 		}
 
 		[Fact]
 		public void AWallOnTheRightEdge_AndAWiderBoard_KeepTheStageAsPainted()
 		{
-			string dir = GameScene.Boot(), server = Global.gameServerAddress, cdn = Global.cdnAddress;
-			Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "18716");
-			GameServer.Start();
-			Global.gameServerAddress = "http://127.0.0.1:18716/pokopoko/";
-			Global.cdnAddress = "http://127.0.0.1:18716/cdn/";
-			try
+			InTool(dir =>
 			{
-				Application.LoadLevel("GameTool");
-				Engine.Run(30);
 				Gui(() => GUIInput.press = "초기화");
 				int w = Global.blockMaxWCount;
 
@@ -137,14 +139,7 @@ namespace Game.Tests
 				Assert.Equal(1, ManagerBlock.instanse._data.raceCrack[4 * (w + 1) + 3].raceCrack[0]);
 				Assert.Equal(3, ManagerBlock.instanse._data.hp20MaxCount);
 				Gui(() => { GUIInput.field = 2; GUIInput.text = "0"; });	// the width back, for the tests after
-			}
-			finally
-			{
-				GameServer.Stop();
-				Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
-				Global.gameServerAddress = server;
-				Global.cdnAddress = cdn;
-			}
+			});
 		}
 	}
 }
