@@ -408,7 +408,7 @@ public class ManagerBattle : MonoBehaviour
 				{
 					// With four slots, indices 2 and 3 swap both position and data, so slot 2 is
 					// drawn with slot 3's model as a tiger and slot 3 with slot 2's as a kangaroo.
-					newBlock._transform.localPosition = pos + new Vector3(-sizeBlock * (float)3f, 25f, 0);
+					newBlock._transform.localPosition = pos + new Vector3(-sizeBlock * 3f, 25f, 0);
 					
 					animalIndex = animalIndexData[ 3 ];
 					
@@ -417,7 +417,7 @@ public class ManagerBattle : MonoBehaviour
 				}
 				else if (i == 3)
 				{
-					newBlock._transform.localPosition = pos + new Vector3(-sizeBlock * (float)2, -25f, 0);
+					newBlock._transform.localPosition = pos + new Vector3(-sizeBlock * 2, -25f, 0);
 					
 					animalIndex = animalIndexData[ 2 ];
 					

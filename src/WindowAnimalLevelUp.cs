@@ -496,7 +496,7 @@ public class WindowAnimalLevelUp : WindowBase {
 		// fall just short of 20.
 		if(allCount > 20)
 		{
-			 scaleCount = (float)20 / (float)allCount;
+			 scaleCount = 20f / (float)allCount;
 		}
 
 		for (int i = 0; i < table.vegetData.Count; i++) {
