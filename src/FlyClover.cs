@@ -332,8 +332,7 @@ public class FlyClover : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This is set by the reply handlers. The bingo handler sets it only on success, so a failed
-	/// bingo reply leaves Start waiting.
+	/// This is set by the reply handlers, whatever the reply's result, so Start stops waiting.
 	/// </summary>
 	bool _sendCommand = false;
 	
@@ -874,8 +873,8 @@ public class FlyClover : MonoBehaviour
 			{
 				MonoSingleton<ManagerData>.Instance.SendGameItemLogGrowthyData(false, "Clover", -1, 1, 0, 0);
 			}
-			
-			_sendCommand = true;
 		}
+		
+		_sendCommand = true;
 	}
 }
