@@ -772,10 +772,6 @@ public partial class ManagerBlock : MonoBehaviour {
                                     listBonus.Add(block);
                                     listCrackIndex.RemoveAt(rand);
 
-                                    // A second 5 is taken off after the first deduction, so each
-                                    // apple uses up at least 8. For example, a bonus of 10 makes
-                                    // only one apple worth 5.
-                                    bonus -= 5;
                                     result = true;
                                 }
                             }
@@ -788,9 +784,7 @@ public partial class ManagerBlock : MonoBehaviour {
                                 if (bonus >= 5)
                                 {
                                     block.bonusCount = 5;
-                                    // In timer mode a value of 5 takes off only 3, plus the extra
-                                    // 5 below.
-                                    bonus -= 3;
+                                    bonus -= 5;
                                 }
                                 else
                                 {
@@ -805,7 +799,6 @@ public partial class ManagerBlock : MonoBehaviour {
                                 listBonus.Add(block);
                                 listCrackIndex.RemoveAt(rand);
 
-                                bonus -= 5;
                                 result = true;
                             }
                         }
