@@ -154,9 +154,9 @@ public class WindowBingoClear : WindowBase
 		{
 			MonoSingleton<ManagerGrowthy>.Instance.SendMoneyLogGrowthyData(BuyMoneyType.Diamond,
 			                                                               clearData.GetPJewelDifference(),
-			                                                               clearData.GetFrCoinDifference(),
+			                                                               clearData.GetFrJewelDifference(),
 			                                                               clearData.pjewel,
-			                                                               clearData.frcoin,
+			                                                               clearData.frjewel,
 			                                                               "G007",
 			                                                               "Bingo",
 			                                                               string.Empty,
