@@ -750,8 +750,8 @@ public class ManagerBingo : MonoSingleton<ManagerBingo>
     {
         bool loadResource = false;
 
-        // Main frames are fetched only on the first open. After that the cached textures are
-        // reused, so clearing is a no-op here.
+        // Main and bonus reward frames are fetched only on the first open. After that the cached
+        // textures are reused, so clearing is a no-op here.
         if (chapterMainBG.Count == 0)
         {
             chapterMainBG.Clear();
@@ -766,6 +766,15 @@ public class ManagerBingo : MonoSingleton<ManagerBingo>
                 // Add throws on a duplicate file name. Two infos with the same index and type
                 // would produce the same name.
                 chapterMainBG.Add(fileName, www.Current as Texture);
+                yield return null;
+            }
+
+            foreach(string fileName in CreateBonusRewardBGName())
+            {
+                var www = PhotoHelp.WWW_LoadImage(Global.cdnAddress + GetBingoResourcesCdnPath() + fileName, false);
+                while (www.MoveNext())
+                    yield return www.Current;
+                chapterRewardBG.Add(fileName, www.Current as Texture);
                 yield return null;
             }
             loadResource = true;
