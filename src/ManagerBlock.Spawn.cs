@@ -320,8 +320,7 @@ public partial class ManagerBlock : MonoBehaviour
 					component.Type = BlockType.blockHP20;
 					SetHp20BlockProb();
 				}
-				// This check gates on remainTurnSkill01, not a turn counter of its own.
-				if (Global._blockHp50Count < instanse._data.hp50MaxCount && instanse._data.hp50MaxCount != 0 && component.Type != BlockType.blockKey && component.Type != BlockType.blockMagma && component.Type != BlockType.blockDoll && component.Type != BlockType.blockClock && component.Item != BlockItem.eMoveLeft && component.Item != BlockItem.eMoveRight && component.Item != BlockItem.eMoveLeft3 && component.Item != BlockItem.eMoveRight3 && component.Item != BlockItem.eTimeBomb && component.Item != BlockItem.eSmallTimeBomb && component.Item != BlockItem.eLargeTimeBomb && component.Type != BlockType.blockLaboratoryAnimal && component.Type != BlockType.blockHP20 && component.Type != BlockType.blockSkill01 && (_blockBack[y, x]._backStartPositionBlockType & 0x400000) != 0 && _blockBack[y, x]._backStartPositionBlockType != 0 && remainTurnSkill01 <= 0)
+				if (Global._blockHp50Count < instanse._data.hp50MaxCount && instanse._data.hp50MaxCount != 0 && component.Type != BlockType.blockKey && component.Type != BlockType.blockMagma && component.Type != BlockType.blockDoll && component.Type != BlockType.blockClock && component.Item != BlockItem.eMoveLeft && component.Item != BlockItem.eMoveRight && component.Item != BlockItem.eMoveLeft3 && component.Item != BlockItem.eMoveRight3 && component.Item != BlockItem.eTimeBomb && component.Item != BlockItem.eSmallTimeBomb && component.Item != BlockItem.eLargeTimeBomb && component.Type != BlockType.blockLaboratoryAnimal && component.Type != BlockType.blockHP20 && component.Type != BlockType.blockSkill01 && (_blockBack[y, x]._backStartPositionBlockType & 0x400000) != 0 && _blockBack[y, x]._backStartPositionBlockType != 0 && remainTurnHp50 <= 0)
 				{
 					component.Type = BlockType.blockHP50;
 					SetHp50BlockProb();
