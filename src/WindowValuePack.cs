@@ -73,11 +73,13 @@ public class WindowValuePack : WindowBase {
 	
 	void OnValuePackResponse(int result, string data, int cache) {
 		// Server totals replace the local jewel, coin and clover values outright rather than being
-		// added to them.
+		// added to them; a reply of a pack already given (-10) leaves them.
 		ProtocolValuePack protocol = JsonReader.Deserialize<ProtocolValuePack>(data);
-		Global._jewel = protocol.jewel;
-		Global._cherry = protocol.coin;
-		Global._clover = protocol.clover;
+		if (result == 1) {
+			Global._jewel = protocol.jewel;
+			Global._cherry = protocol.coin;
+			Global._clover = protocol.clover;
+		}
 		// Clearing the flag and destroying the world button keeps the pack from being offered
 		// again.
 		ManagerData.Instance._protoUser.isValuePack = 0;
