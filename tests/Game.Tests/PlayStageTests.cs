@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -160,6 +161,47 @@ namespace Game.Tests
 
 			Assert.NotEqual(GameState.ePlay, ManagerGame.State);
 			Assert.Null(At(5, 6));
+		}
+
+		static List<Block> Blocks(BlockType type)
+		{
+			List<Block> found = new List<Block>();
+			for (int y = 2; y < 9; y++)
+				for (int x = 1; x < 10; x++)
+					if (At(x, y) != null && At(x, y).Type == type)
+						found.Add(At(x, y));
+			return found;
+		}
+
+		// The next crack set opened after a continue (WindowContinue's StartItemEvent) on four cells: its 10 bonus moves
+		// become apples of 5 and 5.
+		[Fact]
+		public void TheNextCrackSet_SplitsItsWholeMoveBonusIntoApples()
+		{
+			XMLStage stage = GameScene.Stage("nlt1.xml", 20, 100000, Board(3));
+			stage.move[1] = 10;
+			foreach (int x in new[] { 1, 2, 8, 9 })
+				stage.item[8 * ManagerBlock._maxWidth + x].crack[1] = 1;
+			Play(stage);
+
+			ManagerBlock.instanse.StartItemEvent();
+			Engine.Run(120);
+
+			Assert.Equal(new[] { 5, 5 }, Blocks(BlockType.blockApple).ConvertAll(b => b.bonusCount));
+		}
+
+		// An HP50 block waits its own turns (probHp50MinStage), not the skill block's.
+		[Fact]
+		public void AnHp50Block_WaitsItsOwnTurns()
+		{
+			XMLStage stage = GameScene.Stage("nlt1.xml", 20, 100000, Board(3));
+			stage.hp50MaxCount = 1;
+			stage.probHp50MinStage = stage.probHp50MaxStage = 5;
+			Play(stage);
+
+			Drag(5, 6, Up);
+
+			Assert.Empty(Blocks(BlockType.blockHP50));
 		}
 	}
 }
